@@ -1,0 +1,77 @@
+using System;
+using System.Text;
+using System.Data.OleDb;
+/// <summary>
+/// 功能描述：AJAX方式（客户端回调）提交客户留言。
+/// 调 用 者：留言页
+/// </summary>
+
+public partial class AjaxGuestBook : System.Web.UI.Page
+{
+
+    private BLL1.BLL Bll1 = new BLL1.BLL();
+
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        string[] sys1 = Bll1.DAL1.ReadDataReaderStringArray("select top 1 MsgOpen,RemindOpen,rfTime from QH_MsgSet", 3);
+        if (sys1[0] == "False")
+        {
+            Response.Write("留言功能已被关闭！");
+            return;   
+        }
+        
+        string strIP = Bll1.GetClientIP();
+        DateTime tmPrevTime = Convert.ToDateTime(Bll1.DAL1.ExecuteScalar("select top 1 AddDate from QH_Message where ip=@ip order by AddDate desc", new OleDbParameter[] { new OleDbParameter("@ip", strIP) }));
+        DateTime tmReleaseTime = tmPrevTime.AddSeconds(double.Parse(sys1[2]));
+        if (tmReleaseTime.CompareTo(DateTime.Now) > 0)
+        {
+            Response.Write("留言间隔小于设定值，请间隔一定时间再留言！");
+            return;
+        }
+        int num = 0;
+        string UserName = Request.Form["UserName"] == null ? "" : Request.Form["UserName"];
+        string email = Request.Form["email"] == null ? "" : Request.Form["email"];
+        string tel = Request.Form["tel"] == null ? "" : Request.Form["tel"];
+        string Mbl = Request.Form["Mbl"] == null ? "" : Request.Form["Mbl"];
+        string addr = Request.Form["addr"] == null ? "" : Request.Form["addr"];
+        string title = Request.Form["title"] == null ? "" : Request.Form["title"];
+        string content = Request.Form["content"] == null ? "" : Request.Form["content"];
+        try
+        {
+            num = Bll1.DAL1.ExecuteNonQuery(
+                "insert into QH_Message(Name,Tel1,mobile,Email,Contact,title,Info,ip,AddDate) values(@Name ,@Tel1 ,@mobile ,@Email ,@Contact ,@title,@Info,@ip,'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "' )",
+                new OleDbParameter[] { 
+                            new OleDbParameter("@Name", UserName),
+                            new OleDbParameter("@Tel1", tel),
+                            new OleDbParameter("@mobile", Mbl),
+                            new OleDbParameter("@Email", email),
+                            new OleDbParameter("@Contact", addr),
+                            new OleDbParameter("@title", title),
+                            new OleDbParameter("@Info", content),
+                            new OleDbParameter("@ip", strIP) });
+        }
+        catch (Exception ex)
+        {
+            SystemError.CreateErrorLog("添加客户留言错误： " + ex.ToString());
+        }
+        if (num > 0)
+        {
+            if (sys1[1] == "True")
+            {
+                string[] sys2 = Bll1.DAL1.ReadDataReaderStringArray("select top 1 toEmail,fromEmail,fromSMTP,fromPsw from QH_SiteInfo", 4);
+                if (sys2[0].Trim() != "" && sys2[1].Trim() != "")
+                {
+                    StringBuilder sbStr = new StringBuilder("");
+                    sbStr.Append("姓名：" + UserName);
+                    sbStr.Append("&nbsp;&nbsp;   <br> 留言标题：" + title);
+                    sbStr.Append("&nbsp;&nbsp;   <br> 手机：" + Mbl);
+                    sbStr.Append("<br>域名：" + this.Request.Url.Host);
+                    BLL1.BLL.Send(sys2[0], sys2[1], "新的留言", sbStr.ToString(), sys2[1], Bll1.DecodePassword(sys2[3]), sys2[2]);
+                }
+            }
+            Response.Write("留言成功！");
+        }
+        else
+            Response.Write("留言失败！" + Server.HtmlEncode(Request.QueryString["s"]));
+    }
+}

@@ -1,0 +1,30 @@
+namespace CmsApp.CmsBack
+{
+    public partial class PictureManage
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl add1;
+        protected global::System.Web.UI.WebControls.DropDownList DDLOrder;
+        protected global::System.Web.UI.WebControls.DropDownList DDLDsp;
+        protected global::System.Web.UI.WebControls.DropDownList DDLFps;
+        protected global::System.Web.UI.WebControls.DropDownList DDLTop;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText TSrch;
+        protected global::System.Web.UI.WebControls.Button BSrch;
+        protected global::System.Web.UI.WebControls.Repeater RepeaterNews;
+        protected global::System.Web.UI.WebControls.CheckBox Checkbox1;
+        protected global::System.Web.UI.WebControls.Button Button1;
+        protected global::System.Web.UI.WebControls.DropDownList DDLPage;
+        protected global::System.Web.UI.WebControls.DropDownList DDL1;
+        protected global::System.Web.UI.WebControls.DropDownList DDL2;
+        protected global::System.Web.UI.WebControls.DropDownList DDL3;
+        protected global::System.Web.UI.WebControls.Button Bttn2;
+        protected global::System.Web.UI.WebControls.Label lblRecordCount;
+        protected global::System.Web.UI.WebControls.Label lblCurrentPage;
+        protected global::System.Web.UI.WebControls.Label lblPageCount;
+        protected global::System.Web.UI.WebControls.LinkButton lbnPrevPage;
+        protected global::System.Web.UI.WebControls.LinkButton lbnNextPage;
+        protected global::System.Web.UI.WebControls.DropDownList DropDownListPage;
+        protected global::System.Web.UI.WebControls.HiddenField HdnShow;
+    }
+}

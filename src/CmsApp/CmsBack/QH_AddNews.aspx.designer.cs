@@ -1,0 +1,43 @@
+namespace CmsApp.CmsBack
+{
+    public partial class QH_AddNews
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputText no_order;
+
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl Weixin;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputText Author;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputText addtime;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputText updatetime;
+
+        protected global::System.Web.UI.WebControls.DropDownList DDLTags;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputText columnimg;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputFile upload1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputText ctitle;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputText keywords;
+
+        protected global::System.Web.UI.HtmlControls.HtmlTextArea description;
+
+        protected global::System.Web.UI.HtmlControls.HtmlTextArea TxtContent;
+
+        protected global::System.Web.UI.HtmlControls.HtmlTableRow MobileTr;
+
+        protected global::System.Web.UI.HtmlControls.HtmlTableRow ContentMbl;
+
+        protected global::System.Web.UI.HtmlControls.HtmlTextArea TxtContentMbl;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputCheckBox Passed;
+
+        protected global::System.Web.UI.WebControls.Button BtnSave;
+
+        protected global::System.Web.UI.WebControls.Button Button1;
+    }
+}

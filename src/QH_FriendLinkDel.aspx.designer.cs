@@ -1,0 +1,4 @@
+public partial class Admin_QH_FriendLinkDel
+{
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+}

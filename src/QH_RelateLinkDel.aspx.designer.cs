@@ -1,0 +1,4 @@
+public partial class QH_RelateLinkDel
+{
+    protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+}
