@@ -1,0 +1,79 @@
+// Drives the started site over HTTP as a browser would: keeps cookies, follows redirects, and posts a
+// page back with its hidden fields (__VIEWSTATE, __EVENTVALIDATION, ...) and the given inputs.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+
+public class Browser
+{
+    public static readonly string Root = Environment.GetEnvironmentVariable("CMS_URL") ?? "http://127.0.0.1:8080";
+
+    readonly HttpClient client;
+    public string Url;
+    public string Html;
+    public HttpStatusCode Status;
+
+    public Browser()
+    {
+        client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
+        client.Timeout = TimeSpan.FromSeconds(120);
+    }
+
+    public string Get(string path)
+    {
+        return Read(client.GetAsync(Absolute(path)).Result);
+    }
+
+    // Posts the current page back: its hidden fields, then the given fields (a button's name and value fires its click).
+    public string PostBack(IDictionary<string, string> fields)
+    {
+        var form = new MultipartFormDataContent();
+        var values = Hidden(Html);
+        foreach (var f in fields) values[f.Key] = f.Value;
+        foreach (var v in values) form.Add(new StringContent(v.Value ?? ""), v.Key);
+        return Read(client.PostAsync(Url, form).Result);
+    }
+
+    // Posts the current page back with a file in the given file input.
+    public string Upload(IDictionary<string, string> fields, string fileField, string fileName, byte[] content)
+    {
+        var form = new MultipartFormDataContent();
+        var values = Hidden(Html);
+        foreach (var f in fields) values[f.Key] = f.Value;
+        foreach (var v in values) form.Add(new StringContent(v.Value ?? ""), v.Key);
+        form.Add(new ByteArrayContent(content), fileField, fileName);
+        return Read(client.PostAsync(Url, form).Result);
+    }
+
+    public string Post(string path, IDictionary<string, string> fields)
+    {
+        return Read(client.PostAsync(Absolute(path), new FormUrlEncodedContent(fields)).Result);
+    }
+
+    static Dictionary<string, string> Hidden(string html)
+    {
+        var d = new Dictionary<string, string>();
+        foreach (Match m in Regex.Matches(html ?? "", "<input[^>]*type=\"hidden\"[^>]*>", RegexOptions.IgnoreCase))
+        {
+            var name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
+            var value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+            if (name.Success) d[name.Groups[1].Value] = WebUtility.HtmlDecode(value.Groups[1].Value);
+        }
+        return d;
+    }
+
+    string Absolute(string path)
+    {
+        return path.StartsWith("http") ? path : Root + path;
+    }
+
+    string Read(HttpResponseMessage response)
+    {
+        Status = response.StatusCode;
+        Url = response.RequestMessage.RequestUri.ToString();
+        Html = response.Content.ReadAsStringAsync().Result;
+        return Html;
+    }
+}
