@@ -15,7 +15,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using Commen;
 
 public partial class QH_TagsAdd : System.Web.UI.Page
 {

@@ -11,7 +11,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.SessionState;
 using System.Text;
 using BLL1;
-using Commen;
 
 /// <summary>
 ///	简历管理

@@ -1,9 +1,7 @@
 namespace CmsApp {
-	using Company;
 	using System;
 	using System.Data.SqlClient;
 	using System.Web;
-	using tenpayLib;
 
 	using System.IO;
 	using System.Drawing;

@@ -20,7 +20,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.OleDb;
-using Commen1;
 using BLL1;
 using System.Text;
 using System.IO;
@@ -109,7 +108,7 @@ namespace CmsApp.CmsBack
         {
             // 在此处放置用户代码以初始化页面
             #region 判断是否登录
-            if (!Commen1.Commen.JudgeLogin(this.Page, Bll1.DAL1))
+            if (!Commen1.JudgeLogin(this.Page, Bll1.DAL1))
             {
                 return;
             }

@@ -52,7 +52,7 @@ namespace CmsApp.CmsBack
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            if (!Commen.Commen1.JudgeLogin(this.Page, Bll1.DAL1)) return;
+            if (!Commen1.JudgeLogin(this.Page, Bll1.DAL1)) return;
 
             dt = Bll1.GetDataTable("select id,ColumnName,ParentID,depth,[Module],ListOrder,ListContent,IsShow from QH_Column ");
             if (dt == null) return;
@@ -147,7 +147,7 @@ namespace CmsApp.CmsBack
             }
             catch (Exception ex)
             {
-                Commen.SystemError.CreateErrorLog(ex.ToString());
+                SystemError.CreateErrorLog(ex.ToString());
             }
 
             if (SBColumnID.Length > 0) SBColumnID.Remove(0, 1);

@@ -11,7 +11,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using TProcess;
 using BLL1;
-using Commen1;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -24,7 +23,7 @@ namespace CmsApp.CmsBack
         private BLL Bll1 = new BLL();
         protected void Page_Load(object sender, EventArgs e)
         {            
-            if (!Commen1.Commen1.JudgeLogin(Page, Bll1.DAL1)) { return; }
+            if (!Commen1.JudgeLogin(Page, Bll1.DAL1)) { return; }
             if (!IsPostBack)
             {
                 BindPtID();

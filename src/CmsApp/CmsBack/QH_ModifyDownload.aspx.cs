@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
-using Commen;
 using System.Data.OleDb;
 using System.IO;
 using System.Text.RegularExpressions;

@@ -43,9 +43,9 @@ namespace CmsApp20.CmsBack
 				this.Response.Write("<script language=javascript>window.alert('参数错误！');</script>");
 				return;
 			}
-			string strPrimTmpltName;
+			string strPrimTmpltName = "";
 			string strDetails = GetDetails(strMdl);
-			string strTmpltFileName = Bll1.GetTmpltFileName(strDetails, out strPrimTmpltName); 
+			string strTmpltFileName = Bll1.GetTmpltFileName(strDetails, ref strPrimTmpltName); 
 			string strAbsTmpltName,strErrMessage,strTmpltPath;
 			// An empty result means the template could not be resolved, and strErrMessage holds
 			// the reason. strTmpltPath receives the template folder that is reused below for the

@@ -1,5 +1,5 @@
 /*
- * Side-menu page whose load only runs Commen.JudgeLogin with a new BLL's DAL1; on failure the
+ * Side-menu page whose load only runs Commen1.JudgeLogin with a new BLL's DAL1; on failure the
  * return ends Page_Load, and nothing else happens either way.
  */
 using System;
@@ -10,7 +10,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-using Commen1;
 using BLL1;
 
 namespace CmsApp20.CmsBack
@@ -20,7 +19,7 @@ namespace CmsApp20.CmsBack
         protected void Page_Load(object sender, EventArgs e)
         {
             BLL1.BLL Bll1 = new BLL1.BLL();
-            if (!Commen.JudgeLogin(this.Page, Bll1.DAL1))
+            if (!Commen1.JudgeLogin(this.Page, Bll1.DAL1))
             {
                 return;
             }

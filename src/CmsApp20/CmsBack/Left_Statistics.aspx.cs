@@ -1,5 +1,5 @@
 /*
- * Side-menu page with form f111; its load only checks the login through Commen.JudgeLogin with a
+ * Side-menu page with form f111; its load only checks the login through Commen1.JudgeLogin with a
  * new BLL's DAL1, and returns whatever the result.
  */
 using System;
@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using Commen1;
 using BLL1;
 
 namespace CmsApp20.CmsBack
@@ -21,7 +20,7 @@ namespace CmsApp20.CmsBack
         protected void Page_Load(object sender, EventArgs e)
         {
             BLL1.BLL Bll1 = new BLL1.BLL();
-            if (!Commen.JudgeLogin(this.Page, Bll1.DAL1))
+            if (!Commen1.JudgeLogin(this.Page, Bll1.DAL1))
             {
                 return;
             }

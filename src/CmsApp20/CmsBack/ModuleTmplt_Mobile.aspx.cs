@@ -37,7 +37,7 @@ namespace CmsApp20.CmsBack
             this.HMdl.Value = strMdl;
 
             string sModule = "";
-            string sFileName = Bll1.GetTmpltFileName_mobile(strMdl, ref sModule);
+            string sFileName = Bll1.GetTmpltFileName_mobile(strMdl, out sModule);
 
             strPath = Convert.ToString(Bll1.DAL1.ExecuteScalar("select TemplatePath from TemplateInfo where IsUsed=true and IsMobile=true"));
             ViewState["TPath"] = strPath + "/" + sFileName; //编辑模版保存路径

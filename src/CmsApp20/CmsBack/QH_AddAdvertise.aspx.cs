@@ -29,7 +29,7 @@ namespace CmsApp20.CmsBack
         {
             // JudgeLogin decides whether the request may go on; when it returns false nothing else
             // on the page runs.
-            if (!CmsApp20.CmsBack.Commen1.JudgeLogin(Page, Bll1.DAL1))
+            if (!Commen1.JudgeLogin(Page, Bll1.DAL1))
                 return;
             if (!IsPostBack)
             {

@@ -53,7 +53,7 @@ namespace CmsApp20.CmsBack
         private char[] chMode;
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!CmsApp20.CmsBack.Commen1.JudgeLogin(Page, Bll1.DAL1))
+            if (!Commen1.JudgeLogin(Page, Bll1.DAL1))
                 return;
                 
             if (!IsPostBack)

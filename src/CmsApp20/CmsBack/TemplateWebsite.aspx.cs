@@ -32,7 +32,7 @@ namespace CmsApp20.CmsBack
         {
             // When the login check returns false, the method stops before any count, pager or
             // binding runs.
-            if (!CmsApp20.Commen1.JudgeLogin(this.Page, Bll1.DAL1))
+            if (!Commen1.JudgeLogin(this.Page, Bll1.DAL1))
             {
                 return;
             }

@@ -16,7 +16,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using BLL1;
-using Commen1;
 
 namespace CmsApp20.GARSANORCmsBack
 {

@@ -1,6 +1,6 @@
 /*
  * Side-menu page that checks the login with its own OleDbHelper.DAL field passed straight to
- * Commen.JudgeLogin, without a BLL; nothing else runs on load.
+ * Commen1.JudgeLogin, without a BLL; nothing else runs on load.
  */
 using System;
 using System.Web;
@@ -10,7 +10,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-using Commen1;
 using BLL1;
 
 namespace CmsApp20.GARSANORCmsBack
@@ -20,7 +19,7 @@ namespace CmsApp20.GARSANORCmsBack
         OleDbHelper.DAL DAL1 = new OleDbHelper.DAL();
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Commen.JudgeLogin(this.Page, DAL1))
+            if (!Commen1.JudgeLogin(this.Page, DAL1))
             {
                 return;
             }

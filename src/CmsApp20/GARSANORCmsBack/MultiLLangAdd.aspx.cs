@@ -29,7 +29,7 @@ namespace CmsApp20.GARSANORCmsBack
 
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            if (!Commen.Commen1.JudgeLogin(this.Page, Bll1.DAL1))
+            if (!Commen1.JudgeLogin(this.Page, Bll1.DAL1))
                 return;
         }
 
@@ -117,7 +117,7 @@ namespace CmsApp20.GARSANORCmsBack
             }
             catch (Exception er)
             {
-                Commen.SystemError.CreateErrorLog("添加语言版本错误： " + er.ToString());
+                SystemError.CreateErrorLog("添加语言版本错误： " + er.ToString());
                 {
                     Server.Transfer("MultiLLangManage.aspx");
                 }

@@ -49,7 +49,7 @@ namespace CmsApp20.GARSANORCmsBack
                 }
                 catch (Exception er)
                 {
-                    Commen.SystemError.CreateErrorLog("删除语言版本错误： " + er.ToString());
+                    SystemError.CreateErrorLog("删除语言版本错误： " + er.ToString());
                 }
             }
         }

@@ -31,7 +31,7 @@ namespace CmsApp20.GARSANORCmsBack
         protected string strField;
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!Commen.Commen1.JudgeLogin(this.Page, Bll1.DAL1)) return;
+            if (!Commen1.JudgeLogin(this.Page, Bll1.DAL1)) return;
             // Postbacks rebind inside their handlers instead. sbTRows and nRNum only accumulate,
             // so binding twice in one request would output every row twice.
             if (!IsPostBack)

@@ -13,7 +13,7 @@ public partial class TMCreateMsg_Mobile : System.Web.UI.Page
 {
     protected void Page_Load(object sender, EventArgs e)
     {
-        if (!Commen.Commen1.JudgeLogin(Page, Bll.DAL1)) return;
+        if (!Commen1.JudgeLogin(Page, Bll.DAL1)) return;
         if (IsPostBack) return;
         DataToBind();
     }
@@ -31,7 +31,7 @@ public partial class TMCreateMsg_Mobile : System.Web.UI.Page
     {
         string TmpltPath,ClsCode="";
         const string MsgModelCode = "6";
-        TmpltPath=Bll.GetTmpltFileName_mobile(MsgModelCode,ref ClsCode);
+        TmpltPath=Bll.GetTmpltFileName_mobile(MsgModelCode,out ClsCode);
         ClsCode = "留言模块";
         string TmpltFullPath,Err1="",ErrMsg="";
          TmpltFullPath=Bll.getTemplateAbsPath_Mobile(TmpltPath,Server.MapPath("..\\template\\"),ClsCode,ref Err1,ref ErrMsg);

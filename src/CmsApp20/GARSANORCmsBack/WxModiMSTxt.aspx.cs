@@ -10,7 +10,6 @@ namespace CmsApp20.GARSANORCmsBack
     using BLL1;
     using System.Web.Services;
     using System.Data.OleDb;
-    using ThoughtWorks.QRCode.Codec;
 
     public class WxModiMSTxt : System.Web.UI.Page
     {
