@@ -9,6 +9,7 @@ FCGI=${FCGI:-9000}
 RUN=$ROOT/run
 stop() {
     [ -f "$RUN/nginx.pid" ] && kill "$(cat "$RUN/nginx.pid")" 2>/dev/null || true
+    [ -f "$RUN/servers.pid" ] && kill "$(cat "$RUN/servers.pid")" 2>/dev/null || true
     [ -f "$RUN/fastcgi.pid" ] && kill "$(cat "$RUN/fastcgi.pid")" 2>/dev/null || true
     rm -f "$RUN"/*.pid
     sleep 1
@@ -17,7 +18,10 @@ stop
 [ "$1" = "stop" ] && exit 0
 mkdir -p "$RUN"
 dotnet build "$ROOT/CmsApp.csproj" -nologo -v q
+dotnet build "$ROOT/stubs/Servers/Servers.csproj" -nologo -v q
 export MONO_IOMAP=all
+nohup mono "$ROOT/stubs/Servers/bin/Servers.exe" > "$RUN/servers.log" 2>&1 &
+echo $! > "$RUN/servers.pid"
 nohup fastcgi-mono-server4 --applications=/:"$ROOT/web" --socket=tcp:127.0.0.1:$FCGI \
     --printlog --loglevels=Standard > "$RUN/fastcgi.log" 2>&1 &
 echo $! > "$RUN/fastcgi.pid"
