@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.IO;
 
-using ThoughtWorks.QRCode.Codec;//声明命名空间为二维码生成类所在的命名空间
 using Newtonsoft.Json.Linq;
 using System.Reflection;//反射
 
