@@ -30,12 +30,12 @@ namespace TProcess
         private string siteUrl;
         private string sitePath = HttpRuntime.AppDomainAppPath;
 
-        /// <summary>Module code, table, folder of the detail pages.</summary>
+        /// <summary>Module code, table, folder of the detail pages, condition of the items shown in lists.</summary>
         private static readonly string[,] Details = {
-            { "2", "QH_News", "NewsDetails" },
-            { "3", "QH_Product", "ProductDetails" },
-            { "4", "QH_Download", "DownloadDetails" },
-            { "5", "QH_Img", "PictureDetails" } };
+            { "2", "QH_News", "NewsDetails", "" },
+            { "3", "QH_Product", "ProductDetails", " and Passed=true" },
+            { "4", "QH_Download", "DownloadDetails", "" },
+            { "5", "QH_Img", "PictureDetails", " and Passed=true" } };
 
         /// <summary>requestUrl: the URL of the calling page, whose host the links of the pages take.</summary>
         public CreateStatic(string requestUrl)
@@ -158,7 +158,7 @@ namespace TProcess
                     ps.Add(new OleDbParameter("@m" + ps.Count, m.Trim()));
                 string marks = "@m0";
                 for (int k = 1; k < ps.Count; k++) marks += ",@m" + k;
-                DataTable dt = Bll1.GetDataTable("select top " + num + " id,Title from " + Details[i, 1] + " where ColumnID in (select id from QH_Column where IDMark in (" + marks + ")) order by id desc", ps.ToArray());
+                DataTable dt = Bll1.GetDataTable("select top " + num + " id,Title from " + Details[i, 1] + " where ColumnID in (select id from QH_Column where IDMark in (" + marks + "))" + Details[i, 3] + " order by id desc", ps.ToArray());
                 StringBuilder sb = new StringBuilder("<ul>");
                 if (dt != null)
                 {

@@ -785,6 +785,8 @@ INSERT INTO TemplateInfo (id, TemplateName, TemplatePath, IsUsed, IsMobile, Temp
 VALUES (1, '默认模板', 'default', 1, 0, 1, '2024-01-01 00:00:00', '', '', '电脑版默认模板', '');
 INSERT INTO TemplateInfo (id, TemplateName, TemplatePath, IsUsed, IsMobile, TemplateType, adddate, ThumbImag, Designer, Abstract, Detail)
 VALUES (2, '手机模板', 'mobile', 1, 1, 1, '2024-01-01 00:00:00', '', '', '手机版默认模板', '');
+INSERT INTO TemplateInfo (id, TemplateName, TemplatePath, IsUsed, IsMobile, TemplateType, adddate, ThumbImag, Designer, Abstract, Detail)
+VALUES (3, '简洁模板', 'simple', 0, 0, 2, '2024-01-01 00:00:00', '', '', '电脑版简洁模板（只有首页）', '');
 
 INSERT INTO QH_Column (id, ColumnName, ParentID, depth, Order1, [Module], ListOrder, ListContent, IsShow, Nav, NavMobile, NewWin,
     DspPrice, ProductTMInherit, Access, NumInPage, childNum, IDMark, folder, fileName, outLink, TemplateName, DetailTemplate,

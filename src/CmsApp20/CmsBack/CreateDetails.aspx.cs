@@ -77,8 +77,8 @@ namespace CmsApp20.CmsBack
 			}
 
 		    // If strTmpltPath is "default", this gives the mapped template directory followed by
-		    // default/Module_home.html.
-		    string htm = Server.MapPath("..\\template\\") + strTmpltPath + "/Module_home.html";
+		    // default/Module_home.aspx.
+		    string htm = Server.MapPath("..\\template\\") + strTmpltPath + "/Module_home.aspx";
             CS.CreateHome(htm,""); 
 			string strID1 = Request.QueryString["id1"]==null?"":Request.QueryString["id1"];
 			string strID2 = Request.QueryString["id2"]==null?"":Request.QueryString["id2"];

@@ -137,7 +137,7 @@ namespace CmsApp20.install
 
             //删除安装目录
             string physicalPath;
-            physicalPath = Server.MapPath("");
+            physicalPath = Server.MapPath("."); // the install folder ("" maps to the site root on Mono)
             if (Directory.Exists(physicalPath))
             {
                 Directory.Delete(physicalPath, true);
@@ -149,7 +149,7 @@ namespace CmsApp20.install
             }
             //生成首页
             string strTemplatePath = System.Convert.ToString(Bll1.DAL1.ExecuteScalar("select TemplatePath from TemplateInfo where IsUsed=true and IsMobile=false"));
-            string homePath = Server.MapPath("..\\template\\") + strTemplatePath + "/Module_home.html";
+            string homePath = Server.MapPath("..\\template\\") + strTemplatePath + "/Module_home.aspx";
             if (System.IO.File.Exists(homePath))//模版存在，生成首页
             {
                 TProcess.CreateStatic CreateStatic1 = new TProcess.CreateStatic(Request.Url.AbsoluteUri);

@@ -1,0 +1,17 @@
+<!DOCTYPE html>
+<html>
+<head>
+<meta charset="utf-8" />
+<title>[GALVEBEX:Title] - [GALVEBEX:SiteTitle]</title>
+<meta content="[GALVEBEX:SiteKeyword]" name="keywords" />
+</head>
+<body>
+<p><a href="../index.html">[GALVEBEX:SiteTitle]</a></p>
+<h1>[GALVEBEX:Title]</h1>
+<p>价格：[GALVEBEX:Price]</p>
+<p><img src="[GALVEBEX:ImageUrl]" alt="" /></p>
+<div>[GALVEBEX:Content]</div>
+<p>[GALVEBEX:GARSANORLink]</p>
+[GALVEBEX:JSStatistic]
+</body>
+</html>
