@@ -27,7 +27,7 @@ namespace TProcess
     public class CreateStatic
     {
         private BLL1.BLL Bll1 = new BLL1.BLL();
-        private string siteUrl;
+        private string siteUrl = HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/";
         private string sitePath = HttpRuntime.AppDomainAppPath;
 
         /// <summary>Module code, table, folder of the detail pages, condition of the items shown in lists.</summary>
@@ -37,10 +37,9 @@ namespace TProcess
             { "4", "QH_Download", "DownloadDetails", "" },
             { "5", "QH_Img", "PictureDetails", " and Passed=true" } };
 
-        /// <summary>requestUrl: the URL of the calling page, whose host the links of the pages take.</summary>
+        /// <summary>requestUrl: the URL of the calling page; the pages link from the site root path, whatever host they are read under.</summary>
         public CreateStatic(string requestUrl)
         {
-            siteUrl = new Uri(requestUrl).GetLeftPart(UriPartial.Authority) + HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/";
         }
 
         /// <summary>mode "Mobile": for the mobile site, whose pages the methods write under their prefix "m".</summary>
@@ -195,10 +194,11 @@ namespace TProcess
             return end < 0 ? html : html.Substring(0, start) + text + html.Substring(end + 1);
         }
 
-        /// <summary>The page of a column: the folders of its parents and its own, then its fileName (.html when it has no extension).</summary>
+        /// <summary>The page of a column: the folders of its parents and its own, then its fileName (.html when it has no extension; index.html when empty).</summary>
         private string ColumnPage(DataRow col)
         {
             string fileName = Convert.ToString(col["fileName"]);
+            if (fileName == "") fileName = "index";
             string page = Convert.ToString(col["folder"]) + "/" + (fileName.IndexOf('.') < 0 ? fileName + ".html" : fileName);
             string parent = Convert.ToString(col["ParentID"]);
             while (parent != "0" && parent != "")

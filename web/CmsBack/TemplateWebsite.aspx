@@ -6,7 +6,7 @@
 <form id="form1" runat="server">
     <asp:Repeater ID="RB" runat="server" OnItemDataBound="RB_ItemDataBound" OnItemCommand="RB_ItemCommand">
         <ItemTemplate>
-            <p><a href="TemplateDetail.aspx?ID=<%# Eval("id") %>&amp;UsedID=<%# new OleDbHelper.DAL().ExecuteScalar("select id from TemplateInfo where IsUsed=true and IsMobile=@m", new System.Data.OleDb.OleDbParameter("@m", Eval("IsMobile"))) %>"><%# Eval("TemplateName") %></a>
+            <p><a href="TemplateDetail.aspx?ID=<%# Eval("id") %>&amp;UsedID=<%# new OleDbHelper.DAL().ExecuteScalar("select id from TemplateInfo where IsUsed=true and IsMobile=" + ((bool)Eval("IsMobile") ? "true" : "false")) %>"><%# Eval("TemplateName") %></a>
             <%# Eval("TemplateType") %> <%# Eval("Designer") %> <%# Eval("adddate1") %> <%# Eval("Abstract") %></p>
         </ItemTemplate>
     </asp:Repeater>
