@@ -13,7 +13,7 @@ public static class Site
 
     public static object Scalar(string sql, params object[] values)
     {
-        new Browser().Get("/GARSANORCmsBack/Admin_Login.aspx"); // the site makes its database on first use
+        new Browser().Get("/ZennoNo/MainFrameNew.aspx"); // the site makes its database on first use
         using (var conn = new SqliteConnection("Data Source=" + Path.Combine(Root, "web/App_Data/cms.mdb")))
         {
             conn.Open();
