@@ -20,6 +20,7 @@ mkdir -p "$RUN"
 dotnet build "$ROOT/CmsApp.csproj" -nologo -v q
 dotnet build "$ROOT/stubs/Servers/Servers.csproj" -nologo -v q
 export MONO_IOMAP=all
+cd "$ROOT"
 nohup mono "$ROOT/stubs/Servers/bin/Servers.exe" > "$RUN/servers.log" 2>&1 &
 echo $! > "$RUN/servers.pid"
 nohup fastcgi-mono-server4 --applications=/:"$ROOT/web" --socket=tcp:127.0.0.1:$FCGI \

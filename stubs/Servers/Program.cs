@@ -8,6 +8,7 @@ static class Program
 {
     static void Main()
     {
+        MailServer.Start(2525, "run/mail");
         Thread.Sleep(Timeout.Infinite);
     }
 
