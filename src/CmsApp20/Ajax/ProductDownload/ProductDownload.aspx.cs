@@ -82,6 +82,7 @@ namespace CmsApp20.Ajax.ProductDownload
             {
                 SystemError.CreateErrorLog("未能读取下载文件ID！");
             }
+            Bll1.DAL1.ExecuteNonQuery("Update QH_Product Set hits=@hits where id=@id", new System.Data.OleDb.OleDbParameter("@hits", nNumber.ToString()), new System.Data.OleDb.OleDbParameter("@id", strID2.Trim()));
         }
     }
 }
