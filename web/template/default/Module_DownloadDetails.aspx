@@ -8,7 +8,7 @@
 <body>
 <p><a href="../index.html">[GALVEBEX:SiteTitle]</a></p>
 <h1>[GALVEBEX:Title]</h1>
-<p>大小：[GALVEBEX:FileSize] <a href="../DownloadFile.aspx?id=[GALVEBEX:id]">下载</a></p>
+<p>大小：[GALVEBEX:FileSize] <a href="../Ajax/DownloadFile.aspx?id=[GALVEBEX:id]">下载</a></p>
 <div>[GALVEBEX:Content]</div>
 <p>[GALVEBEX:GARSANORLink]</p>
 [GALVEBEX:JSStatistic]
