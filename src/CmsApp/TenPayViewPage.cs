@@ -45,7 +45,7 @@ namespace CmsApp {
 				Response.Write("<script>alert('大图水印图片为空，使用缺省图片，否则请先上传大图水印图片。');</script>"); 
 				strSYTW = Server.MapPath("../images/1Thmb.gif");
 			}else{
-				strSYTW = Server.MapPath(astrRet[0].Replace("../","../../"));
+				strSYTW = Server.MapPath(astrRet[0]);
 				
 				if(!File.Exists(strSYTW)){
 					Response.Write("<script>alert('大图水印图片不存在，使用缺省图片，否则请重新上传大图水印图片。');</script>"); 
@@ -66,7 +66,7 @@ namespace CmsApp {
                 strISize = "";
 				strNSize = "";
 
-				AddWaterPic(Server.MapPath("../images/Temp.jpg"), Server.MapPath("../images/TempThumbPicP.JPG"), strSYTW, nPwidth, nPheight);
+				AddWaterPic(Server.MapPath("../images/Temp.jpg"), Server.MapPath("../images/TempThumbPicP.jpg"), strSYTW, nPwidth, nPheight);
 
 				this.ImageP.ImageUrl="/images/TempThumbPicP.jpg?" + ro.Next();
 
@@ -89,9 +89,9 @@ namespace CmsApp {
 				strISize = "图片模块<br />(" + astrRet[6] + ")";
 				strNSize = "新闻模块<br />(" + astrRet[7] + ")";
 
-				AddWaterPic(Server.MapPath("/images/Temp.jpg"), Server.MapPath("/images/TempThumbPicP.JPG"), strSYTW, nPwidth, nPheight);
-				AddWaterPic(Server.MapPath("/images/Temp.jpg"), Server.MapPath("/images/TempThumbPicI.JPG"), strSYTW, nIwidth, nIheight);
-				AddWaterPic(Server.MapPath("/images/Temp.jpg"), Server.MapPath("/images/TempThumbPicN.JPG"), strSYTW, nNwidth, nNheight);
+				AddWaterPic(Server.MapPath("/images/Temp.jpg"), Server.MapPath("/images/TempThumbPicP.jpg"), strSYTW, nPwidth, nPheight);
+				AddWaterPic(Server.MapPath("/images/Temp.jpg"), Server.MapPath("/images/TempThumbPicI.jpg"), strSYTW, nIwidth, nIheight);
+				AddWaterPic(Server.MapPath("/images/Temp.jpg"), Server.MapPath("/images/TempThumbPicN.jpg"), strSYTW, nNwidth, nNheight);
 
 
 				this.ImageP.ImageUrl="/images/TempThumbPicP.jpg?" + ro.Next();

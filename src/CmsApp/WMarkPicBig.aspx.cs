@@ -47,7 +47,7 @@ namespace CmsApp
                 }
             }
 
-            AddWaterPic(Server.MapPath("../images/TempBig.jpg"), Server.MapPath("../images/TempBigPic.JPG"), Path_sypf);
+            AddWaterPic(Server.MapPath("../images/TempBig.jpg"), Server.MapPath("../images/TempBigPic.jpg"), Path_sypf);
             // The random query string changes the URL on every load, so the browser fetches the
             // newly overwritten file instead of a cached copy.
             ImgBigP.ImageUrl = "../images/TempBigPic.jpg?" + new Random().Next();

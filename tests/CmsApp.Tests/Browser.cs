@@ -76,4 +76,13 @@ public class Browser
         Html = response.Content.ReadAsStringAsync().Result;
         return Html;
     }
+
+    // Posts the given fields and a file to path, as a page's script posts its form (without __VIEWSTATE) to an upload page.
+    public string PostFile(string path, IDictionary<string, string> fields, string fileField, string fileName, byte[] content)
+    {
+        var form = new MultipartFormDataContent();
+        foreach (var f in fields) form.Add(new StringContent(f.Value ?? ""), f.Key);
+        form.Add(new ByteArrayContent(content), fileField, fileName);
+        return Read(client.PostAsync(Absolute(path), form).Result);
+    }
 }

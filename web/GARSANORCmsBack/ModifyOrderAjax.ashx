@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="CmsApp20.GARSANORCmsBack.ModifyOrderAjax" %>
