@@ -76,4 +76,20 @@ public class Browser
         Html = response.Content.ReadAsStringAsync().Result;
         return Html;
     }
+
+    // Posts the current page back with files in several file inputs (an input left empty: a file with no name and content).
+    public string UploadFiles(IDictionary<string, string> fields, params (string Field, string Name, byte[] Content)[] files)
+    {
+        var form = new MultipartFormDataContent();
+        var values = Hidden(Html);
+        foreach (var f in fields) values[f.Key] = f.Value;
+        foreach (var v in values) form.Add(new StringContent(v.Value ?? ""), v.Key);
+        foreach (var f in files)
+        {
+            var content = new ByteArrayContent(f.Content);
+            content.Headers.Add("Content-Disposition", "form-data; name=\"" + f.Field + "\"; filename=\"" + f.Name + "\"");
+            form.Add(content);
+        }
+        return Read(client.PostAsync(Url, form).Result);
+    }
 }

@@ -6,7 +6,7 @@
     <frame id="topFrame" name="topFrame" runat="server" scrolling="no" />
     <frameset cols="190,*">
         <frame name="leftFrame" src="UserManage_Left.aspx" />
-        <frame name="mainFrame" src="../CmsBack/QH_MessageSet.aspx" />
+        <frame name="mainFrame" src="../CmsBack/ClientNewsFrom95c.aspx" />
     </frameset>
 </frameset>
 </html>

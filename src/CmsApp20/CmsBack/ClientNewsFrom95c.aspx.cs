@@ -24,7 +24,7 @@ namespace CmsApp20.CmsBack
             try
             {
                 client.Encoding = System.Text.Encoding.UTF8;
-                str = client.DownloadString("http://www.news-provider.example/ClientNews/NewsForSystemInfo.html");
+                str = client.DownloadString(System.Configuration.ConfigurationManager.AppSettings["NewsFeedUrl"] ?? "http://www.news-provider.example/ClientNews/NewsForSystemInfo.html");
             }
             catch (Exception ex)
             {

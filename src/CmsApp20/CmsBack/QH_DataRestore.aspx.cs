@@ -34,7 +34,7 @@ namespace CmsApp20.CmsBack
             DirectoryInfo di = new DirectoryInfo(Server.MapPath("../DBBAK/"));
             if (!di.Exists) return;
 
-            FileInfo[] Fi = di.GetFiles("*.mdb",SearchOption.TopDirectoryOnly);
+            FileInfo[] Fi = Array.FindAll(di.GetFiles("*", SearchOption.TopDirectoryOnly), f => f.Extension.Equals(".mdb", StringComparison.OrdinalIgnoreCase)); // *.mdb in any case, as on Windows
 
             foreach (FileInfo fi in Fi)
             {
