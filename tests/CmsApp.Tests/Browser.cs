@@ -76,4 +76,20 @@ public class Browser
         Html = response.Content.ReadAsStringAsync().Result;
         return Html;
     }
+
+    // Posts the current page back as a browser does with its file inputs left empty: an empty part for each.
+    public string PostBackEmptyFiles(IDictionary<string, string> fields, params string[] fileFields)
+    {
+        var form = new MultipartFormDataContent();
+        var values = Hidden(Html);
+        foreach (var f in fields) values[f.Key] = f.Value;
+        foreach (var v in values) form.Add(new StringContent(v.Value ?? ""), v.Key);
+        foreach (var name in fileFields)
+        {
+            var part = new ByteArrayContent(new byte[0]);
+            part.Headers.Add("Content-Disposition", "form-data; name=\"" + name + "\"; filename=\"\"");
+            form.Add(part);
+        }
+        return Read(client.PostAsync(Url, form).Result);
+    }
 }
