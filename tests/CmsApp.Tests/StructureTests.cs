@@ -95,10 +95,11 @@ public class StructureTests
     public void AdminEditsAMobileBanner()
     {
         var b = Site.Admin();
+        string title = "手机横幅" + Guid.NewGuid().ToString("N").Substring(0, 6);
         b.Get("/CmsBack/MobileModifyBanner.aspx?id=1");
-        Assert.Contains("value=\"手机横幅\"", b.Html);
-        b.PostBackEmptyFiles(Filled(b.Html, "title", "手机首页横幅", "img_link", "http://m.example.com/", "BtnSave", "保存"), "Img");
-        Assert.Equal("手机首页横幅|http://m.example.com/", Site.Scalar("select Title||'|'||ImgLink from QH_MobileBanner where id=1"));
+        Assert.Contains("value=\"" + Site.Scalar("select Title from QH_MobileBanner where id=1") + "\"", b.Html);
+        b.PostBackEmptyFiles(Filled(b.Html, "title", title, "img_link", "http://m.example.com/", "BtnSave", "保存"), "Img");
+        Assert.Equal(title + "|http://m.example.com/", Site.Scalar("select Title||'|'||ImgLink from QH_MobileBanner where id=1"));
     }
 
     [Fact]
@@ -116,10 +117,11 @@ public class StructureTests
     public void AdminModifiesAQQEntry()
     {
         var b = Site.Admin();
+        string num = new Random().Next(10000, 99999).ToString();
         b.Get("/CmsBack/QH_QQModify.aspx?id=2");
-        Assert.Contains("value=\"售后服务\"", b.Html);
-        b.PostBackEmptyFiles(Filled(b.Html, "title", "技术支持", "QQNum", "20002", "BtnSave", "保存"), "upload1");
-        Assert.Equal("技术支持|20002|1", Site.Scalar("select Title||'|'||QQNum||'|'||Type from QH_FloatQQ where id=2"));
+        Assert.Contains("value=\"" + Site.Scalar("select QQNum from QH_FloatQQ where id=2") + "\"", b.Html);
+        b.PostBackEmptyFiles(Filled(b.Html, "title", "技术支持", "QQNum", num, "BtnSave", "保存"), "upload1");
+        Assert.Equal("技术支持|" + num + "|1", Site.Scalar("select Title||'|'||QQNum||'|'||Type from QH_FloatQQ where id=2"));
     }
 
     [Fact]
