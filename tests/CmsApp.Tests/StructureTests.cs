@@ -55,6 +55,21 @@ public class StructureTests
     }
 
     [Fact]
+    public void AdminEditsASinglePageColumnAndItsPageIsRegenerated()
+    {
+        var b = Site.Admin();
+        string text = "公司成立于" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        b.Get("/CmsBack/SingleManage.aspx?id=2");
+        Assert.Contains("单页栏目：公司简介", b.Html);
+        b.PostBackEmptyFiles(Filled(b.Html, "TxtContent", "<p>" + text + "</p>", "keywords", "简介,公司", "BtnSave", "保存"), "upload1", "upload2");
+        Assert.Contains("alert('修改成功！')", b.Html);
+        Assert.Equal("<p>" + text + "</p>", Site.Scalar("select content from QH_Column where id=2"));
+        string page = File.ReadAllText(Path.Combine(Site.Root, "web/about/profile/index.html"));
+        Assert.Contains("<div><p>" + text + "</p></div>", page);
+        Assert.Contains("content=\"简介,公司\" name=\"keywords\"", page);
+    }
+
+    [Fact]
     public void AdminEditsACustomFieldList()
     {
         var b = Site.Admin();

@@ -69,6 +69,7 @@ namespace CmsApp.CmsBack
                 return;
             }
             strName = dt.Rows[0]["ColumnName"].ToString();//当前栏目名称        
+            ViewState["Module"] = dt.Rows[0]["Module"].ToString();
             //编辑信息
             ctitle.Value = dt.Rows[0]["ctitle"].ToString();
             keywords.Value = dt.Rows[0]["KeyW"].ToString();
