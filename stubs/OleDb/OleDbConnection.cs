@@ -49,7 +49,7 @@ namespace System.Data.OleDb
             string path = DataFile();
             lock (prepared)
             {
-                if (!File.Exists(path)) Create(path);
+                if (!File.Exists(path)) { Create(path); prepared.Remove(path); }
                 if (inner != null) inner.Dispose();
                 inner = new SqliteConnection("Data Source=" + path);
                 inner.Open();
