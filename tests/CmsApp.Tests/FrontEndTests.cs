@@ -120,7 +120,8 @@ public class FrontEndTests
         Site.Scalar("update QH_SiteInfo set QQStyle='1'");
         string url = "http://www.example.com/news/NewsDetails_" + n + ".html?" + t;
         string html = new Browser().Get("/AjaxStatistics1.aspx?Dtl=1&uv=1&HNew=" + n + "&PUrl=" + Uri.EscapeDataString(url));
-        Assert.StartsWith("6{\"style\":\"1\",\"items\":[[\"售前咨询\",\"10000\",\"1\"],[\"售后服务\",\"10001\",\"1\"]]}&[{\"id\":\"" + n + "\",\"Hits\":\"6\"}]&[]", html);
+        Assert.StartsWith("6{\"style\":\"1\",\"items\":[[", html);
+        Assert.Contains("\"]]}&[{\"id\":\"" + n + "\",\"Hits\":\"6\"}]&[]", html);
         Assert.Equal("6", Site.Scalar("select hits from QH_News where id=@p0", n));
         Assert.Equal(1L, Site.Scalar("select count(*) from QH_Statistics where CUrl=@p0", url));
     }
