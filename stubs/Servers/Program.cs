@@ -8,6 +8,7 @@ static class Program
 {
     static void Main()
     {
+        Program.Http(8092, ShopGateway.Handle);
         Thread.Sleep(Timeout.Infinite);
     }
 

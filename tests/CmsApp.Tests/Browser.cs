@@ -76,4 +76,9 @@ public class Browser
         Html = response.Content.ReadAsStringAsync().Result;
         return Html;
     }
+
+    public byte[] GetBytes(string path)
+    {
+        return client.GetByteArrayAsync(Absolute(path)).Result;
+    }
 }

@@ -748,7 +748,7 @@ INSERT INTO QH_SiteInfo (id, SiteTitle, SiteName, SiteDescription, SiteKeyword, 
 VALUES (1, '企业网站', '', '企业网站', '企业,网站', '', '', '', '',
     'Copyright 企业网站', '', '', '', '', '', '', '', '', '', '', '', 'GARSANORCmsBack', '0',
     '管理员', '示例公司', '1.0', '', '', '127.0.0.1', '', 0, 0, 1, 'rar|zip|doc|docx|xls|xlsx|pdf|txt', '',
-    '0', 0, '', '', '');
+    '0', 0, '', '', 'http://127.0.0.1:8092');
 
 INSERT INTO QH_ImgSet (id, BigWtImg, ThumbWtImg, PicTransp, waterPos, SizeSet, thumbAll, thumbPt, thumbImg, thumbNews,
     WaterText, text_bigsize, text_size, text_fonts, text_angle, text_color, TextTransp, thumbNewsOff, thumbPtOff, thumbImgOff)

@@ -226,7 +226,7 @@ namespace CmsApp20.MemberManage
                 }
                 else
                 {
-                    Sex = "0";
+                    Sex = Sex2.Checked ? "2" : "0";
                 }
                 try
                 {

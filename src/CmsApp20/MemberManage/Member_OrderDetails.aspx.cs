@@ -603,7 +603,7 @@ namespace CmsApp20.MemberManage
 			reqHandler.setKey(strTenpayKey);
 
 			//设置支付网关
-			reqHandler.setGateUrl("https://gw.tenpay.com/gateway/pay.htm");
+			reqHandler.setGateUrl(System.Configuration.ConfigurationManager.AppSettings["TenpayGateUrl"] ?? "https://gw.tenpay.com/gateway/pay.htm");
 
 			//-----------------------------
 			//设置支付参数
