@@ -31,7 +31,8 @@ public class MemberAreaTests
     {
         var b = new Browser();
         b.Get("/MemberManage/Member_Registration.aspx");
-        code = code ?? Captcha(b);
+        string shown = Captcha(b);
+        code = code ?? shown;
         b.PostBack(new Dictionary<string, string> { { "UserName1", name }, { "Password1", Pwd }, { "PwdConfirm1", Pwd },
             { "PreventCodeIn", "" }, { "CheckCode", code }, { "Regist", "注册" } });
         return b;
@@ -62,10 +63,10 @@ public class MemberAreaTests
         return Site.Scalar("insert into QH_Product(ColumnID,Title,Price) values('8',@p0,@p1); select last_insert_rowid()", title, price).ToString();
     }
 
-    // The member's cart with the product, checked out at order.aspx; gives the order number.
+    // The member's cart (with the product, if one is given) checked out at order.aspx; gives the order number.
     static string Order(Browser b, string productId)
     {
-        b.Get("/MemberManage/Shopping_Cart.aspx?id=" + productId);
+        if (productId != null) b.Get("/MemberManage/Shopping_Cart.aspx?id=" + productId);
         b.Get("/MemberManage/order.aspx");
         b.PostBack(new Dictionary<string, string> { { "UserName1", "张三丰" }, { "Phone1", "021-5555666" }, { "AddOrder", "长江路1号" },
             { "Receiver1", "李四光" }, { "Phone2", "021-7777888" }, { "AddReceiver", "黄河路2号" }, { "Regist", "提交订单" } });
@@ -81,5 +82,110 @@ public class MemberAreaTests
         Assert.DoesNotContain("请先登陆", b.Html);
         Assert.Equal("张三丰", Site.Scalar("select Receiver from MemberUser where UserName=@p0", name));
         Assert.Equal("1", Site.Scalar("select Sex from MemberUser where UserName=@p0", name));
+    }
+
+    [Fact]
+    public void WrongCaptchaIsRefused()
+    {
+        string name = "w" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        var b = Register(name, "abcd");
+        Assert.Contains("alert('验证码不正确！')", b.Html);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("select count(*) from MemberUser where UserName=@p0", name)));
+    }
+
+    [Fact]
+    public void MemberEditsProfile()
+    {
+        string name;
+        var b = Member(out name);
+        b.Get("/MemberManage/Member_ModifyInfo.aspx");
+        Assert.Contains("value=\"张三丰\"", b.Html);
+        b.PostBack(new Dictionary<string, string> { { "UserName1", name }, { "Sex", "2" }, { "Email1", "new@example.com" }, { "HomePage1", "http://" },
+            { "CompanyName1", "示例公司" }, { "Add1", "珠江路3号" }, { "Receiver1", "王五" }, { "Postcode1", "" }, { "Phone1", "" },
+            { "Mobile1", "13900139000" }, { "Fax1", "" }, { "Regist", "修改" } });
+        Assert.Contains("修改会员信息成功", b.Html);
+        Assert.Equal("珠江路3号", Site.Scalar("select [Add] from MemberUser where UserName=@p0", name));
+        Assert.Equal("2", Site.Scalar("select Sex from MemberUser where UserName=@p0", name));
+    }
+
+    [Fact]
+    public void MemberChangesPasswordGivingTheOldOne()
+    {
+        string name;
+        var b = Member(out name);
+        b.Get("/MemberManage/Member_ModifyPsw.aspx");
+        var fields = new Dictionary<string, string> { { "OldPasswordIn", "wrong_1" }, { "NewPassword", "newpass_2" }, { "NewPwdConfirm", "newpass_2" }, { "Regist", "修改" } };
+        b.PostBack(fields);
+        Assert.Contains("输入的原密码不对", b.Html);
+        fields["OldPasswordIn"] = Pwd;
+        b.PostBack(fields);
+        Assert.Contains("修改密码成功", b.Html);
+        Assert.EndsWith("/MemberManage/Landing.aspx", Login(name, Pwd).Url);
+        Assert.EndsWith("/MemberManage/Member_News.aspx", Login(name, "newpass_2").Url);
+    }
+
+    [Fact]
+    public void MemberReadsMembersOnlyNews()
+    {
+        string title = "会员新闻" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        string id = Site.Scalar("insert into Member_News(Title,Content,AddDate,ModyDate,Author,hits) values(@p0,'只给会员看的内容',@p1,@p1,'管理员',0); select last_insert_rowid()",
+            title, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")).ToString();
+        Assert.Contains("location='Landing.aspx'", new Browser().Get("/MemberManage/Member_News.aspx"));
+        string name;
+        var b = Member(out name);
+        b.Get("/MemberManage/Member_News.aspx");
+        Assert.Contains("Member_NewsDetails.aspx?id=" + id + "\">" + title, b.Html);
+        b.Get("/MemberManage/Member_NewsDetails.aspx?id=" + id);
+        Assert.Contains("只给会员看的内容", b.Html);
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("select hits from Member_News where id=@p0", id)));
+    }
+
+    [Fact]
+    public void MemberSendsMessageAndReadsTheReply()
+    {
+        string name;
+        var b = Member(out name);
+        b.Get("/MemberManage/Member_OnlineMessage.aspx");
+        b.PostBack(new Dictionary<string, string> { { "title", "发货时间" }, { "Content", "什么时候发货？" }, { "CheckCode", Captcha(b) }, { "Button1", "提交留言" } });
+        Assert.Contains("留言成功", b.Html);
+        string id = Site.Scalar("select id from QH_MessageMember where Name=@p0", name).ToString();
+        Site.Scalar("update QH_MessageMember set Reply='明天发货' where id=@p0", id);
+        b.Get("/MemberManage/Member_Message.aspx");
+        Assert.Contains("Member_LookMessage.aspx?id=" + id + "\">发货时间", b.Html);
+        Assert.Contains("是", b.Html);
+        b.Get("/MemberManage/Member_LookMessage.aspx?id=" + id);
+        Assert.Contains("明天发货", b.Html);
+    }
+
+    [Fact]
+    public void MemberBuysTwoProductsAndSeesTheOrder()
+    {
+        string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+        string p1 = Product("茶杯" + tag, "12.50"), p2 = Product("茶壶" + tag, "30");
+        string name;
+        var b = Member(out name);
+        b.Get("/MemberManage/Member_BuyProduct.aspx");
+        b.PostBack(new Dictionary<string, string> { { "__EVENTTARGET", "DDL1" }, { "DDL1", "6" } });
+        b.PostBack(new Dictionary<string, string> { { "DDL1", "6" }, { "SearchText", "" }, { "BtnSearchText", "查找" } });
+        Assert.Contains("Shopping_Cart.aspx?id=" + p2, b.Html);
+        b.PostBack(new Dictionary<string, string> { { "SearchText", "茶杯" + tag }, { "BtnSearchText", "查找" } });
+        Assert.Contains("Shopping_Cart.aspx?id=" + p1, b.Html);
+        Assert.DoesNotContain("Shopping_Cart.aspx?id=" + p2, b.Html);
+        b.Get("/MemberManage/Shopping_Cart.aspx?id=" + p1);
+        b.Get("/MemberManage/Shopping_Cart.aspx?id=" + p2);
+        string edit = Regex.Match(b.Html, @"__doPostBack\(&#39;(GgGrid[^&]*modify)&#39;").Groups[1].Value;
+        b.PostBack(new Dictionary<string, string> { { "__EVENTTARGET", edit } });
+        string count = Regex.Match(b.Html, "type=\"text\" value=\"1\" name=\"(GgGrid[^\"]*)\"").Groups[1].Value;
+        b.PostBack(new Dictionary<string, string> { { "__EVENTTARGET", edit.Replace("modify", "update") }, { count, "3" } });
+        Assert.Equal(3, Convert.ToInt32(Site.Scalar("select basket_count from ShopCart_basket where UserName=@p0 and prdt_id=@p1", name, p1)));
+        b.PostBack(new Dictionary<string, string> { { "settlement", "结算" } });
+        Assert.EndsWith("/MemberManage/order.aspx", b.Url);
+        string number = Order(b, null);
+        Assert.Equal("67.5", Site.Scalar("select sub_TotleCash from OrderSheet where sub_number=@p0 and sub_name=@p1", number, name).ToString());
+        b.Get("/MemberManage/Member_OrderSheetAll.aspx");
+        Assert.Contains("Member_OrderDetails.aspx?sub_num=" + number, b.Html);
+        b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + number);
+        Assert.Contains("茶壶" + tag, b.Html);
+        Assert.Contains("李四光", b.Html);
     }
 }
