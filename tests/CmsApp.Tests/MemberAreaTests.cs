@@ -68,6 +68,7 @@ public class MemberAreaTests
     {
         if (productId != null) b.Get("/MemberManage/Shopping_Cart.aspx?id=" + productId);
         b.Get("/MemberManage/order.aspx");
+        System.Threading.Thread.Sleep(1000); // the order number counts seconds
         b.PostBack(new Dictionary<string, string> { { "UserName1", "张三丰" }, { "Phone1", "021-5555666" }, { "AddOrder", "长江路1号" },
             { "Receiver1", "李四光" }, { "Phone2", "021-7777888" }, { "AddReceiver", "黄河路2号" }, { "Regist", "提交订单" } });
         return Regex.Match(b.Html, @"sub_num=(\d+)").Groups[1].Value;
@@ -152,7 +153,7 @@ public class MemberAreaTests
         Site.Scalar("update QH_MessageMember set Reply='明天发货' where id=@p0", id);
         b.Get("/MemberManage/Member_Message.aspx");
         Assert.Contains("Member_LookMessage.aspx?id=" + id + "\">发货时间", b.Html);
-        Assert.Contains("是", b.Html);
+        Assert.Contains("<td>是</td>", b.Html);
         b.Get("/MemberManage/Member_LookMessage.aspx?id=" + id);
         Assert.Contains("明天发货", b.Html);
     }
@@ -187,5 +188,82 @@ public class MemberAreaTests
         b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + number);
         Assert.Contains("茶壶" + tag, b.Html);
         Assert.Contains("李四光", b.Html);
+    }
+
+    // TenPay on, with the merchant's partner id and key, as the admin sets it in Admin_OnlineCashSet; a member's order.
+    static string PayableOrder(out Browser b)
+    {
+        Site.Scalar("delete from PayOnlineSet");
+        Site.Scalar("insert into PayOnlineSet(pay_tenpay,pay_tenpayp,pay_url_tenpay,pay_tenpayo,pay_chinabankon,OnlineOpen) values('1900000109',@p0,@p1,1,0,1)",
+            PayKey, Browser.Root + "/payReturnUrl.aspx");
+        string name;
+        b = Member(out name);
+        return Order(b, Product("茶盘" + Guid.NewGuid().ToString("N").Substring(0, 6), "88"));
+    }
+
+    // The gateway's notification of a paid order, signed as the gateway signs it: MD5 of the sorted parameters and the key.
+    static Dictionary<string, string> Paid(string number, string key)
+    {
+        var p = new SortedDictionary<string, string>(StringComparer.Ordinal) { { "notify_id", "n1" }, { "out_trade_no", number },
+            { "transaction_id", "1900000109" + number }, { "total_fee", "8800" }, { "trade_state", "0" }, { "trade_mode", "1" } };
+        string signed = string.Join("&", p.Select(x => x.Key + "=" + x.Value)) + "&key=" + key;
+        p["sign"] = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(signed))).Replace("-", "");
+        return new Dictionary<string, string>(p);
+    }
+
+    [Fact]
+    public void PaymentGoesToTheGatewaySignedAndStaysUnpaid()
+    {
+        Browser b;
+        string number = PayableOrder(out b);
+        b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + number);
+        b.PostBack(new Dictionary<string, string> { { "BtnTenPay", "财付通支付" } });
+        Assert.StartsWith("http://127.0.0.1:8092/gateway/pay.htm?", b.Url);
+        Assert.Contains("订单 " + number + "，金额 8800 分，签名正确，未支付", b.Html);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("select sub_State from OrderSheet where sub_number=@p0", number)));
+    }
+
+    [Fact]
+    public void SignedPaidNotificationMarksTheOrderPaidAndABadlySignedOneDoesNot()
+    {
+        Browser b;
+        string number = PayableOrder(out b);
+        new Browser().Post("/payReturnUrl.aspx", Paid(number, "not-the-key"));
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("select sub_State from OrderSheet where sub_number=@p0", number)));
+        var gateway = new Browser();
+        gateway.Post("/payReturnUrl.aspx", Paid(number, PayKey));
+        Assert.Contains("即时到帐付款成功", gateway.Html);
+        Assert.Equal(2, Convert.ToInt32(Site.Scalar("select sub_State from OrderSheet where sub_number=@p0", number)));
+        b.Get("/MemberManage/Member_OrderSheetAll.aspx?State=2");
+        Assert.Contains("Member_OrderDetails.aspx?sub_num=" + number, b.Html);
+    }
+
+    [Fact]
+    public void VisitorFillsACartAndChecksOutWithoutAccount()
+    {
+        string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+        string p1 = Product("花瓶" + tag, "20"), p2 = Product("花盆" + tag, "5");
+        Site.Scalar("update QH_SiteInfo set DDTransOn=1,DDTransKey='0123456789abcdef0123456789abcdef',DDTransID='1234' where id=1");
+        try
+        {
+            var b = new Browser();
+            b.Get("/MemberManage/ShoppingCart.aspx?id=" + p1);
+            b.Get("/MemberManage/ShoppingCart.aspx?id=" + p2);
+            b.Get("/MemberManage/ShoppingCart.aspx?id=" + p2);
+            Assert.Contains("花瓶" + tag, b.Html);
+            b.PostBack(new Dictionary<string, string> { { "settlement", "结算" } });
+            Assert.EndsWith("/MemberManage/orders.aspx", b.Url);
+            b.PostBack(new Dictionary<string, string> { { "UserName1", "赵六先生" }, { "Mobile1", "13700137000" }, { "AddOrder", "淮河路4号" },
+                { "Receiver1", "赵六先生" }, { "Phone2", "" }, { "AddReceiver", "淮河路4号" }, { "Regist", "提交订单" } });
+            Assert.Contains("提交定单成功", b.Html);
+            string number = Site.Scalar("select sub_number from ShopCart_basket where prdt_id=@p0", p2).ToString();
+            Assert.Equal("30", Site.Scalar("select sub_TotleCash from OrderSheet where sub_number=@p0", number).ToString());
+            Assert.Equal(2, Convert.ToInt32(Site.Scalar("select basket_count from ShopCart_basket where prdt_id=@p0", p2)));
+            Assert.Contains("云订货已收到订单" + number, b.Html);
+        }
+        finally
+        {
+            Site.Scalar("update QH_SiteInfo set DDTransOn=0 where id=1");
+        }
     }
 }

@@ -364,7 +364,7 @@ namespace CmsApp20.MemberManage
             {
                 try
                 {
-                    HiddenSubNum.Value = DateTime.Now.ToString("yyMMddhhmmss");
+                    HiddenSubNum.Value = DateTime.Now.ToString("yyMMddHHmmss");
                     HiddenTotleCash.Value = GetBasketTotal(strUserName).ToString(); //订单应收款按购物车重新计算
 
                     MyConn = Bll1.DAL1.CreateDB();

@@ -379,7 +379,7 @@ namespace CmsApp20.MemberManage
                 {
                     HiddenTotleCash.Value = "";
                     DataToBind();
-                    HiddenSubNum.Value = DateTime.Now.ToString("yyMMddhhmmssfff");
+                    HiddenSubNum.Value = DateTime.Now.ToString("yyMMddHHmmssfff");
                     MyConn = Bll1.DAL1.CreateDB();
                     MyConn.Open();
                     StringBuilder sb = new StringBuilder("insert into OrderSheet(sub_name, sub_date, sub_number,sub_State, sub_from, sub_frommail, sub_fromtel, sub_frommobile, sub_fromadds, sub_frompost, sub_to, sub_tomail, sub_totel, sub_tomobile, sub_toadds,sub_topost,sub_TotleCash,RndCode) ");
