@@ -9,6 +9,7 @@ static class Program
     static void Main()
     {
         MailServer.Start(2525, "run/mail");
+        Program.Http(8092, ShopGateway.Handle);
         Thread.Sleep(Timeout.Infinite);
     }
 

@@ -92,4 +92,9 @@ public class Browser
         }
         return Read(client.PostAsync(Url, form).Result);
     }
+
+    public byte[] GetBytes(string path)
+    {
+        return client.GetByteArrayAsync(Absolute(path)).Result;
+    }
 }
