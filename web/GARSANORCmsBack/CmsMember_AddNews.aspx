@@ -1,0 +1,18 @@
+<%@ Page Language="C#" Inherits="CmsApp20.GARSANORCmsBack.CmsMember_AddNews" %>
+<!DOCTYPE html>
+<html>
+<head><meta charset="utf-8" /><title>添加会员新闻</title></head>
+<body>
+<form id="form1" runat="server">
+<table>
+    <tr><td>标题：</td><td><input type="text" name="title" /></td></tr>
+    <tr><td>作者：</td><td><input type="text" id="Author" runat="server" /></td></tr>
+    <tr><td>点击数：</td><td><input type="text" name="hits" value="0" /></td></tr>
+    <tr><td>添加时间：</td><td><input type="text" id="addtime" runat="server" /></td></tr>
+    <tr><td>更新时间：</td><td><input type="text" id="updatetime" runat="server" /></td></tr>
+    <tr id="Content" runat="server"><td>内容：</td><td><textarea id="TxtContent" runat="server"></textarea></td></tr>
+</table>
+<asp:Button ID="BtnSave" runat="server" Text="保存" OnClick="BtnSave_Click" />
+</form>
+</body>
+</html>
