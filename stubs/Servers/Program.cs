@@ -8,6 +8,7 @@ static class Program
 {
     static void Main()
     {
+        Program.Http(8093, WeixinApi.Handle);
         Thread.Sleep(Timeout.Infinite);
     }
 

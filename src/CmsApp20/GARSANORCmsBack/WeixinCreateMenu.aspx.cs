@@ -133,7 +133,7 @@ namespace CmsApp20.GARSANORCmsBack
                 return;
             }
 
-            string url = @"https://api.weixin.qq.com/cgi-bin/menu/create?access_token=" + Access_Token;
+            string url = WxApi.ApiHost + @"/cgi-bin/menu/create?access_token=" + Access_Token;
             string postData = strPostdata;
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
             Encoding encoding = Encoding.UTF8;
@@ -177,7 +177,7 @@ namespace CmsApp20.GARSANORCmsBack
             }
 
             WebClient wc = new WebClient();
-            var Json = wc.DownloadData(string.Format("https://api.weixin.qq.com/cgi-bin/menu/delete?access_token=" + Access_Token));
+            var Json = wc.DownloadData(string.Format(WxApi.ApiHost + "/cgi-bin/menu/delete?access_token=" + Access_Token));
             String str = Encoding.GetEncoding("utf-8").GetString(Json);
             if (str.Contains("\"ok\""))
             {
@@ -193,7 +193,7 @@ namespace CmsApp20.GARSANORCmsBack
         public string GetAccessToken()
         {
             WebClient wc = new WebClient();
-            var Json = wc.DownloadData(string.Format("https://api.weixin.qq.com/cgi-bin/token?grant_type=client_credential&appid={0}&secret={1}", Request.Form["AppId"], Request.Form["AppSecret"]));
+            var Json = wc.DownloadData(string.Format(WxApi.ApiHost + "/cgi-bin/token?grant_type=client_credential&appid={0}&secret={1}", Request.Form["AppId"], Request.Form["AppSecret"]));
             String str = Encoding.GetEncoding("utf-8").GetString(Json);
             if (str.Contains("errcode"))
             {

@@ -48,7 +48,7 @@ namespace CmsApp20.GARSANORCmsBack
                             string strPath = GetRelativeFile(s).ToLower();
                             if (strPath.Contains("/weixinpic/"))
                             {
-                                string stmp = Server.MapPath(strPath);
+                                string stmp = Server.MapPath(GetRelativeFile(s));
                                 if (System.IO.File.Exists(stmp))
                                 {
                                     System.IO.File.Delete(stmp);

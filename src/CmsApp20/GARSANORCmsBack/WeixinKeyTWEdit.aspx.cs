@@ -100,7 +100,7 @@ namespace CmsApp20.GARSANORCmsBack
                         string strOldUrl = GetRelativeFile((string)ViewState["OldPicUrl"]).ToLower();
                         if (strOldUrl.Contains("/weixinpic/"))
                         {
-                            string strFilePath = Server.MapPath(strOldUrl);
+                            string strFilePath = Server.MapPath(GetRelativeFile((string)ViewState["OldPicUrl"]));
                             if (System.IO.File.Exists(strFilePath))
                             {
                                 System.IO.File.Delete(strFilePath);

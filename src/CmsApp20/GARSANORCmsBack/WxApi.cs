@@ -9,6 +9,8 @@ namespace CmsApp20.GARSANORCmsBack
 {
 public class WxApi
 {
+    // WeChat API host: appSettings WeixinApiUrl, else the real one
+    public static string ApiHost = System.Configuration.ConfigurationManager.AppSettings["WeixinApiUrl"] ?? "https://api.weixin.qq.com";
     private string sAppId;
     private string sAppSecret;
     public WxApi(BLL1.BLL Bll1)
@@ -23,7 +25,7 @@ public class WxApi
     {
         WebClient client = new WebClient();
 
-        Byte[] pageData = client.DownloadData(string.Format("https://api.weixin.qq.com/cgi-bin/token?grant_type=client_credential&appid={0}&secret={1}", sAppId, sAppSecret));
+        Byte[] pageData = client.DownloadData(string.Format(ApiHost + "/cgi-bin/token?grant_type=client_credential&appid={0}&secret={1}", sAppId, sAppSecret));
 
         string pageHtml = Encoding.GetEncoding("utf-8").GetString(pageData);
         if (pageHtml.Contains("errcode"))
@@ -101,7 +103,7 @@ public class WxApi
                 {
                     return "0";//图片路径不对
                 }
-                string pic = UploadFile("https://api.weixin.qq.com/cgi-bin/media/upload?access_token=" + access_token, "image", filePath, "image/jpeg");
+                string pic = UploadFile(ApiHost + "/cgi-bin/media/upload?access_token=" + access_token, "image", filePath, "image/jpeg");
                 if (pic.Contains("errcode"))//上传时出错
                 {
                     SystemError.CreateErrorLog(pic);
@@ -128,7 +130,7 @@ public class WxApi
     /// </summary>
     public string UploadNews(string access_token, string articlesJson)
     {
-        string urlFormer = "https://api.weixin.qq.com/cgi-bin/media/uploadnews?access_token=";
+        string urlFormer = ApiHost + "/cgi-bin/media/uploadnews?access_token=";
         string URL = urlFormer + access_token;
         return PostUrl(URL, articlesJson);
 

@@ -51,7 +51,7 @@ namespace CmsApp20.GARSANORCmsBack
                         string tmpPicUrl = GetRelativeFile(picUrl).ToLower();
                         if (tmpPicUrl.Contains("/weixinpic/"))
                         {
-                            string fileName = Server.MapPath(tmpPicUrl);
+                            string fileName = Server.MapPath(GetRelativeFile(picUrl));
                             if (System.IO.File.Exists(fileName))
                             {
                                 System.IO.File.Delete(fileName);

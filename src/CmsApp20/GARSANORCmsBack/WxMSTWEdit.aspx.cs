@@ -131,7 +131,7 @@ namespace CmsApp20.GARSANORCmsBack
 
                     if (tmp.Contains("/weixinpic/"))
                     {
-                        string fileName = Server.MapPath(tmp);
+                        string fileName = Server.MapPath(GetRelativeFile((string)ViewState["OldPicUrl"]));
                         if (System.IO.File.Exists(fileName))
                         {
                             System.IO.File.Delete(fileName);

@@ -212,7 +212,7 @@ namespace CmsApp20.GARSANORCmsBack
             if (strResult.Contains("errcode")) { Page.ClientScript.RegisterStartupScript(GetType(), "err", "<script>alert('上传图文失败：" + strResult.Replace("\"", "\\\"") + "');</script>"); return; }
             string strMedia_id = wapi.GetJsonValue(strResult, "media_id");
 
-            string jsonResult1 = wapi.PostUrl(@"https://api.weixin.qq.com/cgi-bin/message/mass/sendall?access_token=" + strAccess_token, wapi.CreateNewsJson(strMedia_id));
+            string jsonResult1 = wapi.PostUrl(WxApi.ApiHost + @"/cgi-bin/message/mass/sendall?access_token=" + strAccess_token, wapi.CreateNewsJson(strMedia_id));
             string errcode1 = wapi.GetJsonValue(jsonResult1, "errcode");
             if (errcode1 != "0") { Page.ClientScript.RegisterStartupScript(GetType(), "err", "<script>alert('群发失败：" + jsonResult1.Replace("\"", "\\\"") + "');</script>");SystemError.CreateErrorLog(jsonResult1); return; }
             else { Page.ClientScript.RegisterStartupScript(GetType(), "OK", "<script>alert('群发成功!');</script>"); if (strSel != "") { strSel = strSel.Substring(0, 2) + "2"; } }

@@ -149,7 +149,7 @@ namespace CmsApp20.GARSANORCmsBack
             }
 
             string txt = Tmplt.Value.Replace("&lt;", "<").Replace("&gt;", ">");
-            string result = Api1.PostUrl("https://api.weixin.qq.com/cgi-bin/message/mass/sendall?access_token=" +
+            string result = Api1.PostUrl(WxApi.ApiHost + "/cgi-bin/message/mass/sendall?access_token=" +
                                tmp, Api1.CreateTextJson(txt));
 
             string errmsg = Api1.GetJsonValue(result, "errcode");

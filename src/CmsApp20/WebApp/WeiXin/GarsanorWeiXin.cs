@@ -140,10 +140,10 @@ namespace CmsApp20.WebApp.WeiXin
                     int j = 0;
                     string subtemp = "";
                     int i = 0;
-                    for (; i < strTemp2.Length / 6; i++)
+                    for (; i < strTemp2.Length / 5; i++)
                     {
-                        j = i * 6;
-                        subtemp += sTextTpl2sub.Replace("{5}", strTemp2[j + 2]).Replace("{6}", strTemp2[j + 3]).Replace("{7}", strTemp2[j + 4]).Replace("{8}", strTemp2[j + 5]);
+                        j = i * 5;
+                        subtemp += sTextTpl2sub.Replace("{5}", strTemp2[j + 1]).Replace("{6}", strTemp2[j + 2]).Replace("{7}", strTemp2[j + 3]).Replace("{8}", strTemp2[j + 4]);
                     }
                     req = sTextTpl2.Replace("{4}", i.ToString()).Replace("{5}", subtemp);
                     context.Response.Write(req);

@@ -1,0 +1,194 @@
+// The WeChat official account: the message endpoint /WebApp/WeiXin/WeiXin.ashx (as the WeChat server calls it,
+// signed with the token of Web.config), the admin pages that set its replies and menu, and the mass messages sent
+// through the WeChat API stand-in (stubs/Servers/WeixinApi.cs, which appends each send to run/weixin-mass.log).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Web.Security;
+using Xunit;
+
+public class WeixinTests
+{
+    const string Endpoint = "/WebApp/WeiXin/WeiXin.ashx";
+
+    static string Signed(string query)
+    {
+        string[] parts = { "weixintoken", "1700000000", "4711" };
+        Array.Sort(parts, StringComparer.Ordinal);
+        string sig = FormsAuthentication.HashPasswordForStoringInConfigFile(string.Join("", parts), "sha1").ToLower();
+        return Endpoint + "?signature=" + sig + "&timestamp=1700000000&nonce=4711" + query;
+    }
+
+    // What the WeChat server posts for a follower's message or event; returns the reply the site writes.
+    static string Message(string type, string inner)
+    {
+        string xml = "<xml><ToUserName>gh_site</ToUserName><FromUserName>fan1</FromUserName><CreateTime>1700000000</CreateTime>"
+            + "<MsgType>" + type + "</MsgType>" + inner + "</xml>";
+        using (var client = new HttpClient())
+            return client.PostAsync(Browser.Root + Signed(""), new StringContent(xml, Encoding.UTF8, "text/xml")).Result.Content.ReadAsStringAsync().Result;
+    }
+
+    static string Text(string word)
+    {
+        return Message("text", "<Content>" + word + "</Content>");
+    }
+
+    static string Unique(string prefix)
+    {
+        return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+    }
+
+    [Fact]
+    public void EndpointAnswersASignedCheckAndRefusesABadSignature()
+    {
+        var b = new Browser();
+        Assert.Equal("echo123", b.Get(Signed("&echostr=echo123")));
+        Assert.DoesNotContain("echo123", b.Get(Endpoint + "?signature=0123abcd&timestamp=1700000000&nonce=4711&echostr=echo123"));
+    }
+
+    [Fact]
+    public void FollowerGetsTheWelcomeSetByTheAdmin()
+    {
+        var b = Site.Admin();
+        string welcome = Unique("欢迎");
+        b.Get("/GARSANORCmsBack/WeixinBackAuto.aspx");
+        b.Get("/GARSANORCmsBack/WeixinAuto.aspx?t=1");
+        b.PostBack(new Dictionary<string, string> { { "Tmplt", welcome }, { "BtnSave", "保存" } });
+        Assert.Contains("alert('修改成功！')", b.Html);
+        string reply = Message("event", "<Event>subscribe</Event><EventKey></EventKey>");
+        Assert.Contains("<MsgType><![CDATA[text]]></MsgType><Content><![CDATA[" + welcome, reply);
+        Assert.Contains("<ToUserName><![CDATA[fan1]]></ToUserName>", reply);
+    }
+
+    [Fact]
+    public void UnknownWordGetsTheDefaultReplyWhileSwitchedOn()
+    {
+        var b = Site.Admin();
+        string dflt = Unique("默认");
+        b.Get("/GARSANORCmsBack/WeixinBackAuto.aspx");
+        b.PostBack(new Dictionary<string, string> { { "DefaulteOn", "1" }, { "BtnSaveDfltOn", "保存" } });
+        b.Get("/GARSANORCmsBack/WeixinAuto.aspx?t=2");
+        b.PostBack(new Dictionary<string, string> { { "Tmplt", dflt }, { "BtnSave", "保存" } });
+        Assert.Contains("[CDATA[" + dflt, Text(Unique("word")));
+
+        b.Get("/GARSANORCmsBack/WeixinBackAuto.aspx");
+        b.PostBack(new Dictionary<string, string> { { "DefaulteOn", "0" }, { "BtnSaveDfltOn", "保存" } });
+        Assert.Equal("", Text(Unique("word")));
+        b.PostBack(new Dictionary<string, string> { { "DefaulteOn", "1" }, { "BtnSaveDfltOn", "保存" } });
+    }
+
+    [Fact]
+    public void AdminAddsEditsSwitchesOffAndDeletesATextKeyword()
+    {
+        var b = Site.Admin();
+        string key = Unique("k"), key2 = Unique("k");
+        b.Get("/GARSANORCmsBack/WeixinNewKeyTxt.aspx?K=" + key + "&C=true");
+        b.PostBack(new Dictionary<string, string> { { "EffN", "on" }, { "Tmplt", "回复一" }, { "BtnSave", "保存" } });
+        Assert.Contains("location='WeixinBackAuto.aspx'", b.Html);
+        Assert.Contains("<Content><![CDATA[回复一]]></Content>", Text(key));
+
+        b.Get("/GARSANORCmsBack/WeixinNewKeyTxt.aspx?K=" + key + "&C=true");
+        b.PostBack(new Dictionary<string, string> { { "EffN", "on" }, { "Tmplt", "又一个" }, { "BtnSave", "保存" } });
+        Assert.Contains("alert('关键字已重复！')", b.Html);
+
+        b.Get("/GARSANORCmsBack/WeixinModiKeyTxt.aspx?K=" + key);
+        b.PostBack(new Dictionary<string, string> { { "Key", key2 }, { "EffN", "on" }, { "Tmplt", "回复二" }, { "BtnSave", "保存" } });
+        Assert.Contains("<Content><![CDATA[回复二]]></Content>", Text(key2));
+        Assert.DoesNotContain("回复", Text(key));
+
+        Assert.Contains("已设置为无效", b.Get("/GARSANORCmsBack/WeixinAjaxKeyEff1.aspx?K=" + key2 + "&C=false"));
+        Assert.DoesNotContain("回复二", Text(key2));
+
+        b.Get("/GARSANORCmsBack/WeixinDelKey.aspx?K=" + key2 + "&t=1");
+        Assert.Contains("alert('删除成功！')", b.Html);
+        Assert.Equal(0L, Site.Scalar("select count(*) from QH_WeixinAuto where [key]=@p0", key2));
+    }
+
+    [Fact]
+    public void AdminAddsEditsAndDeletesARichKeyword()
+    {
+        var b = Site.Admin();
+        string key = Unique("tw"), key2 = Unique("tw");
+        b.Get("/GARSANORCmsBack/WeixinNewKeyTW.aspx?K=" + key + "&C=true");
+        string item = "[{\"title\":\"关于我们\",\"Des\":\"公司简介\",\"Pic\":\"http://127.0.0.1/images/WeixinPic.jpg\",\"Url\":\"http://127.0.0.1/m/about/\",\"Eff\":1,\"type\":0,\"id\":1}]";
+        b.PostBack(new Dictionary<string, string> { { "EffN", "on" }, { "HdnJson", item }, { "BtnSave", "保存" } });
+        Assert.Contains("location='WeixinBackAuto.aspx'", b.Html);
+        Assert.Contains("<MsgType><![CDATA[news]]></MsgType><ArticleCount>1</ArticleCount><Articles><item><Title><![CDATA[关于我们]]></Title>", Text(key));
+
+        b.Get("/GARSANORCmsBack/WeixinModiKeyTW.aspx?K=" + key);
+        b.PostBack(new Dictionary<string, string> { { "Key", key2 }, { "EffN", "on" }, { "EffNOld", "on" }, { "BtnSave", "保存" } });
+        Assert.Contains("alert('保存成功')", b.Html);
+        object id = Site.Scalar("select id from QH_WeixinAuto where [key]=@p0", key2);
+        b.Get("/GARSANORCmsBack/WeixinKeyTWEdit.aspx?id=" + id + "&K=" + key2);
+        b.Upload(new Dictionary<string, string> { { "title", "新标题" }, { "PicUrl", "" }, { "EffN", "on" }, { "BtnSave", "保存" } }, "myFile", "p.jpg", new byte[] { 1, 2, 3 });
+        string pic = (string)Site.Scalar("select PicUrl from QH_WeixinAuto where id=@p0", id);
+        string file = Path.Combine(Site.Root, "web", pic.Substring(pic.IndexOf("weixinpic/")));
+        Assert.True(File.Exists(file));
+        Assert.Contains("<Title><![CDATA[新标题]]></Title><Description><![CDATA[公司简介]]></Description><PicUrl><![CDATA[" + pic, Text(key2));
+
+        b.Get("/GARSANORCmsBack/WeixinDelKey.aspx?K=" + key2 + "&t=0");
+        Assert.Contains("alert('删除成功！')", b.Html);
+        Assert.False(File.Exists(file));
+        Assert.Equal(0L, Site.Scalar("select count(*) from QH_WeixinAuto where [key]=@p0", key2));
+    }
+
+    [Fact]
+    public void AdminBuildsTheMenuAndAClickGetsItsReply()
+    {
+        var b = Site.Admin();
+        string top = Unique("菜单"), item = Unique("产品");
+        b.Get("/GARSANORCmsBack/WeixinFuwuMenu.aspx");
+        b.PostBack(new Dictionary<string, string> { { "HdSaveN", "0|-1|0" }, { "CkN", "on" }, { "TOrN", "1" }, { "TNmN", top }, { "BSaveN", "" } });
+        Assert.Contains("alert('添加成功！')", b.Html);
+        Assert.Contains("value='" + top + "'", b.Html);
+
+        b.Get("/GARSANORCmsBack/WeixinFuwuSet.aspx");
+        Assert.Contains("var oJsonMenu=", b.Html);
+        b.Post("/GARSANORCmsBack/WeixinMenuAjax.aspx?Type=SaveNewMenu", new Dictionary<string, string>
+            { { "class", "1" }, { "Order", "2" }, { "Title", item }, { "Type", "2" }, { "Content", "产品介绍" } });
+        Assert.Contains("\"title\":\"" + item + "\"", b.Html);
+        string clickKey = (string)Site.Scalar("select clickKey from QH_WeixinMenu where title=@p0", item);
+        Assert.Contains("<Content><![CDATA[产品介绍", Message("event", "<Event>CLICK</Event><EventKey>" + clickKey + "</EventKey>"));
+    }
+
+    [Fact]
+    public void PublishingTheMenuOnAnUnlicensedSiteIsRefused()
+    {
+        var b = Site.Admin();
+        b.Get("/GARSANORCmsBack/WeixinCreateMenu.aspx");
+        b.PostBack(new Dictionary<string, string> { { "AppId", "wxapp" }, { "AppSecret", "secret" }, { "BtnWeixinMenuCreate", "发布菜单" } });
+        Assert.Contains("alert('网站未授权，需授权后才能创建菜单。')", b.Html);
+        b.Get("/GARSANORCmsBack/WeixinFuwuMenu.aspx");
+        b.PostBack(new Dictionary<string, string> { { "BtnWeixinMenuCreate", "发布菜单" } });
+        Assert.Contains("alert('网站未授权，需授权后才能创建或删除菜单。')", b.Html);
+    }
+
+    [Fact]
+    public void AdminComposesEditsSendsAndDeletesAMassMessage()
+    {
+        var b = Site.Admin();
+        string title = Unique("群发"), text = Unique("本周新品");
+        b.Get("/GARSANORCmsBack/WxMassSend.aspx");
+        b.PostBack(new Dictionary<string, string> { { "keyN", title }, { "SelType", "文本" }, { "BtnSave", "添加" } });
+        Assert.Contains("alert('添加成功！')", b.Html);
+        object id = Site.Scalar("select id from QH_WxMassSend where title=@p0 and type='0'", title);
+        Assert.Contains("WxModiMSTxt.aspx?id=" + id + "&title=", b.Html);
+
+        b.Get("/GARSANORCmsBack/WxModiMSTxt.aspx?id=" + id + "&title=" + title + "&state=0");
+        b.PostBack(new Dictionary<string, string> { { "Key", title }, { "Tmplt", text }, { "BtnSave", "保存" } });
+        Assert.Contains("alert('保存成功！')", b.Html);
+        Assert.Equal(text, Site.Scalar("select content from QH_WxMSContent where MID=@p0", id));
+
+        Site.Scalar("update QH_WeixinSet set AppId='wxsite',AppSecret='secret'"); // no page of the code edits the credentials
+        b.PostBack(new Dictionary<string, string> { { "Key", title }, { "Tmplt", text }, { "BtnMS", "群发" } });
+        Assert.Contains("alert('群发成功!')", b.Html);
+        Assert.Contains("{\"filter\":{\"is_to_all\":true},\"text\":{\"content\":\"" + text + "\"},\"msgtype\":\"text\"}",
+            File.ReadAllText(Path.Combine(Site.Root, "run/weixin-mass.log")));
+
+        b.Get("/GARSANORCmsBack/WxMSDel.aspx?id=" + id + "&t=1");
+        Assert.Contains("alert('删除成功！')", b.Html);
+        Assert.Equal(0L, Site.Scalar("select count(*) from QH_WxMassSend where id=@p0", id));
+    }
+}

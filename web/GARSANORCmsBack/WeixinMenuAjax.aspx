@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="CmsApp20.GARSANORCmsBack.WeixinMenuAjax" %>
