@@ -76,7 +76,6 @@ public class WeixinTests
         b.Get("/GARSANORCmsBack/WeixinBackAuto.aspx");
         b.PostBack(new Dictionary<string, string> { { "DefaulteOn", "0" }, { "BtnSaveDfltOn", "保存" } });
         Assert.Equal("", Text(Unique("word")));
-        b.PostBack(new Dictionary<string, string> { { "DefaulteOn", "1" }, { "BtnSaveDfltOn", "保存" } });
     }
 
     [Fact]

@@ -7,7 +7,7 @@ function $(id) { return document.getElementById(id); }
 function Save(n, id) { $('HdSave').value = n + '|' + id; $('BSave1').click(); }
 function Del(id, pid, num) { if (confirm('确定删除？')) { $('HdDel').value = id + '|' + pid + '|' + num; $('BDel').click(); } }
 function AddMenu(n, num, id, pid, order) { $('HdSaveN').value = id + '|' + pid + '|' + num; $('TOrN').value = order; $('New').style.display = ''; }
-function AddTop() { $('HdSaveN').value = '0|-1|0'; $('TOrN').value = <%= strMenu1MaxOrder %>; $('New').style.display = ''; }
+function AddTop() { $('HdSaveN').value = '0|-1|0'; $('TOrN').value = '<%= strMenu1MaxOrder %>'; $('New').style.display = ''; }
 </script></head>
 <body>
 <form id="form1" runat="server">
