@@ -10,6 +10,7 @@ static class Program
     {
         MailServer.Start(2525, "run/mail");
         Program.Http(8092, ShopGateway.Handle);
+        Program.Http(8093, WeixinApi.Handle);
         Thread.Sleep(Timeout.Infinite);
     }
 
