@@ -9,6 +9,9 @@ static class Program
     static void Main()
     {
         Program.Http(8091, NewsFeed.Handle);
+        MailServer.Start(2525, "run/mail");
+        Program.Http(8092, ShopGateway.Handle);
+        Program.Http(8093, WeixinApi.Handle);
         Thread.Sleep(Timeout.Infinite);
     }
 

@@ -77,6 +77,27 @@ public class Browser
         return Html;
     }
 
+    // Posts the current page back as a browser does with its file inputs left empty: an empty part for each.
+    public string PostBackEmptyFiles(IDictionary<string, string> fields, params string[] fileFields)
+    {
+        var form = new MultipartFormDataContent();
+        var values = Hidden(Html);
+        foreach (var f in fields) values[f.Key] = f.Value;
+        foreach (var v in values) form.Add(new StringContent(v.Value ?? ""), v.Key);
+        foreach (var name in fileFields)
+        {
+            var part = new ByteArrayContent(new byte[0]);
+            part.Headers.Add("Content-Disposition", "form-data; name=\"" + name + "\"; filename=\"\"");
+            form.Add(part);
+        }
+        return Read(client.PostAsync(Url, form).Result);
+    }
+
+    public byte[] GetBytes(string path)
+    {
+        return client.GetByteArrayAsync(Absolute(path)).Result;
+    }
+
     // Posts the current page back with files in several file inputs (an input left empty: a file with no name and content).
     public string UploadFiles(IDictionary<string, string> fields, params (string Field, string Name, byte[] Content)[] files)
     {

@@ -11,14 +11,14 @@ using Xunit;
 
 public class SettingsTests
 {
-    internal static Dictionary<string, string> F(params string[] kv)
+    static Dictionary<string, string> F(params string[] kv)
     {
         var d = new Dictionary<string, string>();
         for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
         return d;
     }
 
-    internal static string Uid()
+    static string Uid()
     {
         return Guid.NewGuid().ToString("N").Substring(0, 8);
     }
@@ -113,11 +113,11 @@ public class SettingsTests
         b.Get("/GARSANORCmsBack/UpOrderSet.aspx");
         b.PostBack(F("DD_Open", "True", "BtnOpen", "确定"));
         Assert.Equal(true, Site.Scalar("select DDTransOn from QH_SiteInfo"));
-        string appId = "12" + new Random().Next(100000, 999999);
-        b.PostBack(F("DD_Open", "True", "DDTransID", appId, "DDTransKey", Guid.NewGuid().ToString("N"), "DDTransUrl", "http://127.0.0.1/", "BtnSave", "保存"));
+        string appId = "12" + new Random().Next(100000, 999999), url = (string)Site.Scalar("select DDTransUrl from QH_SiteInfo");
+        b.PostBack(F("DD_Open", "True", "DDTransID", appId, "DDTransKey", Guid.NewGuid().ToString("N"), "DDTransUrl", url + "/", "BtnSave", "保存"));
         Assert.Contains("alert('设置成功！')", b.Html);
         Assert.Equal(appId, Site.Scalar("select DDTransID from QH_SiteInfo"));
-        Assert.Equal("http://127.0.0.1", Site.Scalar("select DDTransUrl from QH_SiteInfo"));
+        Assert.Equal(url, Site.Scalar("select DDTransUrl from QH_SiteInfo"));
         b.PostBack(F("DD_Open", "False", "BtnOpen", "确定"));
         Assert.Equal(false, Site.Scalar("select DDTransOn from QH_SiteInfo"));
         Assert.Contains("value=\"" + appId + "\"", b.Html);
@@ -259,20 +259,12 @@ public class SettingsTests
         Assert.Contains(a, b.Html);
         Assert.DoesNotContain(c, b.Html);
     }
-}
 
-// Restoring a backup replaces the whole database, so it runs alone, after the tests that run side by side.
-[CollectionDefinition("Restore", DisableParallelization = true)]
-public class RestoreCollection { }
-
-[Collection("Restore")]
-public class DataRestoreTests
-{
     [Fact]
-    public void BackupIsUploadedRestoredAndServed()
+    public void DatabaseBackupIsUploadedRestoredAndServed()
     {
         var b = Site.Admin();
-        string job = "备份中的职位" + SettingsTests.Uid();
+        string job = "备份中的职位" + Uid();
         string temp = Path.GetTempFileName();
         File.Copy(Path.Combine(Site.Root, "web/App_Data/cms.mdb"), temp, true);
         using (var conn = new SqliteConnection("Data Source=" + temp))
@@ -285,7 +277,7 @@ public class DataRestoreTests
         b.Get("/CmsBack/QH_DataRestore.aspx");
         b.Url = Browser.Root + "/CmsBack/UpForm/UpPdFile.aspx?Type=5"; // the page's upload form posts there, without the page's fields
         b.Html = "";
-        b.Upload(SettingsTests.F(), "MdbFile", "backup.mdb", File.ReadAllBytes(temp));
+        b.Upload(F(), "MdbFile", "backup.mdb", File.ReadAllBytes(temp));
         File.Delete(temp);
         Assert.Contains("完成！", b.Html);
 
@@ -293,7 +285,7 @@ public class DataRestoreTests
         var file = Regex.Match(b.Html, "<span id=\"[^\"]*sFName[^\"]*\">(DB_\\d+Up\\.MDB)</span>.*?__doPostBack\\(&#39;([^&]+)&#39;,&#39;&#39;\\)\">恢复", RegexOptions.Singleline);
         Assert.True(File.Exists(Path.Combine(Site.Root, "web/DBBAK", file.Groups[1].Value)));
         Assert.Equal(0L, Site.Scalar("select count(*) from QH_ZhaoPin where 职位名称=@p0", job));
-        b.PostBack(SettingsTests.F("__EVENTTARGET", file.Groups[2].Value));
+        b.PostBack(F("__EVENTTARGET", file.Groups[2].Value));
         Assert.Contains("alert('覆盖数据库成功')", b.Html);
 
         b.Get("/CmsBack/ResumeManage.aspx");
