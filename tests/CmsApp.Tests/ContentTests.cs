@@ -10,8 +10,6 @@ public class ContentTests
 {
     static readonly byte[] Png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
 
-    static readonly byte[] None = new byte[0]; // the empty file input a browser posts
-
     static string Tag()
     {
         return Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -56,7 +54,7 @@ public class ContentTests
         Assert.Contains("请选择正确的图片", b.Html);
         Assert.Equal(0L, Site.Scalar("select count(*) from QH_News where Title=@p0", "新闻" + t));
 
-        b.Upload(news, "upload1", "none", None);
+        b.PostBackEmptyFiles(news, "upload1");
         Assert.Contains("添加成功", b.Html);
         Assert.Contains("ContentManageNav.aspx?id1=3&id2=4", b.Html);
         long id = (long)Site.Scalar("select id from QH_News where Title=@p0", "新闻" + t);
@@ -64,8 +62,8 @@ public class ContentTests
 
         b.Get("/CmsBack/ModifyNews.aspx?id=" + id + "&ColumnID=4&id1=3&Mdl=2");
         Assert.Contains("value=\"新闻" + t + "\"", b.Html);
-        b.Upload(Form("title", "改" + t, "subtitle", "副", "BriefIntro", "摘要", "LinkUrl", "", "Tags", "", "hits", "5", "access", "1", "Author", "编辑",
-            "addtime", "2026-01-02 10:00:00", "updatetime", "2026-01-03 10:00:00", "no_order", "3", "Fps_ok", "1", "Passed", "on", "BtnSave", "保存"), "upload1", "none", None);
+        b.PostBackEmptyFiles(Form("title", "改" + t, "subtitle", "副", "BriefIntro", "摘要", "LinkUrl", "", "Tags", "", "hits", "5", "access", "1", "Author", "编辑",
+            "addtime", "2026-01-02 10:00:00", "updatetime", "2026-01-03 10:00:00", "no_order", "3", "Fps_ok", "1", "Passed", "on", "BtnSave", "保存"), "upload1");
         Assert.Contains("修改成功", b.Html);
         Assert.Equal("改" + t, Site.Scalar("select Title from QH_News where id=@p0", id));
         Assert.Equal(true, Site.Scalar("select firstPageShow from QH_News where id=@p0", id));
@@ -190,8 +188,8 @@ public class ContentTests
         string size = Regex.Match(b.Html, "\\$\\('FSize'\\).value='([^']*)'").Groups[1].Value;
 
         b.Get("/CmsBack/QH_AddDownload.aspx?ColumnID=9&id1=9&Mdl=4");
-        b.Upload(Form("HdnValue", Values("下载" + t, "管理员", "0", "2026-01-02 10:00:00", "2026-01-02 10:00:00", "0", "0", size, file, "1"),
-            "BriefIntro", "", "Tags", "", "BtnSave", "保存"), "upload1", "none", None);
+        b.PostBackEmptyFiles(Form("HdnValue", Values("下载" + t, "管理员", "0", "2026-01-02 10:00:00", "2026-01-02 10:00:00", "0", "0", size, file, "1"),
+            "BriefIntro", "", "Tags", "", "BtnSave", "保存"), "upload1");
         Assert.Contains("添加成功", b.Html);
         long id = (long)Site.Scalar("select id from QH_Download where Title=@p0", "下载" + t);
         Assert.Equal(file, Site.Scalar("select DownloadUrl from QH_Download where id=@p0", id));
@@ -199,8 +197,8 @@ public class ContentTests
 
         b.Get("/CmsBack/QH_ModifyDownload.aspx?id=" + id + "&ColumnID=9&id1=9&Mdl=4");
         Assert.Contains("$(\"Dload\").value='" + file + "'", b.Html);
-        b.Upload(Form("HdnValue", Values("改下载" + t, "管理员", "0", "2026-01-02 10:00:00", "2026-01-06 10:00:00", "0", "1", size, file, "1"),
-            "BriefIntro", "", "Tags", "", "BtnSave", "保存"), "upload1", "none", None);
+        b.PostBackEmptyFiles(Form("HdnValue", Values("改下载" + t, "管理员", "0", "2026-01-02 10:00:00", "2026-01-06 10:00:00", "0", "1", size, file, "1"),
+            "BriefIntro", "", "Tags", "", "BtnSave", "保存"), "upload1");
         Assert.Contains("修改成功", b.Html);
         Assert.Equal("1", Site.Scalar("select DLAccess from QH_Download where id=@p0", id));
 
