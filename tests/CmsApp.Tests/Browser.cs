@@ -2,6 +2,7 @@
 // page back with its hidden fields (__VIEWSTATE, __EVENTVALIDATION, ...) and the given inputs.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -29,22 +30,13 @@ public class Browser
     // Posts the current page back: its hidden fields, then the given fields (a button's name and value fires its click).
     public string PostBack(IDictionary<string, string> fields)
     {
-        var form = new MultipartFormDataContent();
-        var values = Hidden(Html);
-        foreach (var f in fields) values[f.Key] = f.Value;
-        foreach (var v in values) form.Add(new StringContent(v.Value ?? ""), v.Key);
-        return Read(client.PostAsync(Url, form).Result);
+        return UploadFiles(fields);
     }
 
     // Posts the current page back with a file in the given file input.
     public string Upload(IDictionary<string, string> fields, string fileField, string fileName, byte[] content)
     {
-        var form = new MultipartFormDataContent();
-        var values = Hidden(Html);
-        foreach (var f in fields) values[f.Key] = f.Value;
-        foreach (var v in values) form.Add(new StringContent(v.Value ?? ""), v.Key);
-        form.Add(new ByteArrayContent(content), fileField, fileName);
-        return Read(client.PostAsync(Url, form).Result);
+        return UploadFiles(fields, (fileField, fileName, content));
     }
 
     public string Post(string path, IDictionary<string, string> fields)
@@ -80,17 +72,7 @@ public class Browser
     // Posts the current page back as a browser does with its file inputs left empty: an empty part for each.
     public string PostBackEmptyFiles(IDictionary<string, string> fields, params string[] fileFields)
     {
-        var form = new MultipartFormDataContent();
-        var values = Hidden(Html);
-        foreach (var f in fields) values[f.Key] = f.Value;
-        foreach (var v in values) form.Add(new StringContent(v.Value ?? ""), v.Key);
-        foreach (var name in fileFields)
-        {
-            var part = new ByteArrayContent(new byte[0]);
-            part.Headers.Add("Content-Disposition", "form-data; name=\"" + name + "\"; filename=\"\"");
-            form.Add(part);
-        }
-        return Read(client.PostAsync(Url, form).Result);
+        return UploadFiles(fields, fileFields.Select(name => (name, "", new byte[0])).ToArray());
     }
 
     public byte[] GetBytes(string path)
