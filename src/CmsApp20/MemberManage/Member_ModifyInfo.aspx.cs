@@ -156,7 +156,8 @@ namespace CmsApp20.MemberManage
         }
         private void GetValue()
         {
-            strUserName = UserName = (string)ViewState["UserName"];
+            strUserName = (string)ViewState["UserName"];
+            UserName = UserName1.Value.Trim();
             Sex = Sex1.Value;
             Email = Email1.Value.Trim();
             HomePage = HomePage1.Value.Trim();
