@@ -3,6 +3,7 @@
 // template lists and the custom-field list.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -25,23 +26,35 @@ public class ContentShellTests
         Assert.Contains("mainFrame.src=\"NewsManage.aspx?id=4&id1=3&id2=4&Mdl=2", b.Html);
     }
 
+    // The column list links each column's page layout (PageSet) and the custom template ColumnEdit made for it (CustomTmplt).
     [Fact]
-    public void ColumnListAndTreeShowANewColumn()
+    public void ColumnListAndTreeShowANewColumnWhoseCustomTemplateIsEdited()
     {
-        string name = "栏目" + Guid.NewGuid().ToString("N").Substring(0, 6);
-        Site.Scalar("insert into QH_Column(ColumnName,ParentID,depth,Order1,[Module],ListContent,IsShow) values(@p0,'3','1','9','2','0','1')", name);
+        string name = "栏目" + Guid.NewGuid().ToString("N").Substring(0, 6), file = "News_" + name.Substring(2) + ".aspx";
+        string path = Path.Combine(Site.Root, "web/template/default", file);
+        File.WriteAllText(path, "旧模板");
+        Site.Scalar("insert into QH_Column(ColumnName,ParentID,depth,Order1,[Module],ListContent,IsShow,TemplateName) values(@p0,'3','1','9','2','0','1',@p1)", name, file);
         string id = Convert.ToString(Site.Scalar("select id from QH_Column where ColumnName=@p0", name));
         try
         {
             var b = Site.Admin();
             b.Get("/CmsBack/column.aspx");
-            Assert.Contains(name + " <a href=\"ColumnEdit.aspx?id=" + id + "\">", b.Html);
+            var links = Regex.Match(b.Html, name + " <a href=\"ColumnEdit.aspx\\?id=" + id + "\">修改</a> <a href=\"([^\"]+)\">页面设置</a> <a href=\"([^\"]+)\">列表模板</a>");
+            Assert.True(links.Success);
+            b.Get("/CmsBack/" + links.Groups[1].Value);
+            Assert.Matches("id=\"UpMdl\"[^>]*>\\s*<option[^>]*>单页</option>\\s*<option selected=\"selected\"[^>]*>新闻</option>", b.Html);
+            b.Get("/CmsBack/" + links.Groups[2].Value);
+            Assert.Contains("新闻中心>>" + name, b.Html);
+            Assert.Contains(">旧模板</textarea>", b.Html);
+            b.PostBack(new Dictionary<string, string> { { "Tmplt", "新模板" }, { "BtnSave", "保存" } });
+            Assert.Equal("新模板", File.ReadAllText(path));
             b.Get("/CmsBack/Left_ContentNew.aspx");
             Assert.Contains("href=\"ContentManageNav.aspx?id1=3&id2=" + id + "&Mdl=2\" target=\"Nav-frame\">" + name, b.Html);
         }
         finally
         {
             Site.Scalar("delete from QH_Column where id=@p0", id);
+            File.Delete(path);
         }
     }
 

@@ -63,11 +63,13 @@ public class MemberAdminTests
     }
 
     [Fact]
-    public void AdminViewsEditsAndLocksAMember()
+    public void AdminFindsAMemberInTheListThenViewsEditsAndLocksHim()
     {
         string name = NewName();
         object id = NewMember(name);
         var b = Site.Admin();
+        b.Get(Dir + "CmsMemberManage.aspx");
+        Assert.Contains("<a href='CmsMemDetail.aspx?ID=" + id + "'>" + name + "</a>", b.Html);
         b.Get(Dir + "CmsMemDetail.aspx?ID=" + id);
         Assert.Contains(name, b.Html);
         Assert.Contains("value=\"甲公司\"", b.Html);

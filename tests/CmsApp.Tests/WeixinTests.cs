@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web.Security;
 using Xunit;
 
@@ -53,8 +54,9 @@ public class WeixinTests
     {
         var b = Site.Admin();
         string welcome = Unique("欢迎");
-        b.Get("/GARSANORCmsBack/WeixinBackAuto.aspx");
-        b.Get("/GARSANORCmsBack/WeixinAuto.aspx?t=1");
+        b.Get("/GARSANORCmsBack/Left_WebAppManage.aspx");
+        b.Get("/GARSANORCmsBack/" + Regex.Match(b.Html, "href=\"([^\"]+)\"[^>]*>自动回复").Groups[1].Value);
+        b.Get("/GARSANORCmsBack/" + Regex.Match(b.Html, "href=\"(WeixinAuto.aspx\\?t=1)\">编辑").Groups[1].Value);
         b.PostBack(new Dictionary<string, string> { { "Tmplt", welcome }, { "BtnSave", "保存" } });
         Assert.Contains("alert('修改成功！')", b.Html);
         string reply = Message("event", "<Event>subscribe</Event><EventKey></EventKey>");

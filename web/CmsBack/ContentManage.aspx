@@ -3,7 +3,7 @@
 <html>
 <head><meta charset="utf-8" /><title>内容管理</title></head>
 <frameset rows="60,*">
-    <frame name="topFrame" src="../ZennoNo/topframe.aspx" scrolling="no" />
+    <frame name="topFrame" src="../ZennoNo/topframe.aspx?in=content" scrolling="no" />
     <frameset cols="190,*">
         <frame name="menu-frame" src="Left_ContentNew.aspx" />
         <frameset rows="0,*">

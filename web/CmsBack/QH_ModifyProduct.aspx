@@ -31,7 +31,7 @@
     <tr><td>网页标题</td><td><input type="text" id="ctitle" runat="server" /></td></tr>
     <tr><td>关键词</td><td><input type="text" id="keywords" runat="server" /></td></tr>
     <tr><td>描述</td><td><textarea id="description" runat="server"></textarea></td></tr>
-    <tr id="Content" runat="server"><td>介绍</td><td><textarea id="TxtContent" runat="server"></textarea></td></tr>
+    <tr id="Content" runat="server"><td>介绍 <a href="../GARSANORCmsBack/ProductContentFL.aspx">详细分类</a></td><td><textarea id="TxtContent" runat="server"></textarea></td></tr>
     <tr id="MainUE" runat="server" style="display:none"><td id="PCList" runat="server" style="display:none"></td><td><textarea id="TxtContent1" runat="server"></textarea>
         <span style="display:none"><textarea id="UE1" runat="server"></textarea><textarea id="UE2" runat="server"></textarea><textarea id="UE3" runat="server"></textarea><textarea id="UE4" runat="server"></textarea><textarea id="UE5" runat="server"></textarea></span></td></tr>
     <tr id="MobileTr" runat="server"><td>手机版</td><td><table>

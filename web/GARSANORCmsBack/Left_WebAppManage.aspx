@@ -5,7 +5,7 @@
 <body>
 <ul>
     <li><a href="WeixinFuwuSet.aspx" target="mainFrame">公众号设置</a></li>
-    <li><a href="WeixinAuto.aspx" target="mainFrame">自动回复</a></li>
+    <li><a href="WeixinBackAuto.aspx" target="mainFrame">自动回复</a></li>
     <li><a href="WeixinFuwuMenu.aspx" target="mainFrame">自定义菜单</a></li>
     <li><a href="WxMassSend.aspx" target="mainFrame">群发消息</a></li>
     <li><a href="WeixinGuest.aspx" target="mainFrame">粉丝</a></li>

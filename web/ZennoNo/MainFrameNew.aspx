@@ -5,7 +5,8 @@
 <frameset rows="60,*">
     <frame id="topFrame" name="topFrame" runat="server" scrolling="no" />
     <frameset cols="190,*">
-        <frame name="leftFrame" src="UserManage_Left.aspx" />
+        <%-- topframe.aspx in the content manager opens the back office with one of its menus (?left=) --%>
+        <frame name="leftFrame" src="<%= Request.QueryString["left"] == "../CmsBack/Left_Statistics.aspx" || Request.QueryString["left"] == "../GARSANORCmsBack/Left_WebAppManage.aspx" ? Request.QueryString["left"] : "UserManage_Left.aspx" %>" />
         <frame name="mainFrame" src="../CmsBack/ClientNewsFrom95c.aspx" />
     </frameset>
 </frameset>

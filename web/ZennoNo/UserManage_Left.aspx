@@ -18,6 +18,20 @@
     <li><a href="../CmsBack/ZhaoPin_Set.aspx" target="mainFrame">招聘设置</a></li>
     <li><a href="../CmsBack/ResumeManage.aspx" target="mainFrame">简历管理</a></li>
     <li><a href="../CmsBack/QH_DataRestore.aspx" target="mainFrame">数据恢复</a></li>
+    <li><a href="../CmsBack/QH_BannerManage.aspx" target="mainFrame">横幅管理</a></li>
+    <li><a href="../CmsBack/MobileBannerManage.aspx" target="mainFrame">手机横幅</a></li>
+    <li><a href="../CmsBack/QH_AdvertiseManage.aspx" target="mainFrame">广告管理</a></li>
+    <li><a href="../CmsBack/QH_QQManage.aspx" target="mainFrame">在线客服</a></li>
+    <li><a href="../CmsBack/QH_FriendLinkManage.aspx" target="mainFrame">友情链接</a></li>
+    <li><a href="../CmsBack/QH_RelateLinkManage.aspx" target="mainFrame">相关链接</a></li>
+    <li><a href="../GARSANORCmsBack/MultiLLangManage.aspx" target="mainFrame">语言版本</a></li>
+    <li><a href="../GARSANORCmsBack/CmsMemberManage.aspx" target="mainFrame">会员管理</a></li>
+    <li><a href="../GARSANORCmsBack/CmsRegistOption.aspx" target="mainFrame">注册选项</a></li>
+    <li><a href="../GARSANORCmsBack/CmsMemberOption.aspx" target="mainFrame">会员设置</a></li>
+    <li><a href="../GARSANORCmsBack/CmsMemberMessage.aspx" target="mainFrame">会员留言</a></li>
+    <li><a href="../GARSANORCmsBack/CmsMemberMessageSet.aspx" target="mainFrame">会员留言设置</a></li>
+    <li><a href="../GARSANORCmsBack/CmsMemberNews.aspx" target="mainFrame">会员新闻</a></li>
+    <li><a href="../GARSANORCmsBack/CmsOrderManage.aspx" target="mainFrame">订单管理</a></li>
 </ul>
 </body>
 </html>

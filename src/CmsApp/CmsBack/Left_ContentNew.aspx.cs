@@ -17,7 +17,7 @@ namespace CmsApp.CmsBack
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!Commen1.JudgeLogin(this.Page, Bll1.DAL1)) return;
-            dt = Bll1.GetDataTable("select id,ColumnName,ParentID,Order1,[Module] from QH_Column");
+            dt = Bll1.GetDataTable("select id,ColumnName,ParentID,Order1,[Module],depth,TemplateName,DetailTemplate from QH_Column");
             if (dt == null) return;
             dt.Columns.Add("Order", typeof(int), "Convert(Order1, 'System.Int32')");
             StringBuilder sb = new StringBuilder();
