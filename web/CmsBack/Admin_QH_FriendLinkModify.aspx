@@ -16,7 +16,7 @@
 </table>
 <asp:Button ID="BtnSave" runat="server" Text="保存" OnClick="BtnSave_Click" />
 <asp:Button ID="Button2" runat="server" Text="重置" OnClick="Button2_Click" />
-<asp:Button ID="Button1" runat="server" Text="返回" />
+<asp:Button ID="Button1" runat="server" Text="返回" OnClientClick="history.back();return false;" />
 </form>
 </body>
 </html>

@@ -18,7 +18,7 @@
 <tr><td>JS代码</td><td><textarea id="JsCode" runat="server"></textarea></td></tr>
 </table>
 <asp:Button ID="BtnSave" runat="server" Text="保存" OnClick="BtnSave_Click" />
-<asp:Button ID="Button1" runat="server" Text="返回" />
+<asp:Button ID="Button1" runat="server" Text="返回" OnClientClick="history.back();return false;" />
 </form>
 </body>
 </html>

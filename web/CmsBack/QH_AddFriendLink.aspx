@@ -15,7 +15,7 @@
 <tr><td>Logo</td><td><input type="text" id="LogoUrl" runat="server" /><input type="file" id="upload1" runat="server" /></td></tr>
 </table>
 <asp:Button ID="BtnSave" runat="server" Text="保存" OnClick="BtnSave_Click" />
-<asp:Button ID="Button1" runat="server" Text="返回" />
+<asp:Button ID="Button1" runat="server" Text="返回" OnClientClick="history.back();return false;" />
 </form>
 </body>
 </html>

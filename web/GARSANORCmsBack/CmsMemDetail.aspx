@@ -20,7 +20,7 @@
     <p><asp:CheckBox ID="LockUser" runat="server" Text="锁定会员" /></p>
     <asp:Button ID="BtnSave" runat="server" Text="保存" OnClick="BtnSave_Click" />
     <asp:Button ID="BtnReset" runat="server" Text="重置" OnClick="BtnReset_Click" />
-    <asp:Button ID="BtnGenCode" runat="server" Text="返回" />
+    <asp:Button ID="BtnGenCode" runat="server" Text="返回" OnClientClick="history.back();return false;" />
 </form>
 </body>
 </html>

@@ -29,7 +29,7 @@
     </select> <asp:Button ID="Button1" runat="server" Text="修改状态" OnClick="ChangeState_Click" /></p>
     <p>回复：<textarea id="Reply" runat="server"></textarea> <asp:Button ID="Button2" runat="server" Text="保存回复" OnClick="Button2_Click" /></p>
     <asp:Button ID="ButtonDel" runat="server" Text="删除订单" OnClick="ButtonDel_Click" />
-    <asp:Button ID="ButtonReturn" runat="server" Text="返回" />
+    <asp:Button ID="ButtonReturn" runat="server" Text="返回" OnClientClick="history.back();return false;" />
 </form>
 </body>
 </html>

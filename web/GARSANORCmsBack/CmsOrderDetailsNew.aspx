@@ -25,7 +25,7 @@
     </select> <asp:Button ID="Button1" runat="server" Text="修改状态" OnClick="ChangeState_Click" /></p>
     <p>回复：<textarea id="Reply" runat="server"></textarea> <asp:Button ID="Button2" runat="server" Text="保存回复" OnClick="Button2_Click" /></p>
     <span id="DelBtn" runat="server"><asp:Button ID="ButtonDel" runat="server" Text="删除订单" OnClick="ButtonDel_Click" /></span>
-    <asp:Button ID="Button3" runat="server" Text="返回" />
+    <asp:Button ID="Button3" runat="server" Text="返回" OnClientClick="history.back();return false;" />
 </form>
 </body>
 </html>
