@@ -1,5 +1,5 @@
 // Stand-in for the vendor's news server that /CmsBack/ClientNewsFrom95c.aspx reads (appSettings NewsFeedUrl):
-// serves the files under stubs/Servers/NewsFeed/ by their path, e.g. /ClientNews/NewsForSystemInfo.html.
+// serves the files under stubs/Servers/NewsFeed/ by their path: the feed /ClientNews/NewsForSystemInfo.html and the articles it links.
 using System;
 using System.IO;
 using System.Net;
