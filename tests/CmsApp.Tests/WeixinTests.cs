@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web.Security;
 using Xunit;
 
@@ -142,6 +143,11 @@ public class WeixinTests
         b.PostBack(new Dictionary<string, string> { { "HdSaveN", "0|-1|0" }, { "CkN", "on" }, { "TOrN", "1" }, { "TNmN", top }, { "BSaveN", "" } });
         Assert.Contains("alert('添加成功！')", b.Html);
         Assert.Contains("value='" + top + "'", b.Html);
+        Assert.DoesNotContain("checked", Regex.Match(b.Html, "<input[^>]*id=\"CkN\"[^>]*>").Value);
+        string row = Regex.Match(b.Html, "name=\"TNm(\\d+)\"[^>]*value='" + top + "'").Groups[1].Value, top2 = Unique("菜单");
+        b.PostBack(new Dictionary<string, string> { { "Ck" + row, "on" }, { "TOr" + row, "1" }, { "TNm" + row, top2 }, { "BSaveA", "保存选中" } });
+        Assert.Contains("alert('修改成功！')", b.Html);
+        Assert.Contains("value='" + top2 + "'", b.Html);
 
         b.Get("/GARSANORCmsBack/WeixinFuwuSet.aspx");
         Assert.Contains("var oJsonMenu=", b.Html);
@@ -150,6 +156,28 @@ public class WeixinTests
         Assert.Contains("\"title\":\"" + item + "\"", b.Html);
         string clickKey = (string)Site.Scalar("select clickKey from QH_WeixinMenu where title=@p0", item);
         Assert.Contains("<Content><![CDATA[产品介绍", Message("event", "<Event>CLICK</Event><EventKey>" + clickKey + "</EventKey>"));
+    }
+
+    [Fact]
+    public void AdminChangesAndRemovesTheItemsOfARichMenuReply()
+    {
+        var b = Site.Admin();
+        string title = Unique("图文"), menu = Unique("新闻");
+        b.Get("/GARSANORCmsBack/WeixinFuwuSet.aspx");
+        Assert.Contains("SaveTemp('ModifyTemp&id=' + tid)", b.Html);
+        Assert.Contains("Send('DelTemp&id=' + id, '', ShowTemp)", b.Html);
+        const string ajax = "/GARSANORCmsBack/WeixinMenuAjax.aspx?Type=";
+        b.Get(ajax + "ClearTemp");
+        var item = new Dictionary<string, string> { { "Order", "1" }, { "Title", "旧标题" }, { "Descrpt", "说明" }, { "PicUrl", "http://127.0.0.1/images/WeixinPic.jpg" }, { "Url", "http://127.0.0.1/m/" } };
+        string id = b.Post(ajax + "SaveTemp", item).Split('|')[0];
+        string id2 = b.Post(ajax + "SaveTemp", item).Split('|')[6];
+        item["Title"] = title;
+        b.Post(ajax + "ModifyTemp&id=" + id, item);
+        b.Post(ajax + "DelTemp&id=" + id2, new Dictionary<string, string>());
+        b.Post(ajax + "SaveNewMenu", new Dictionary<string, string> { { "class", "1" }, { "Order", "3" }, { "Title", menu }, { "Type", "3" }, { "Content", "" } });
+        string clickKey = (string)Site.Scalar("select clickKey from QH_WeixinMenu where title=@p0", menu);
+        Assert.Contains("<ArticleCount>1</ArticleCount><Articles><item><Title><![CDATA[" + title + "]]>",
+            Message("event", "<Event>CLICK</Event><EventKey>" + clickKey + "</EventKey>"));
     }
 
     [Fact]

@@ -14,7 +14,7 @@ function AddTop() { $('HdSaveN').value = '0|-1|0'; $('TOrN').value = '<%= strMen
     <table>
         <tr><th>选择</th><th>排序</th><th>名称</th><th>操作</th></tr>
         <%= strMenu %>
-        <tr id="New" style="display:none"><td><input type="checkbox" name="CkN" id="CkN" checked="checked" /></td>
+        <tr id="New" style="display:none"><td><input type="checkbox" name="CkN" id="CkN" /></td>
             <td><input type="text" name="TOrN" id="TOrN" maxlength="3" /></td><td><input type="text" name="TNmN" id="TNmN" /></td>
             <td><a href="javascript:$('BSaveN').click()">保存</a></td></tr>
     </table>
