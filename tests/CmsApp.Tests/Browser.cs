@@ -44,6 +44,13 @@ public class Browser
         return Read(client.PostAsync(Absolute(path), new FormUrlEncodedContent(fields)).Result);
     }
 
+    // Submits the page's plain form of the given id as a browser does: its hidden fields, posted to its action.
+    public string Submit(string formId)
+    {
+        string form = Regex.Match(Html, "<form[^>]*id=\"" + formId + "\".*?</form>", RegexOptions.Singleline).Value;
+        return Post(WebUtility.HtmlDecode(Regex.Match(form, "action=\"([^\"]*)\"").Groups[1].Value), Hidden(form));
+    }
+
     static Dictionary<string, string> Hidden(string html)
     {
         var d = new Dictionary<string, string>();

@@ -1,5 +1,5 @@
 // The member area and shop of /MemberManage/: registration with the captcha, login at Landing.aspx, profile, password,
-// members-only news, messages, products, cart, orders, payment through the TenPay gateway stand-in, and the
+// members-only news, messages, products, cart, orders, payment through the TenPay and ChinaBank gateway stand-ins, and the
 // visitor's cookie cart with checkout at orders.aspx.
 extern alias cms;
 using System;
@@ -190,11 +190,12 @@ public class MemberAreaTests
         Assert.Contains("李四光", b.Html);
     }
 
-    // TenPay on, with the merchant's partner id and key, as the admin sets it in Admin_OnlineCashSet; a member's order.
+    // TenPay and ChinaBank on, with the merchant's ids and key, as the admin sets them in Admin_OnlineCashSet; a member's order.
     static string PayableOrder(out Browser b)
     {
         Site.Scalar("delete from PayOnlineSet");
-        Site.Scalar("insert into PayOnlineSet(pay_tenpay,pay_tenpayp,pay_url_tenpay,pay_tenpayo,pay_chinabankon,OnlineOpen) values('1900000109',@p0,@p1,1,0,1)",
+        Site.Scalar("insert into PayOnlineSet(pay_tenpay,pay_tenpayp,pay_url_tenpay,pay_tenpayo,pay_chinabankaccount,pay_chinabankpw,pay_chinabankon,OnlineOpen) "
+            + "values('1900000109',@p0,@p1,1,'20000400',@p0,1,1)",
             PayKey, Browser.Root + "/payReturnUrl.aspx");
         string name;
         b = Member(out name);
@@ -236,6 +237,49 @@ public class MemberAreaTests
         Assert.Equal(2, Convert.ToInt32(Site.Scalar("select sub_State from OrderSheet where sub_number=@p0", number)));
         b.Get("/MemberManage/Member_OrderSheetAll.aspx?State=2");
         Assert.Contains("Member_OrderDetails.aspx?sub_num=" + number, b.Html);
+    }
+
+    // ChinaBank's return of a paid order (status 20), signed as the gateway signs it: MD5 of oid, status, amount, currency and key.
+    static Dictionary<string, string> ChinabankPaid(string number, string key)
+    {
+        string oid = number + "-ab12";
+        return new Dictionary<string, string> { { "v_oid", oid }, { "v_pstatus", "20" }, { "v_amount", "88" }, { "v_moneytype", "CNY" },
+            { "v_md5str", BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(oid + "20" + "88" + "CNY" + key))).Replace("-", "") } };
+    }
+
+    [Fact]
+    public void ChinabankPaymentGoesToTheGatewayAndReturnsUnpaid()
+    {
+        Browser b;
+        string number = PayableOrder(out b);
+        b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + number);
+        b.Submit("chinabank");
+        Assert.Contains("/MemberManage/chinabank_Receive.aspx?v_oid=" + number + "-", b.Url);
+        Assert.Contains("订单 " + number + " 未付款", b.Html);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("select sub_State from OrderSheet where sub_number=@p0", number)));
+    }
+
+    [Fact]
+    public void BadlySignedChinabankReturnIsRefused()
+    {
+        Browser b;
+        string number = PayableOrder(out b);
+        b.Post("/MemberManage/chinabank_Receive.aspx", ChinabankPaid(number, "not-the-key"));
+        Assert.Contains("认证签名失败", b.Html);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("select sub_State from OrderSheet where sub_number=@p0", number)));
+    }
+
+    [Fact]
+    public void SignedPaidChinabankReturnMarksTheOrderPaid()
+    {
+        Browser b;
+        string number = PayableOrder(out b);
+        b.Post("/MemberManage/chinabank_Receive.aspx", ChinabankPaid(number, PayKey));
+        Assert.Contains("订单 " + number + " 付款成功", b.Html);
+        Assert.Equal(2, Convert.ToInt32(Site.Scalar("select sub_State from OrderSheet where sub_number=@p0", number)));
+        b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + number);
+        Assert.Contains("状态：已付款", b.Html);
+        Assert.Contains("<tr id=\"pay\" style=\"display:none;\">", b.Html);
     }
 
     [Fact]

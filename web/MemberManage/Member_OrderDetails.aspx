@@ -34,7 +34,7 @@
         </tr>
     </table>
 </form>
-<form id="chinabank" method="post" action="https://pay3.chinabank.com.cn/PayGate">
+<form id="chinabank" method="post" action="<%= System.Configuration.ConfigurationManager.AppSettings["ChinabankGateUrl"] ?? "https://pay3.chinabank.com.cn/PayGate" %>">
     <input type="hidden" name="v_mid" value="<%= v_mid %>" />
     <input type="hidden" name="v_oid" value="<%= v_oid %>" />
     <input type="hidden" name="v_amount" value="<%= v_amount %>" />
