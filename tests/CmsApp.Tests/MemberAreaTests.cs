@@ -254,7 +254,7 @@ public class MemberAreaTests
         string number = PayableOrder(out b);
         b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + number);
         b.Submit("chinabank");
-        Assert.Contains("/MemberManage/chinabank_Receive.aspx?v_oid=" + number + "-", b.Url);
+        Assert.StartsWith(Browser.Root + "/MemberManage/chinabank_Receive.aspx?v_oid=" + number + "-", b.Url);
         Assert.Contains("订单 " + number + " 未付款", b.Html);
         Assert.Equal(0, Convert.ToInt32(Site.Scalar("select sub_State from OrderSheet where sub_number=@p0", number)));
     }
