@@ -107,6 +107,22 @@ public class StructureTests
     }
 
     [Fact]
+    public void BannerPagesKeepBothTypesAfterAResetOrARefusedFile()
+    {
+        var b = Site.Admin();
+        b.Get("/CmsBack/QH_AddBanner.aspx");
+        b.Upload(new Dictionary<string, string> { { "BnrMode", "1" }, { "no_order", "1" }, { "BtnSave", "保存" } }, "Flash", "a.txt", Png);
+        Assert.Contains("请选择正确的Flash文件", b.Html);
+        Assert.Contains("<option selected=\"selected\" value=\"1\">Flash</option>", b.Html);
+        string id = Id("insert into QH_BannerImg(Belongs,Title,ImgUrl,no_order,type) values(',0,','重置横幅','','1','0'); select last_insert_rowid()");
+        b.Get("/CmsBack/QH_ModifyBanner.aspx?id=" + id);
+        Assert.Contains("<option value=\"1\">Flash</option>", b.Html);
+        b.PostBack(new Dictionary<string, string> { { "BtnReset", "重置" } });
+        Assert.Equal(HttpStatusCode.OK, b.Status);
+        Assert.Contains("<option selected=\"selected\" value=\"0\">图片</option>", b.Html);
+    }
+
+    [Fact]
     public void AdminEditsAMobileBanner()
     {
         var b = Site.Admin();

@@ -70,7 +70,6 @@ namespace CmsApp20.CmsBack
             if (chMode.Length == 1)
             {
                 BnrMode.SelectedIndex = 1;
-                BnrMode.DataBind();
                 title.Style.Add("display", "none");
                 Img1.Style.Add("display", "none");
                 LinkUrl.Style.Add("display", "none");

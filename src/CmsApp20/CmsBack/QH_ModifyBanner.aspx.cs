@@ -79,7 +79,6 @@ namespace CmsApp20.CmsBack
 
                 no_order.Value = astrBnr[5];
                 BnrMode.Disabled = true;
-                BnrMode.DataBind();
                 chMode = astrBnr[6] == "0" ? new char[] { '1', '3' } : new char[] { '2' };
                 this.ViewState["BnrMode"] = astrBnr[6];
                 ColumnDataBind();
