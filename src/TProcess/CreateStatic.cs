@@ -32,7 +32,7 @@ namespace TProcess
 
         /// <summary>Module code, table, folder of the detail pages, condition of the items shown in lists.</summary>
         private static readonly string[,] Details = {
-            { "2", "QH_News", "NewsDetails", "" },
+            { "2", "QH_News", "NewsDetails", " and TitleNews=true" },
             { "3", "QH_Product", "ProductDetails", " and Passed=true" },
             { "4", "QH_Download", "DownloadDetails", "" },
             { "5", "QH_Img", "PictureDetails", " and Passed=true" } };

@@ -116,8 +116,9 @@ public class TemplateTests
     public void CreateDetailsWritesTheNewsPageAndTheHomePage()
     {
         string title = "新闻" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        Site.Scalar("insert into QH_News (ColumnID,Title,Content,AddDate) values ('4',@p0,'正文',datetime('now'))", title);
+        Site.Scalar("insert into QH_News (ColumnID,Title,Content,AddDate,TitleNews) values ('4',@p0,'正文',datetime('now'),1)", title);
         object id = Site.Scalar("select id from QH_News where Title=@p0", title);
+        Site.Scalar("insert into QH_News (ColumnID,Title,Content,AddDate,TitleNews) values ('4',@p0,'正文',datetime('now'),0)", "未发布" + title);
         var b = Site.Admin();
         b.Get("/CmsBack/CreateDetails.aspx?id=" + id + "&Mdl=2&ColumnID=4");
         Assert.Contains("alert('生成成功！')", b.Html);
@@ -125,7 +126,9 @@ public class TemplateTests
         string page = File.ReadAllText(WebFile("NewsDetails/NewsDetails_" + id + ".html"));
         Assert.Contains("<h1>" + title + "</h1>", page);
         Assert.Contains(siteTitle, page);
-        Assert.Contains(">" + title + "</a>", File.ReadAllText(WebFile("index.html")));
+        string home = File.ReadAllText(WebFile("index.html"));
+        Assert.Contains(">" + title + "</a>", home);
+        Assert.DoesNotContain("未发布" + title, home);
     }
 
     [Fact]
