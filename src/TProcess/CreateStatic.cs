@@ -122,8 +122,9 @@ namespace TProcess
                 html = html.Replace("[GALVEBEX:SiteTitle]", site[0]).Replace("[GALVEBEX:SiteDescription]", site[1])
                     .Replace("[GALVEBEX:SiteKeyword]", site[2]).Replace("[GALVEBEX:GARSANORLink]", site[3])
                     .Replace("[GALVEBEX:Favicon]", siteUrl + "favicon.ico")
-                    .Replace("[GALVEBEX:JSStatistic]", "<script>new Image().src='" + siteUrl + "AjaxStatistics1.aspx?Dtl=" + (row == null ? "0" : "1")
-                        + "&PUrl='+encodeURIComponent(location.href)+'&Ref='+encodeURIComponent(document.referrer);</script>");
+                    .Replace("[GALVEBEX:JSStatistic]", "<script>var uv=document.cookie.indexOf('StatUV=1')<0?1:0,d=new Date();d.setHours(24,0,0,0);document.cookie='StatUV=1;path=/;expires='+d.toUTCString();"
+                        + "new Image().src='" + siteUrl + "AjaxStatistics1.aspx?Dtl=" + (row == null ? "0" : "1")
+                        + "&uv='+uv+'&PUrl='+encodeURIComponent(location.href)+'&Ref='+encodeURIComponent(document.referrer);</script>");
                 string link = siteUrl + (prefix == "" ? "" : prefix + "/");
                 html = FillList(html, link);
                 html = FillTag(html, "[GALVEBEX:loopLanmu ", "select * from QH_Column where IDMark=@m", link);

@@ -132,6 +132,17 @@ public class TemplateTests
     }
 
     [Fact]
+    public void GeneratedPagesCountTheFirstVisitOfTheDayAsAVisitor()
+    {
+        Site.Admin().Get("/CmsBack/CreateDetails.aspx?id=0&Mdl=2&ColumnID=4");
+        string script = Regex.Match(File.ReadAllText(WebFile("index.html")), "<script>((?!</script>).)*AjaxStatistics1.*?</script>").Value;
+        Assert.Matches("document.cookie.indexOf\\('StatUV=1'\\)<0\\?1:0.*document.cookie='StatUV=1;path=/;expires=", script);
+        string url = "http://www.example.com/" + Guid.NewGuid().ToString("N") + ".html";
+        new Browser().Get(Regex.Match(script, "src='([^']*&uv=)'\\+uv\\+'&PUrl=").Groups[1].Value + "1&PUrl=" + Uri.EscapeDataString(url));
+        Assert.Equal("1", Site.Scalar("select IsUV from QH_Statistics where CUrl=@p0", url));
+    }
+
+    [Fact]
     public void TMCreateMsgMobileWritesTheMobileMessagePage()
     {
         var b = Site.Admin();
