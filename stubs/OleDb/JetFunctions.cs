@@ -34,7 +34,7 @@ namespace System.Data.OleDb
             return s == "1" || s == "-1" || s == "true" || s == "on" || s == "yes";
         }
 
-        // A .NET value as SQLite stores it: bool 1/0, DateTime as text, decimal as a number, null as NULL.
+        // A .NET value as SQLite stores it: bool -1/0 (Jet's Yes/No), DateTime as text, decimal as a number, null as NULL.
         public static object ToSqlite(object v, OleDbType? type)
         {
             string s = v as string;
@@ -44,7 +44,7 @@ namespace System.Data.OleDb
             if (s != null && (type == OleDbType.Currency || type == OleDbType.Double || type == OleDbType.Decimal)
                 && decimal.TryParse(s, NumberStyles.Number, CultureInfo.InvariantCulture, out m)) v = m;
             if (v == null) return DBNull.Value;
-            if (v is bool) return (bool)v ? 1 : 0;
+            if (v is bool) return (bool)v ? -1 : 0;
             if (v is DateTime) return ((DateTime)v).ToString(DateFormat, CultureInfo.InvariantCulture);
             if (v is decimal) return (double)(decimal)v;
             return v;

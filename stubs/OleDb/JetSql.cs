@@ -2,7 +2,8 @@
 // Handled here: @name / ? placeholders (renamed @p1.. in order of first use, a repeated @name is one parameter),
 // #date# literals, "delete * from", IsNull(x), a lone reserved word in parentheses (CLNG(order)), TOP n (also in
 // subqueries and UNION branches), ORDER BY inside UNION branches, and "update (select top n * from T) a set a.x=..".
-// Format, Switch, CLng, CInt, DateDiff and Now are SQL functions (JetFunctions.cs); IIf, True/False are native.
+// True is -1 and IsNull(x) gives -1 or 0, as Jet's Yes is -1 (the Yes/No columns hold -1 or 0, see OleDbConnection.cs).
+// Format, Switch, CLng, CInt, DateDiff and Now are SQL functions (JetFunctions.cs); IIf and False are native.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -51,9 +52,10 @@ namespace System.Data.OleDb
                 {
                     int open = NextIndex(src, i);
                     t[i] = "";
-                    t[open] = "((";
+                    t[open] = "-((";
                     t[Matching(src, open)] = ") IS NULL)";
                 }
+                else if (Is(s, "true")) t[i] = "-1";
                 else if (Is(s, "order") && Prev(src, i) == "(" && Next(src, i) == ")") t[i] = "\"" + s + "\"";
                 else if (Is(s, "delete") && Next(src, i) == "*") t[NextIndex(src, i)] = "";
                 else if (alias != null && Is(s, alias) && Next(src, i) == ".") t[i] = t[NextIndex(src, i)] = "";

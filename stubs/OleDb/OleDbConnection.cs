@@ -1,7 +1,9 @@
 // Stand-in for System.Data.OleDb over SQLite (Mono.Data.Sqlite): the connection. Of the connection string only
 // "Data Source" is used; |DataDirectory| in it is the AppDomain's DataDirectory. A database file that does not exist
 // is made by running schema.sql from the same folder. On the first open of a file in the process, triggers are added
-// that keep every YESNO column at 0 or 1, as Jet's Yes/No type turns any value it is given into a boolean.
+// that keep every YESNO column at -1 (Yes, as in Jet, so that Yes sorts before No) or 0, as Jet's Yes/No type turns
+// any value it is given into a boolean; the rows already there (such as the seed's) are brought to the same values,
+// and the triggers of an older stand-in are replaced.
 using System.Collections.Generic;
 using System.Data.Common;
 using System.IO;
@@ -122,13 +124,15 @@ namespace System.Data.OleDb
                         if (string.Equals(r["type"].ToString(), "YESNO", StringComparison.OrdinalIgnoreCase)) columns.Add("\"" + r["name"] + "\"");
                 if (columns.Count == 0) continue;
                 string set = string.Join(",", columns.ConvertAll(c => c + "=CASE WHEN NEW." + c + " IN (1,-1) OR lower(trim(NEW." + c
-                    + ")) IN ('true','on','yes','-1','1') THEN 1 ELSE 0 END"));
+                    + ")) IN ('true','on','yes','-1','1') THEN -1 ELSE 0 END"));
                 string body = " ON \"" + table + "\" BEGIN UPDATE \"" + table + "\" SET " + set + " WHERE rowid=NEW.rowid; END;\n";
+                sql.Append("DROP TRIGGER IF EXISTS \"" + table + "_yesno_insert\"; DROP TRIGGER IF EXISTS \"" + table + "_yesno_update\";\n");
+                sql.Append("UPDATE \"" + table + "\" SET " + set.Replace("NEW.", "") + ";\n");
                 sql.Append("CREATE TRIGGER IF NOT EXISTS \"" + table + "_yesno_insert\" AFTER INSERT" + body);
                 sql.Append("CREATE TRIGGER IF NOT EXISTS \"" + table + "_yesno_update\" AFTER UPDATE OF " + string.Join(",", columns) + body);
             }
             if (sql.Length == 0) return;
-            using (var cmd = new SqliteCommand(sql.ToString(), conn)) cmd.ExecuteNonQuery();
+            using (var cmd = new SqliteCommand("BEGIN;" + sql + "COMMIT;", conn)) cmd.ExecuteNonQuery();
         }
     }
 }

@@ -82,8 +82,8 @@ public class ContentShellTests
     [Fact]
     public void TemplateDetailReturnsToTheTemplateLists()
     {
-        string pc = Convert.ToString(Site.Scalar("select id from TemplateInfo where IsUsed=1 and IsMobile=0"));
-        string mobile = Convert.ToString(Site.Scalar("select id from TemplateInfo where IsUsed=1 and IsMobile=1"));
+        string pc = Convert.ToString(Site.Scalar("select id from TemplateInfo where IsUsed=-1 and IsMobile=0"));
+        string mobile = Convert.ToString(Site.Scalar("select id from TemplateInfo where IsUsed=-1 and IsMobile=-1"));
         var b = Site.Admin();
         b.Get("/CmsBack/TemplateDetail.aspx?ID=" + pc + "&UsedID=" + pc);
         b.PostBack(new Dictionary<string, string> { { "Button1", "返回" } });

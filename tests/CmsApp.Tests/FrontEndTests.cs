@@ -113,6 +113,15 @@ public class FrontEndTests
     }
 
     [Fact]
+    public void SearchListsPinnedNewsFirst()
+    {
+        string t = Tag();
+        object pinned = Site.Scalar("insert into QH_News(ColumnID,Title,Tags,TopShow) values('4','置顶',@p0,1); select last_insert_rowid()", t);
+        Site.Scalar("insert into QH_News(ColumnID,Title,Tags,TopShow) values('4','普通',@p0,0)", t);
+        Assert.StartsWith("2|1|" + pinned + "|置顶|", new Browser().Get("/Ajax/Search/AjaxSearch.aspx?Type=NT&S=" + t));
+    }
+
+    [Fact]
     public void PageViewIsCountedAndHitsComeBackAfterTheQQEntries()
     {
         string t = Tag();
