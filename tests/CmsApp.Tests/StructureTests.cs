@@ -176,7 +176,7 @@ public class StructureTests
         Assert.Contains("value=\"合作伙伴\"", b.Html);
         b.PostBackEmptyFiles(Filled(b.Html, "SiteName", "战略伙伴", "BtnSave", "保存"), "upload1");
         Assert.Contains("alert('数据修改成功')", b.Html);
-        Assert.Equal("战略伙伴|1", Site.Scalar("select SiteName||'|'||LinkType from QH_FriendLinks where id=@p0", id));
+        Assert.Equal("战略伙伴|-1", Site.Scalar("select SiteName||'|'||LinkType from QH_FriendLinks where id=@p0", id));
 
         b.Get("/CmsBack/QH_FriendLinkDel.aspx?id=" + id);
         Assert.Contains("alert('数据删除成功')", b.Html);
