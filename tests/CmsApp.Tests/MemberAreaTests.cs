@@ -190,6 +190,24 @@ public class MemberAreaTests
         Assert.Contains("李四光", b.Html);
     }
 
+    static string NewOrder(string name, string number, string date)
+    {
+        Site.Scalar("insert into OrderSheet(sub_name,sub_date,sub_number,sub_State) values(@p0,@p1,@p2,0)", name, date, number);
+        return number;
+    }
+
+    [Fact]
+    public void OrderShowsYuanAndAChineseDate()
+    {
+        string name;
+        var b = Member(out name);
+        string number = NewOrder(name, name + "x", "2026-12-18 13:05:06");
+        Site.Scalar("insert into ShopCart_basket(prdt_id,UserName,basket_count,basket_check,prdt_name,prdt_price,sub_number) values(1,@p0,1,1,'茶叶',25,@p1)", name, number);
+        b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + number);
+        Assert.Contains("下单时间：2026/12/18 13:05:06", b.Html);
+        Assert.Matches("合计：[¥￥]25\\.00", b.Html);
+    }
+
     // TenPay on, with the merchant's partner id and key, as the admin sets it in Admin_OnlineCashSet; a member's order.
     static string PayableOrder(out Browser b)
     {
