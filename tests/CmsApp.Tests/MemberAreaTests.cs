@@ -190,6 +190,16 @@ public class MemberAreaTests
         Assert.Contains("李四光", b.Html);
     }
 
+    [Fact]
+    public void VisitorsFirstProductIsInTheCart()
+    {
+        string title = "茶叶" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        var b = new Browser();
+        b.Get("/MemberManage/ShoppingCart.aspx?id=" + Product(title, "20"));
+        Assert.Contains(title, b.Html);
+        Assert.Contains("商品数量：1 ", b.Html);
+    }
+
     static string NewOrder(string name, string number, string date)
     {
         Site.Scalar("insert into OrderSheet(sub_name,sub_date,sub_number,sub_State) values(@p0,@p1,@p2,0)", name, date, number);

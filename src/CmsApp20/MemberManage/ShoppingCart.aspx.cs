@@ -117,6 +117,7 @@ namespace CmsApp20.MemberManage
             newcookie.Value = HttpUtility.UrlEncode(sV);
             newcookie.HttpOnly = true;
             Response.Cookies.Add(newcookie);
+            if (cookie == null) Request.Cookies.Add(newcookie); // Mono doesn't show a response cookie in Request.Cookies
 
         }
 
