@@ -110,6 +110,20 @@ public class MemberAreaTests
     }
 
     [Fact]
+    public void MemberKeepsHisNameWhenHeEditsHisProfile()
+    {
+        string name, other = "o" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        Site.Scalar("insert into MemberUser([UserName],[Password]) values(@p0,'x')", other);
+        var b = Member(out name);
+        b.Get("/MemberManage/Member_ModifyInfo.aspx");
+        b.PostBack(new Dictionary<string, string> { { "UserName1", other }, { "Email1", "" }, { "HomePage1", "http://" }, { "CompanyName1", "" },
+            { "Add1", "" }, { "Receiver1", "王五" }, { "Postcode1", "" }, { "Phone1", "" }, { "Mobile1", "" }, { "Fax1", "" }, { "Regist", "修改" } });
+        Assert.Contains("alert('修改会员信息成功！')", b.Html);
+        Assert.Equal("王五", Site.Scalar("select Receiver from MemberUser where UserName=@p0", name));
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("select count(*) from MemberUser where UserName=@p0", other)));
+    }
+
+    [Fact]
     public void MemberChangesPasswordGivingTheOldOne()
     {
         string name;

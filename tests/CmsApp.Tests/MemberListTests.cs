@@ -1,9 +1,7 @@
 // The pages the code sends the admin and the member back to: the lists of member messages, members-only news and
-// orders in /GARSANORCmsBack/, the admin re-login /CmsBack/Admin_User_Login.aspx and the member re-login
-// /MemberManage/95cLanding.aspx.
+// orders in /GARSANORCmsBack/ and the admin re-login /CmsBack/Admin_User_Login.aspx.
 using System;
 using System.Collections.Generic;
-using System.Web.Security;
 using Xunit;
 
 public class MemberListTests
@@ -88,22 +86,5 @@ public class MemberListTests
         Assert.EndsWith("/CmsBack/Admin_User_Login.aspx", b.Url);
         b.PostBack(F("UserName", name, "UserPwd", Site.AdminPwd, "BtnLogin", "登录"));
         Assert.EndsWith("/ZennoNo/MainFrameNew.aspx", b.Url);
-    }
-
-    [Fact]
-    public void MemberWhoChangesHisNameLogsInAgainUnderTheNewName()
-    {
-        string name = "m" + Uid(), renamed = "r" + Uid();
-        Site.Scalar("insert into MemberUser([UserName],[Password],RegDate) values(@p0,@p1,@p2)", name, FormsAuthentication.HashPasswordForStoringInConfigFile("pass123", "MD5"), Now());
-        var b = new Browser();
-        b.Get("/MemberManage/Landing.aspx");
-        b.PostBack(F("UserName1", name, "Password1", "pass123", "BtnLogin", "登录"));
-        b.Get("/MemberManage/Member_ModifyInfo.aspx");
-        b.PostBack(F("UserName1", renamed, "Email1", "", "HomePage1", "http://", "CompanyName1", "", "Add1", "", "Receiver1", "",
-            "Postcode1", "", "Phone1", "", "Mobile1", "", "Fax1", "", "Regist", "修改"));
-        Assert.Contains("location='95cLanding.aspx'", b.Html);
-        b.Get("/MemberManage/95cLanding.aspx");
-        b.PostBack(F("UserName1", renamed, "Password1", "pass123", "BtnLogin", "登录"));
-        Assert.EndsWith("/MemberManage/Member_News.aspx", b.Url);
     }
 }

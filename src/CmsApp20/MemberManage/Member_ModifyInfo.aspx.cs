@@ -156,8 +156,7 @@ namespace CmsApp20.MemberManage
         }
         private void GetValue()
         {
-            strUserName = (string)ViewState["UserName"];
-            UserName = UserName1.Value.Trim();
+            strUserName = UserName = (string)ViewState["UserName"];
             Sex = Sex1.Value;
             Email = Email1.Value.Trim();
             HomePage = HomePage1.Value.Trim();
