@@ -232,6 +232,24 @@ public class MemberAreaTests
         Assert.Matches("合计：[¥￥]25\\.00", b.Html);
     }
 
+    [Fact]
+    public void MemberDeletesAnOrderThenSelectsAllAndDeletesTheRest()
+    {
+        string name;
+        var b = Member(out name);
+        foreach (string n in new[] { "a", "b", "c" }) NewOrder(name, name + n, "2026-01-01 08:00:00");
+        b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + name + "a");
+        b.PostBack(new Dictionary<string, string> { { "ButtonDel", "删除订单" } });
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("select count(*) from OrderSheet where sub_number=@p0", name + "a")));
+        b.Get("/MemberManage/Member_OrderSheetAll.aspx");
+        b.PostBack(new Dictionary<string, string> { { "__EVENTTARGET", "Checkboxslctall" }, { "Checkboxslctall", "on" } });
+        var f = new Dictionary<string, string> { { "Checkboxslctall", "on" }, { "Buttondelete", "删除所选" } };
+        foreach (Match m in Regex.Matches(b.Html, "name=\"([^\"]*chkdeletornot)\" checked=\"checked\"")) f[m.Groups[1].Value] = "on";
+        Assert.Equal(4, f.Count);
+        b.PostBack(f);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("select count(*) from OrderSheet where sub_name=@p0", name)));
+    }
+
     // TenPay on, with the merchant's partner id and key, as the admin sets it in Admin_OnlineCashSet; a member's order.
     static string PayableOrder(out Browser b)
     {

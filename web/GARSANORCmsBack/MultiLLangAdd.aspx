@@ -12,6 +12,7 @@
     <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="IDMark" ErrorMessage="标识不能为空" /></p>
 <p>图标：<input type="text" name="LogoUrl" value="" /><input type="file" id="myFile" runat="server" /></p>
 <asp:Button ID="BtnSave" runat="server" Text="保存" OnClick="BtnSubmit_Click" />
+<asp:Button ID="Btnreset" runat="server" Text="重置" OnClick="Btnreset_Click" CausesValidation="false" />
 <asp:Button ID="Button1" runat="server" Text="返回" OnClick="Btncancel_Click" CausesValidation="false" />
 </form>
 </body>

@@ -9,7 +9,7 @@
 <uc:Left ID="Left1" runat="server" />
 <form id="form1" runat="server">
     <p>会员 <%= strUserName %></p>
-    <p>会员名：<input type="text" id="UserName1" readonly="readonly" runat="server" /><asp:Label ID="LabelUserName" runat="server" /></p>
+    <p>会员名：<input type="text" id="UserName1" readonly="readonly" runat="server" /><asp:Button ID="CheckName" runat="server" Text="检测会员名" OnClick="CheckName_Click" /><asp:Label ID="LabelUserName" runat="server" /></p>
     <p>性别：<input type="radio" id="Sex1" name="Sex" value="1" runat="server" />男 <input type="radio" id="Sex2" name="Sex" value="2" runat="server" />女</p>
     <p>Email：<input type="text" id="Email1" runat="server" /><asp:Label ID="LabelEmail" runat="server" /></p>
     <p>网址：<input type="text" id="HomePage1" runat="server" /><asp:Label ID="LabelHomePage" runat="server" /></p>

@@ -27,6 +27,8 @@
     <h3>收货人</h3>
     <p><%= sub_to %> 地址：<%= sub_adds %> 邮编：<%= sub_post %> Email：<%= sub_mail %> 电话：<%= sub_tel %></p>
     <p>回复：<%= Reply %></p>
+    <asp:Button ID="ChangeState" runat="server" Text="刷新状态" OnClick="ChangeState_Click" />
+    <asp:Button ID="ButtonDel" runat="server" Text="删除订单" OnClick="ButtonDel_Click" OnClientClick="return confirm('确定删除此订单吗？')" />
     <table>
         <tr id="pay" runat="server">
             <td id="tdTenpay" runat="server"><asp:Button ID="BtnTenPay" runat="server" Text="财付通支付" OnClick="BtnTenPay_Click" /></td>

@@ -14,6 +14,9 @@
     <asp:DataGrid ID="GgGrid" runat="server" AutoGenerateColumns="false" ShowFooter="true" AllowPaging="true" PageSize="10" PagerStyle-Visible="false"
         OnDeleteCommand="GgGrid_DeleteCommand" OnItemCommand="GgGrid_ItemCommand" OnItemDataBound="GgGrid_ItemDataBound" OnPageIndexChanged="GgGrid_PageIndexChanged">
         <Columns>
+            <asp:TemplateColumn HeaderText="选择">
+                <ItemTemplate><asp:CheckBox ID="chkdeletornot" runat="server" /><input type="hidden" id="SelectedID" runat="server" value='<%# Eval("sub_id") %>' /></ItemTemplate>
+            </asp:TemplateColumn>
             <asp:TemplateColumn HeaderText="订单号">
                 <ItemTemplate><a href="Member_OrderDetails.aspx?sub_num=<%# Eval("sub_number") %>"><%# Eval("sub_number") %></a></ItemTemplate>
             </asp:TemplateColumn>
@@ -22,6 +25,8 @@
             <asp:ButtonColumn CommandName="Delete" Text="删除" />
         </Columns>
     </asp:DataGrid>
+    <asp:CheckBox ID="Checkboxslctall" runat="server" Text="全选" AutoPostBack="true" OnCheckedChanged="Checkboxslctall_CheckedChanged" />
+    <asp:Button ID="Buttondelete" runat="server" Text="删除所选" OnClick="Buttondelete_Clicked" OnClientClick="return confirm('确定删除所选订单吗？')" />
     <p>第 <asp:Literal ID="LtlPageIndex" runat="server" />/<asp:Literal ID="LtlPageCount" runat="server" /> 页，每页 <asp:Literal ID="LtlPageSize" runat="server" /> 条，共 <asp:Literal ID="LtlRecordCount" runat="server" /> 条
         <asp:LinkButton ID="LBtnFirst" runat="server" CommandName="First" Text="首页" />
         <asp:LinkButton ID="LBtnPrev" runat="server" CommandName="Prev" Text="上一页" />

@@ -5,7 +5,7 @@
 <body>
 <div><img src="<%= strLogoUrl %>" alt="" /> <%= strCompany %></div>
 <form id="form1" runat="server">
-    <p>会员名：<input type="text" id="UserName1" runat="server" />（字母、数字或汉字）</p>
+    <p>会员名：<input type="text" id="UserName1" runat="server" />（字母、数字或汉字） <asp:Button ID="CheckName" runat="server" Text="检测会员名" OnClick="CheckName_Click" /></p>
     <p>密码：<input type="password" id="Password1" runat="server" /></p>
     <p>确认密码：<input type="password" id="PwdConfirm1" runat="server" /></p>
     <p>防注册机码：<span id="PreventCode" runat="server"></span> <input type="text" id="PreventCodeIn" runat="server" /></p>
