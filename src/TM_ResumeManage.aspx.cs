@@ -95,7 +95,7 @@ public class ResumeManage : System.Web.UI.Page
     public void NavigationStateChange()
     {
         //控制导航按钮的状态
-        if (this.PageCount <= 1)
+        if (this.pageCount <= 1)
         {
             LBtnFirst.Enabled = false;
             LBtnPrev.Enabled = false;
@@ -109,7 +109,7 @@ public class ResumeManage : System.Web.UI.Page
             LBtnNext.Enabled = true;
             LBtnLast.Enabled = true;
         }
-        else if (this.PageIndex == this.PageCount - 1)
+        else if (this.PageIndex == this.pageCount - 1)
         {
             LBtnFirst.Enabled = true;
             LBtnPrev.Enabled = true;
@@ -130,7 +130,7 @@ public class ResumeManage : System.Web.UI.Page
         }
         else
         {
-            LtlPageCount.Text = this.PageCount.ToString();
+            LtlPageCount.Text = this.pageCount.ToString();
         }
         if (this.RecordCount == 0)
         {

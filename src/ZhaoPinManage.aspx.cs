@@ -102,7 +102,7 @@ public partial class ZhaoPinManage : System.Web.UI.Page
     public void NavigationStateChange()
     {
         //首页和末页LinkButton状态
-        if (this.PageCount <= 1)
+        if (this.pageCount <= 1)
         {
             this.LBtnFirst.Enabled = false;
             this.LBtnPrev.Enabled = false;
@@ -116,7 +116,7 @@ public partial class ZhaoPinManage : System.Web.UI.Page
             this.LBtnNext.Enabled = true;
             this.LBtnLast.Enabled = true;
         }
-        else if (this.PageIndex == this.PageCount - 1)
+        else if (this.PageIndex == this.pageCount - 1)
         {
             this.LBtnFirst.Enabled = true;
             this.LBtnPrev.Enabled = true;
@@ -139,7 +139,7 @@ public partial class ZhaoPinManage : System.Web.UI.Page
         }
         else
         {
-            this.LtlPageCount.Text = this.PageCount.ToString();
+            this.LtlPageCount.Text = this.pageCount.ToString();
         }
 
         //当前页

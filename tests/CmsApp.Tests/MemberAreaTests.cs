@@ -250,6 +250,19 @@ public class MemberAreaTests
         Assert.Equal(0, Convert.ToInt32(Site.Scalar("select count(*) from OrderSheet where sub_name=@p0", name)));
     }
 
+    [Fact]
+    public void MemberPagesThroughHisOrders()
+    {
+        string name;
+        var b = Member(out name);
+        for (int i = 10; i <= 20; i++) NewOrder(name, name + i, "2026-01-" + i + " 08:00:00");
+        b.Get("/MemberManage/Member_OrderSheetAll.aspx");
+        Assert.Contains("第 1/2 页", b.Html);
+        Assert.DoesNotContain("sub_num=" + name + "10", b.Html);
+        b.PostBack(new Dictionary<string, string> { { "__EVENTTARGET", "LBtnNext" } });
+        Assert.Contains("sub_num=" + name + "10", b.Html);
+    }
+
     // TenPay on, with the merchant's partner id and key, as the admin sets it in Admin_OnlineCashSet; a member's order.
     static string PayableOrder(out Browser b)
     {

@@ -119,7 +119,7 @@ namespace CmsApp20.MemberManage
 		public void NavigationStateChange()
 		{
 			//处理分页
-			if (this.PageCount <= 1)
+			if (this.pageCount <= 1)
 			{
 				this.LBtnFirst.Enabled = false;
 				this.LBtnPrev.Enabled = false;
@@ -134,7 +134,7 @@ namespace CmsApp20.MemberManage
 				this.LBtnNext.Enabled = true;
 				this.LBtnLast.Enabled = true;
 			}
-			else if (this.PageIndex == this.PageCount - 1)
+			else if (this.PageIndex == this.pageCount - 1)
 			{
 				this.LBtnFirst.Enabled = true;
 				this.LBtnPrev.Enabled = true;
@@ -157,7 +157,7 @@ namespace CmsApp20.MemberManage
 			}
 			else
 			{
-				LtlPageCount.Text=this.PageCount.ToString();
+				LtlPageCount.Text=this.pageCount.ToString();
 			}
 
 			if (this.RecordCount==0)
