@@ -110,6 +110,20 @@ public class MemberAreaTests
     }
 
     [Fact]
+    public void MemberKeepsHisNameWhenHeEditsHisProfile()
+    {
+        string name, other = "o" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        Site.Scalar("insert into MemberUser([UserName],[Password]) values(@p0,'x')", other);
+        var b = Member(out name);
+        b.Get("/MemberManage/Member_ModifyInfo.aspx");
+        b.PostBack(new Dictionary<string, string> { { "UserName1", other }, { "Email1", "" }, { "HomePage1", "http://" }, { "CompanyName1", "" },
+            { "Add1", "" }, { "Receiver1", "王五" }, { "Postcode1", "" }, { "Phone1", "" }, { "Mobile1", "" }, { "Fax1", "" }, { "Regist", "修改" } });
+        Assert.Contains("alert('修改会员信息成功！')", b.Html);
+        Assert.Equal("王五", Site.Scalar("select Receiver from MemberUser where UserName=@p0", name));
+        Assert.Equal(1, Convert.ToInt32(Site.Scalar("select count(*) from MemberUser where UserName=@p0", other)));
+    }
+
+    [Fact]
     public void MemberChangesPasswordGivingTheOldOne()
     {
         string name;
@@ -188,6 +202,65 @@ public class MemberAreaTests
         b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + number);
         Assert.Contains("茶壶" + tag, b.Html);
         Assert.Contains("李四光", b.Html);
+    }
+
+    [Fact]
+    public void VisitorsFirstProductIsInTheCart()
+    {
+        string title = "茶叶" + Guid.NewGuid().ToString("N").Substring(0, 6);
+        var b = new Browser();
+        b.Get("/MemberManage/ShoppingCart.aspx?id=" + Product(title, "20"));
+        Assert.Contains(title, b.Html);
+        Assert.Contains("商品数量：1 ", b.Html);
+    }
+
+    static string NewOrder(string name, string number, string date)
+    {
+        Site.Scalar("insert into OrderSheet(sub_name,sub_date,sub_number,sub_State) values(@p0,@p1,@p2,0)", name, date, number);
+        return number;
+    }
+
+    [Fact]
+    public void OrderShowsYuanAndAChineseDate()
+    {
+        string name;
+        var b = Member(out name);
+        string number = NewOrder(name, name + "x", "2026-12-18 13:05:06");
+        Site.Scalar("insert into ShopCart_basket(prdt_id,UserName,basket_count,basket_check,prdt_name,prdt_price,sub_number) values(1,@p0,1,1,'茶叶',25,@p1)", name, number);
+        b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + number);
+        Assert.Contains("下单时间：2026/12/18 13:05:06", b.Html);
+        Assert.Matches("合计：[¥￥]25\\.00", b.Html);
+    }
+
+    [Fact]
+    public void MemberDeletesAnOrderThenSelectsAllAndDeletesTheRest()
+    {
+        string name;
+        var b = Member(out name);
+        foreach (string n in new[] { "a", "b", "c" }) NewOrder(name, name + n, "2026-01-01 08:00:00");
+        b.Get("/MemberManage/Member_OrderDetails.aspx?sub_num=" + name + "a");
+        b.PostBack(new Dictionary<string, string> { { "ButtonDel", "删除订单" } });
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("select count(*) from OrderSheet where sub_number=@p0", name + "a")));
+        b.Get("/MemberManage/Member_OrderSheetAll.aspx");
+        b.PostBack(new Dictionary<string, string> { { "__EVENTTARGET", "Checkboxslctall" }, { "Checkboxslctall", "on" } });
+        var f = new Dictionary<string, string> { { "Checkboxslctall", "on" }, { "Buttondelete", "删除所选" } };
+        foreach (Match m in Regex.Matches(b.Html, "name=\"([^\"]*chkdeletornot)\" checked=\"checked\"")) f[m.Groups[1].Value] = "on";
+        Assert.Equal(4, f.Count);
+        b.PostBack(f);
+        Assert.Equal(0, Convert.ToInt32(Site.Scalar("select count(*) from OrderSheet where sub_name=@p0", name)));
+    }
+
+    [Fact]
+    public void MemberPagesThroughHisOrders()
+    {
+        string name;
+        var b = Member(out name);
+        for (int i = 10; i <= 20; i++) NewOrder(name, name + i, "2026-01-" + i + " 08:00:00");
+        b.Get("/MemberManage/Member_OrderSheetAll.aspx");
+        Assert.Contains("第 1/2 页", b.Html);
+        Assert.DoesNotContain("sub_num=" + name + "10", b.Html);
+        b.PostBack(new Dictionary<string, string> { { "__EVENTTARGET", "LBtnNext" } });
+        Assert.Contains("sub_num=" + name + "10", b.Html);
     }
 
     // TenPay and ChinaBank on, with the merchant's ids and key, as the admin sets them in Admin_OnlineCashSet; a member's order.
