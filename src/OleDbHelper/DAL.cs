@@ -217,22 +217,7 @@ namespace OleDbHelper
         {
             try
             {
-                int n = 0;
-                using (OleDbConnection conn = CreateDB())
-                {
-                    conn.Open();
-                    foreach (string[] row in values)
-                    {
-                        OleDbCommand cmd = new OleDbCommand(insertSql, conn);
-                        for (int i = 0; i < paramNames.Length; i++)
-                        {
-                            int j = Array.IndexOf(columns, paramNames[i]);
-                            cmd.Parameters.Add(new OleDbParameter("@" + paramNames[i], TypedValue(row[j], paramTypes[i])));
-                        }
-                        n += cmd.ExecuteNonQuery();
-                    }
-                }
-                return n == values.Count;
+                return ExecuteEachRow(insertSql, paramNames, paramTypes, values, columns) == values.Count;
             }
             catch (Exception)
             {
@@ -248,24 +233,33 @@ namespace OleDbHelper
         {
             try
             {
-                int n = 0;
-                using (OleDbConnection conn = CreateDB())
-                {
-                    conn.Open();
-                    foreach (string[] row in values)
-                    {
-                        OleDbCommand cmd = new OleDbCommand(updateSql, conn);
-                        for (int i = 0; i < paramNames.Length; i++)
-                            cmd.Parameters.Add(new OleDbParameter("@" + paramNames[i], TypedValue(row[i], paramTypes[i])));
-                        n += cmd.ExecuteNonQuery();
-                    }
-                }
-                return n;
+                return ExecuteEachRow(updateSql, paramNames, paramTypes, values, null);
             }
             catch (Exception)
             {
                 return 0;
             }
+        }
+
+        // 对 values 的每一行执行一次 sql：参数依次取 paramNames 对应的值（columns 为空时按位置，否则按 columns 里的列名），返回影响的行数
+        private int ExecuteEachRow(string sql, string[] paramNames, string[] paramTypes, List<string[]> values, string[] columns)
+        {
+            int n = 0;
+            using (OleDbConnection conn = CreateDB())
+            {
+                conn.Open();
+                foreach (string[] row in values)
+                {
+                    OleDbCommand cmd = new OleDbCommand(sql, conn);
+                    for (int i = 0; i < paramNames.Length; i++)
+                    {
+                        int j = columns == null ? i : Array.IndexOf(columns, paramNames[i]);
+                        cmd.Parameters.Add(new OleDbParameter("@" + paramNames[i], TypedValue(row[j], paramTypes[i])));
+                    }
+                    n += cmd.ExecuteNonQuery();
+                }
+            }
+            return n;
         }
 
         // 按类型名转换参数值
