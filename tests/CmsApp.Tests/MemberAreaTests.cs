@@ -275,13 +275,19 @@ public class MemberAreaTests
         return Order(b, Product("茶盘" + Guid.NewGuid().ToString("N").Substring(0, 6), "88"));
     }
 
+    // MD5 of the UTF-8 text in upper-case hex, as the gateways sign.
+    static string Md5(string text)
+    {
+        return BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(text))).Replace("-", "");
+    }
+
     // The gateway's notification of a paid order, signed as the gateway signs it: MD5 of the sorted parameters and the key.
     static Dictionary<string, string> Paid(string number, string key)
     {
         var p = new SortedDictionary<string, string>(StringComparer.Ordinal) { { "notify_id", "n1" }, { "out_trade_no", number },
             { "transaction_id", "1900000109" + number }, { "total_fee", "8800" }, { "trade_state", "0" }, { "trade_mode", "1" } };
         string signed = string.Join("&", p.Select(x => x.Key + "=" + x.Value)) + "&key=" + key;
-        p["sign"] = BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(signed))).Replace("-", "");
+        p["sign"] = Md5(signed);
         return new Dictionary<string, string>(p);
     }
 
@@ -317,7 +323,7 @@ public class MemberAreaTests
     {
         string oid = number + "-ab12";
         return new Dictionary<string, string> { { "v_oid", oid }, { "v_pstatus", "20" }, { "v_amount", "88" }, { "v_moneytype", "CNY" },
-            { "v_md5str", BitConverter.ToString(MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(oid + "20" + "88" + "CNY" + key))).Replace("-", "") } };
+            { "v_md5str", Md5(oid + "20" + "88" + "CNY" + key) } };
     }
 
     [Fact]
