@@ -60,6 +60,11 @@ public partial class Admin_Admin_User : System.Web.UI.Page
         }
     }
 
+    protected void Button2_Click(object sender, EventArgs e)
+    {
+        UserName.Text = "";
+    }
+
     #endregion
 
     #region 搜索管理员是否已经存在

@@ -86,7 +86,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void AnAdministratorNameThatExistsIsRefused()
+    public void AnAdministratorNameThatExistsIsRefusedAndResetClearsIt()
     {
         var b = Site.Admin();
         string name = Site.CreateAdmin();
@@ -94,6 +94,9 @@ public class SettingsTests
         b.PostBack(F("UserName", name, "UserPwd", "pw-1", "UserPwd2", "pw-1", "Button1", "添加"));
         Assert.Contains("该用户名已存在", b.Html);
         Assert.Equal(1L, Site.Scalar("select count(*) from admin where [admin]=@p0", name));
+        Assert.Contains("value=\"" + name + "\"", b.Html);
+        b.PostBack(F("UserName", name, "Button2", "重置"));
+        Assert.DoesNotContain("value=\"" + name + "\"", b.Html);
     }
 
     [Fact]

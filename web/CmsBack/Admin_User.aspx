@@ -27,7 +27,7 @@
     <p>确认密码：<asp:TextBox ID="UserPwd2" runat="server" TextMode="Password" />
         <asp:CompareValidator ID="CompareValidator1" runat="server" ControlToValidate="UserPwd2" ControlToCompare="UserPwd" ErrorMessage="两次密码不一致" /></p>
     <asp:Button ID="Button1" runat="server" Text="添加" OnClick="Button1_Click" />
-    <asp:Button ID="Button2" runat="server" Text="重置" CausesValidation="false" />
+    <asp:Button ID="Button2" runat="server" Text="重置" CausesValidation="false" OnClick="Button2_Click" />
 </form>
 </body>
 </html>
