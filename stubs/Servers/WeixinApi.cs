@@ -1,6 +1,6 @@
 // Stand-in for the WeChat official-account API (api.weixin.qq.com) that the admin pages call: access token,
 // menu create and delete, media upload, news upload and mass send, in the JSON shapes the pages parse.
-// State is kept in memory; every mass send is also appended to run/weixin-mass.log.
+// State is kept in memory; every mass send is also appended to run/weixin-mass.log, a news send with its articles.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,7 +12,7 @@ static class WeixinApi
 {
     static readonly Dictionary<string, string> tokens = new Dictionary<string, string>(); // access_token -> appid
     static readonly Dictionary<string, string> menus = new Dictionary<string, string>();  // appid -> menu json
-    static readonly Dictionary<string, string> media = new Dictionary<string, string>();  // media_id -> type
+    static readonly Dictionary<string, string> media = new Dictionary<string, string>();  // media_id -> type, or a news's articles
     static int next;
 
     public static void Handle(HttpListenerContext ctx)
@@ -56,14 +56,15 @@ static class WeixinApi
                 if (thumbs.Count == 0) return Error(44003, "empty news data");
                 foreach (Match m in thumbs)
                     if (!media.ContainsKey(m.Groups[1].Value)) return Error(40007, "invalid media_id");
-                return "{\"type\":\"news\",\"media_id\":\"" + Id("news", media) + "\",\"created_at\":" + Now() + "}";
+                return "{\"type\":\"news\",\"media_id\":\"" + Id(body, media) + "\",\"created_at\":" + Now() + "}";
             case "/cgi-bin/message/mass/sendall":
                 Match news = Regex.Match(body, "\"mpnews\":\\{\"media_id\":\"([^\"]*)\"");
                 bool known = news.Success ? media.ContainsKey(news.Groups[1].Value) : body.Contains("\"msgtype\":\"text\"");
                 if (!known)
                     return Error(40007, "invalid media_id");
                 Directory.CreateDirectory("run");
-                File.AppendAllText("run/weixin-mass.log", appid + "\t" + body.Replace("\n", "\\n") + "\n");
+                string articles = news.Success ? "\t" + media[news.Groups[1].Value] : "";
+                File.AppendAllText("run/weixin-mass.log", appid + "\t" + (body + articles).Replace("\n", "\\n") + "\n");
                 return "{\"errcode\":0,\"errmsg\":\"send job submission success\",\"msg_id\":" + (++next) + "}";
         }
         return Error(40066, "invalid url");

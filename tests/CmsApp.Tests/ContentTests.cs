@@ -71,13 +71,13 @@ public class ContentTests
     }
 
     // Adds a product to column 8 through QH_AddProduct, with its main image uploaded through UpPdFile; returns its id.
-    static long AddProduct(Browser b, string title)
+    internal static long AddProduct(Browser b, string title, string weixinShow = "0")
     {
         b.PostFile("/CmsBack/UpForm/UpPdFile.aspx?Type=1", Form("HdnTSize", "200x150", "columnimg", "", "Thumbimg", ""), "upload1", "p.png", Png);
         string img = Regex.Match(b.Html, "\\$\\('columnimg'\\).value='([^']*)'").Groups[1].Value, thumb = Regex.Match(b.Html, "\\$\\('Thumbimg'\\).value='([^']*)'").Groups[1].Value;
         Assert.True(File.Exists(WebFile(img)) && File.Exists(WebFile(thumb)));
         b.Get("/CmsBack/QH_AddProduct.aspx?ColumnID=8&id1=6&id2=7&id3=8&Mdl=3");
-        b.PostBack(Form("HdnValue", Values(title, "管理员", "0", "2026-01-02 10:00:00", "2026-01-02 10:00:00", "0", img, "", thumb, "1", "0", "0", "参数", "1"),
+        b.PostBack(Form("HdnValue", Values(title, "管理员", "0", "2026-01-02 10:00:00", "2026-01-02 10:00:00", "0", img, "", thumb, "1", "0", weixinShow, "参数", "1"),
             "Product_id", "P" + title, "SpecialName", "", "Memo1", "", "Tags", "", "Price", "9.5", "LinkUrl", "", "Brand", "",
             "UE1", "", "UE2", "", "UE3", "", "UE4", "", "UE5", "", "Passed", "on", "BtnSave", "保存"));
         Assert.Contains("添加成功", b.Html);

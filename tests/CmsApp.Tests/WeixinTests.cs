@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -41,6 +42,21 @@ public class WeixinTests
         return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
     }
 
+    // Opens a page of the WeChat menu (Left_WebAppManage) by its link text.
+    static void Menu(Browser b, string text)
+    {
+        b.Get("/GARSANORCmsBack/Left_WebAppManage.aspx");
+        b.Get("/GARSANORCmsBack/" + Regex.Match(b.Html, "href=\"([^\"]+)\"[^>]*>" + text).Groups[1].Value);
+    }
+
+    // Turns WeChat on and saves the account's AppId and AppSecret on 开发者凭据.
+    static void Credentials(Browser b, string appId)
+    {
+        Menu(b, "开发者凭据");
+        b.PostBack(new Dictionary<string, string> { { "WeixinOn", "on" }, { "AppId", appId }, { "AppSecret", "secret" }, { "BtnSave", "保存" } });
+        Assert.Contains("alert('修改成功！')", b.Html);
+    }
+
     [Fact]
     public void EndpointAnswersASignedCheckAndRefusesABadSignature()
     {
@@ -54,8 +70,7 @@ public class WeixinTests
     {
         var b = Site.Admin();
         string welcome = Unique("欢迎");
-        b.Get("/GARSANORCmsBack/Left_WebAppManage.aspx");
-        b.Get("/GARSANORCmsBack/" + Regex.Match(b.Html, "href=\"([^\"]+)\"[^>]*>自动回复").Groups[1].Value);
+        Menu(b, "自动回复");
         b.Get("/GARSANORCmsBack/" + Regex.Match(b.Html, "href=\"(WeixinAuto.aspx\\?t=1)\">编辑").Groups[1].Value);
         b.PostBack(new Dictionary<string, string> { { "Tmplt", welcome }, { "BtnSave", "保存" } });
         Assert.Contains("alert('修改成功！')", b.Html);
@@ -166,7 +181,7 @@ public class WeixinTests
         string title = Unique("图文"), menu = Unique("新闻");
         b.Get("/GARSANORCmsBack/WeixinFuwuSet.aspx");
         Assert.Contains("SaveTemp('ModifyTemp&id=' + tid)", b.Html);
-        Assert.Contains("Send('DelTemp&id=' + id, '', ShowTemp)", b.Html);
+        Assert.Contains("Send('DelTemp&id=' + id, '', ShowTemp)", b.Get("/GARSANORCmsBack/Weixin.js"));
         const string ajax = "/GARSANORCmsBack/WeixinMenuAjax.aspx?Type=";
         b.Get(ajax + "ClearTemp");
         var item = new Dictionary<string, string> { { "Order", "1" }, { "Title", "旧标题" }, { "Descrpt", "说明" }, { "PicUrl", "http://127.0.0.1/images/WeixinPic.jpg" }, { "Url", "http://127.0.0.1/m/" } };
@@ -182,6 +197,105 @@ public class WeixinTests
     }
 
     [Fact]
+    public void AdminSetsASubMenusTextThenRichReplyOnItsEditPage()
+    {
+        var b = Site.Admin();
+        string top = Unique("菜单"), sub = Unique("子项"), text = Unique("回复"), item = Unique("图文");
+        Menu(b, "自定义菜单");
+        b.PostBack(new Dictionary<string, string> { { "HdSaveN", "0|-1|0" }, { "TOrN", "1" }, { "TNmN", top }, { "BSaveN", "" } });
+        Match add = Regex.Match(b.Html, "value='" + top + "' />.*?AddMenu\\(\\d+,(\\d+),(\\d+),(\\d+),(\\d+)\\)", RegexOptions.Singleline);
+        var g = add.Groups;
+        b.PostBack(new Dictionary<string, string> { { "HdSaveN", g[2] + "|" + g[3] + "|" + g[1] }, { "TOrN", g[4].Value }, { "TNmN", sub }, { "BSaveN", "" } });
+        b.Get("/GARSANORCmsBack/" + Regex.Match(b.Html, "value='" + sub + "' />.*?href =(WeixinMenuEdit[^ >]+) >编辑", RegexOptions.Singleline).Groups[1].Value);
+        Assert.Contains(sub, b.Html);
+        b.PostBack(new Dictionary<string, string> { { "Type", "2" }, { "Content", text }, { "BtnSave", "保存" } });
+        Assert.Contains("alert('保存成功！')", b.Html);
+        Assert.Contains("文本回复：" + text, b.Html);
+        string clickKey = (string)Site.Scalar("select clickKey from QH_WeixinMenu where title=@p0", sub);
+        Assert.Contains("<Content><![CDATA[" + text, Message("event", "<Event>CLICK</Event><EventKey>" + clickKey + "</EventKey>"));
+
+        const string ajax = "/GARSANORCmsBack/WeixinMenuAjax.aspx?Type=";
+        b.Post(ajax + "ClearTemp", new Dictionary<string, string>());
+        b.Post(ajax + "SaveTemp", new Dictionary<string, string> { { "Order", "1" }, { "Title", item }, { "Descrpt", "说明" }, { "PicUrl", "http://127.0.0.1/images/WeixinPic.jpg" }, { "Url", "http://127.0.0.1/m/" } });
+        b.Get("/GARSANORCmsBack/WeixinMenuEdit.aspx?id=" + Site.Scalar("select id from QH_WeixinMenu where title=@p0", sub));
+        b.PostBack(new Dictionary<string, string> { { "Type", "3" }, { "Content", "" }, { "BtnSave", "保存" } });
+        Assert.Contains("<ArticleCount>1</ArticleCount><Articles><item><Title><![CDATA[" + item + "]]>",
+            Message("event", "<Event>CLICK</Event><EventKey>" + clickKey + "</EventKey>"));
+    }
+
+    [Fact]
+    public void MenuReplyPageSavesARenamedRowAndAddsASubMenuUnderIt()
+    {
+        var b = Site.Admin();
+        string menu = Unique("菜单"), renamed = Unique("改名"), sub = Unique("子项");
+        const string ajax = "/GARSANORCmsBack/WeixinMenuAjax.aspx?Type=";
+        b.Post(ajax + "SaveNewMenu", new Dictionary<string, string> { { "class", "1" }, { "Order", "4" }, { "Title", menu }, { "Type", "2" }, { "Content", "文本" } });
+        b.Get("/GARSANORCmsBack/WeixinFuwuSet.aspx");
+        Assert.Matches(new Regex("function Save1\\(.*function Save2\\(.*function AddMenu2\\(", RegexOptions.Singleline), b.Html);
+        string id = Regex.Match(b.Html, "id=\"Title(\\d+)\" type=\"text\" value=" + menu + " ").Groups[1].Value;
+        Assert.Contains("javascript:AddMenu2('" + id + "',1)", b.Html);
+
+        b.Post(ajax + "SaveMenu&id=" + id, new Dictionary<string, string> { { "Order", "5" }, { "Title", renamed } });
+        Assert.Contains("\"id\":\"" + id + "\",\"Order\":\"5\",\"Mclass\":\"1\",\"title\":\"" + renamed + "\"", b.Html);
+        b.Post(ajax + "AddMenu2&id=" + id, new Dictionary<string, string> { { "Order", "1" }, { "Title", sub } });
+        Assert.Contains("\"title\":\"" + sub + "\"", b.Html);
+        Assert.Equal(id, Site.Scalar("select ParentID from QH_WeixinMenu where title=@p0 and class='2'", sub));
+        Assert.Equal("0", Site.Scalar("select type from QH_WeixinMenu where id=@p0", id));
+    }
+
+    // A candidate row (of the type 0 column, 1 news, 2 product) of a rich mass message, as Weixin.js's Picked() posts it.
+    static string Pick(string html, int type, string title)
+    {
+        var g = Regex.Match(html, "Sel\\(\\d+," + type + ",(\\d+)\\)\" /></td>\\s*<td>(" + title + ")</td>.*?<td class='ND'>(.*?)</td>\\s*<td class='ND'>(.*?)</td>\\s*<td class='ND'>(.*?)</td>").Groups;
+        return "{\"title\":\"" + g[2] + "\",\"Des\":\"" + g[3] + "\",\"Pic\":\"" + g[4] + "\",\"Url\":\"" + g[5] + "\",\"Eff\":1,\"type\":" + type + ",\"id\":" + g[1] + "}";
+    }
+
+    [Fact]
+    public void AdminComposesARichMassMessageDropsAnItemAndSendsTheRest()
+    {
+        var b = Site.Admin();
+        string title = Unique("图文群发"), news = Unique("新闻"), product = Unique("产品");
+        b.Get("/CmsBack/QH_AddNews.aspx?ColumnID=4&id1=3&id2=4&Mdl=2");
+        b.PostBackEmptyFiles(new Dictionary<string, string> { { "title", news }, { "subtitle", "" }, { "BriefIntro", "摘要" }, { "LinkUrl", "" }, { "Tags", "" },
+            { "hits", "0" }, { "access", "0" }, { "Author", "编辑" }, { "addtime", "2026-01-02 10:00:00" }, { "updatetime", "2026-01-02 10:00:00" }, { "no_order", "3" },
+            { "Passed", "on" }, { "Weixin_ok", "on" }, { "TxtContent", "<p>正文<img src='../UpFile/a.jpg'></p>" }, { "BtnSave", "保存" } }, "upload1");
+        ContentTests.AddProduct(b, product, "1");
+        Credentials(b, Unique("wx"));
+
+        Menu(b, "群发消息");
+        b.PostBack(new Dictionary<string, string> { { "keyN", title }, { "SelType", "图文" }, { "BtnSave", "添加" } });
+        object id = Site.Scalar("select id from QH_WxMassSend where title=@p0", title);
+        b.Get("/GARSANORCmsBack/" + Regex.Match(b.Html, "href='(WxModiMSTW.aspx\\?id=" + id + "&[^']*)'").Groups[1].Value);
+
+        Assert.Matches("name=\"BtnMS\"[^>]*disabled", b.Html);
+        string picks = "[" + Pick(b.Html, 0, "[^<]*") + "," + Pick(b.Html, 1, news) + "," + Pick(b.Html, 2, product) + "]";
+        b.PostBack(new Dictionary<string, string> { { "Key", title }, { "HdnJson", picks }, { "BtnSave", "保存" } });
+        Assert.Contains("alert('保存成功！')", b.Html);
+        MatchCollection old = Regex.Matches(WebUtility.HtmlDecode(b.Html), "\\{id:(\\d+),title:\"([^\"]*)\"");
+        Assert.Equal(3, old.Count);
+        Assert.Equal(news, old[1].Groups[2].Value);
+        string edit = WebUtility.HtmlDecode(Regex.Match(b.Html, "ShowOld\\('([^']*)'\\)").Groups[1].Value) + old[1].Groups[1].Value;
+
+        string rest = "[{\"id\":" + old[1].Groups[1] + ",\"Or\":2},{\"id\":" + old[2].Groups[1] + ",\"Or\":3}]";
+        b.PostBack(new Dictionary<string, string> { { "Key", title }, { "HdnJson", "[]" }, { "HdnOldJson", rest }, { "HdnOldDelId", old[0].Groups[1].Value }, { "BtnSave", "保存" } });
+        old = Regex.Matches(WebUtility.HtmlDecode(b.Html), "\\{id:(\\d+),title:\"([^\"]*)\",Eff:1,Or:(\\d+)");
+        Assert.Equal(2, old.Count);
+        Assert.Equal(news, old[0].Groups[2].Value);
+        Assert.Equal("1", old[0].Groups[3].Value);
+
+        b.PostBack(new Dictionary<string, string> { { "Key", title }, { "BtnMS", "群发" } });
+        Assert.Contains("alert('群发成功!')", b.Html);
+        string[] log = File.ReadAllLines(Path.Combine(Site.Root, "run/weixin-mass.log"));
+        string sent = log[log.Length - 1];
+        Assert.Equal(2, Regex.Matches(sent, "thumb_media_id").Count);
+        Assert.Contains("\"title\":\"" + product + "\"", sent);
+        Assert.Matches("\"title\":\"" + news + "\",\"content_source_url\":\"[^\"]*\",\"content\":\"<p>正文<img src='http://[^']*/UpFile/a.jpg'></p>\"", sent);
+
+        b.Get("/GARSANORCmsBack/" + edit);
+        Assert.Contains("value=\"" + news + "\"", b.Html);
+    }
+
+    [Fact]
     public void PublishingTheMenuOnAnUnlicensedSiteIsRefused()
     {
         var b = Site.Admin();
@@ -194,7 +308,7 @@ public class WeixinTests
     }
 
     [Fact]
-    public void AdminComposesEditsSendsAndDeletesAMassMessage()
+    public void AdminComposesEditsSendsAndDeletesAMassMessageWithTheCredentialsHeSaved()
     {
         var b = Site.Admin();
         string title = Unique("群发"), text = Unique("本周新品");
@@ -209,10 +323,14 @@ public class WeixinTests
         Assert.Contains("alert('保存成功！')", b.Html);
         Assert.Equal(text, Site.Scalar("select content from QH_WxMSContent where MID=@p0", id));
 
-        Site.Scalar("update QH_WeixinSet set AppId='wxsite',AppSecret='secret'"); // no page of the code edits the credentials
+        string appId = Unique("wx");
+        var admin = Site.Admin();
+        Credentials(admin, appId);
+        admin.Get("/CmsBack/QH_AddNews.aspx?ColumnID=4&id1=3&id2=4&Mdl=2");
+        Assert.DoesNotContain("display:none", Regex.Match(admin.Html, "<span id=\"Weixin\"[^>]*>").Value);
         b.PostBack(new Dictionary<string, string> { { "Key", title }, { "Tmplt", text }, { "BtnMS", "群发" } });
         Assert.Contains("alert('群发成功!')", b.Html);
-        Assert.Contains("{\"filter\":{\"is_to_all\":true},\"text\":{\"content\":\"" + text + "\"},\"msgtype\":\"text\"}",
+        Assert.Contains(appId + "\t{\"filter\":{\"is_to_all\":true},\"text\":{\"content\":\"" + text + "\"},\"msgtype\":\"text\"}",
             File.ReadAllText(Path.Combine(Site.Root, "run/weixin-mass.log")));
 
         b.Get("/GARSANORCmsBack/WxMSDel.aspx?id=" + id + "&t=1");

@@ -9,6 +9,7 @@
     <li><a href="WeixinFuwuMenu.aspx" target="mainFrame">自定义菜单</a></li>
     <li><a href="WxMassSend.aspx" target="mainFrame">群发消息</a></li>
     <li><a href="WeixinGuest.aspx" target="mainFrame">粉丝</a></li>
+    <li><a href="WeixinSet.aspx" target="mainFrame">开发者凭据</a></li>
 </ul>
 </body>
 </html>

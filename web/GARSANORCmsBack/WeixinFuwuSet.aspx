@@ -3,27 +3,14 @@
 <html>
 <head><meta charset="utf-8" /><title>微信菜单回复设置</title>
 <%= strJS %>
+<script src="Weixin.js"></script>
 <script>
-function $(id) { return document.getElementById(id); }
-function Send(type, data, done) {
-    var x = new XMLHttpRequest();
-    x.open('POST', 'WeixinMenuAjax.aspx?Type=' + type);
-    x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-    x.onload = function () { if (x.responseText == 'Wrong') alert('操作失败！'); else done(x.responseText); };
-    x.send(data);
-}
-function Fields(p, names) { return names.map(function (n) { return n + '=' + encodeURIComponent($(p + n).value); }).join('&'); }
-function SaveMenu() { Send('SaveNewMenu', 'class=1&' + Fields('N', ['Order', 'Title', 'Type', 'Content']), function () { location.reload(); }); }
-var tmp = [], tid = '';
-function SaveTemp(type) { Send(type, Fields('T', ['Order', 'Title', 'Descrpt', 'PicUrl', 'Url']), ShowTemp); }
-function ShowTemp(s) {
-    var h = ''; tmp = s.split('|'); tid = '';
-    for (var i = 0; i + 5 < tmp.length; i += 6) h += '<p>' + tmp[i + 1] + ' ' + tmp[i + 2] + ' <a href="javascript:EditTemp(' + i + ')">修改</a> <a href="javascript:DelTemp(' + tmp[i] + ')">删除</a></p>';
-    $('Temp').innerHTML = h;
-}
-function EditTemp(i) { tid = tmp[i]; ['Order', 'Title', 'Descrpt', 'PicUrl', 'Url'].forEach(function (n, k) { $('T' + n).value = tmp[i + 1 + k]; }); }
-function DelTemp(id) { if (confirm('确定删除？')) Send('DelTemp&id=' + id, '', ShowTemp); }
-function del1(id) { if (confirm('确定删除？')) Send('DelMenu1&id=' + id, '', function () { location.reload(); }); }
+function Reload() { location.reload(); }
+function SaveMenu() { Send('SaveNewMenu', 'class=1&' + Fields('N', ['Order', 'Title', 'Type', 'Content']), Reload); }
+function Save1(id) { Send('SaveMenu&id=' + id, 'Order=' + encodeURIComponent($('TOr' + id).value) + '&Title=' + encodeURIComponent($('Title' + id).value), Reload); }
+function Save2(id) { Save1(id); }
+function AddMenu2(id, order) { var t = prompt('子菜单名称：', ''); if (t) Send('AddMenu2&id=' + id, 'Order=' + order + '&Title=' + encodeURIComponent(t), Reload); }
+function del1(id) { if (confirm('确定删除？')) Send('DelMenu1&id=' + id, '', Reload); }
 function del2(id) { del1(id); }
 function Only5() { alert('子菜单最多 5 个！'); }
 function SetAutoMenu(name, link) { $('NTitle').value = name; $('NType').value = '1'; $('NContent').value = link; }

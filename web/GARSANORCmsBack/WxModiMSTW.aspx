@@ -15,7 +15,7 @@
     <input type="hidden" id="HdnOldDelId" runat="server" />
     <input type="hidden" id="HdnDelPic" runat="server" />
     <div id="Btn" runat="server">
-        <asp:Button ID="BtnSave" runat="server" Text="保存" OnClientClick="Picked()" />
+        <asp:Button ID="BtnSave" runat="server" Text="保存" OnClientClick="Picked()" OnClick="BtnSave_Click" />
         <asp:Button ID="BtnMS" runat="server" Text="群发" OnClick="BtnMS_Click" />
         <a href="WxMassSend.aspx?Page=<%= HttpUtility.UrlEncode(strPage) %>&Sel=<%= HttpUtility.UrlEncode(strSel) %>">返回</a></div>
     <asp:HiddenField ID="HdnHas" runat="server" />

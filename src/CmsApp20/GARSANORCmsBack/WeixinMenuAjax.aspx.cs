@@ -30,6 +30,10 @@ namespace CmsApp20.GARSANORCmsBack
                     SaveNewMenu(); break;
                 case "DelMenu1": //删除一级菜单
                     DelMenu1(); break;
+                case "SaveMenu":   //保存菜单的排序和名称
+                    SaveMenu(); break;
+                case "AddMenu2":   //添加子菜单
+                    AddMenu2(); break;
             }
         }
 
@@ -44,7 +48,7 @@ namespace CmsApp20.GARSANORCmsBack
             string strTwen = "";
             if (type == "3")
             {
-                strTwen = GetTuwenTemp();
+                strTwen = GetTuwenTemp(Bll1);
             }
 
             if (type == "3" && strTwen == "") { type = "0"; }//如果需要回复图文，但是用户没选取，则按默认文本处理
@@ -95,6 +99,24 @@ namespace CmsApp20.GARSANORCmsBack
                 SendMenu();
             }
             else { Response.Write("Wrong"); }
+        }
+
+        void SaveMenu()
+        {
+            int intN = Bll1.DAL1.ExecuteNonQuery("update QH_WeixinMenu set [Order]=@Order,Title=@Title where id=@id",
+                new OleDbParameter("@Order", Request.Form["Order"]), new OleDbParameter("@Title", Request.Form["Title"]), new OleDbParameter("@id", Request.QueryString["id"]));
+            if (intN == 1) { SendMenu(); } else { Response.Write("Wrong"); }
+        }
+
+        void AddMenu2()
+        {
+            string strID = Request.QueryString["id"] == null ? "" : Request.QueryString["id"];
+            int intN = Bll1.DAL1.ExecuteNonQuery("insert into QH_WeixinMenu([order],class,title,ParentID,type,clickType,clickKey) values(@order,'2',@title,@ParentID,'1','1',@clickKey)",
+                new OleDbParameter("@order", Request.Form["Order"]), new OleDbParameter("@title", Request.Form["Title"]), new OleDbParameter("@ParentID", strID),
+                new OleDbParameter("@clickKey", "VK_GARSANOR_" + new Random().Next(100000, 999999)));
+            if (intN != 1) { Response.Write("Wrong"); return; }
+            Bll1.DAL1.ExecuteNonQuery("update QH_WeixinMenu set type='0',viewUrl='',clickText='',clickTuwen='' where id=@id", new OleDbParameter("@id", strID));
+            SendMenu();
         }
 
         void DelMenu1()
@@ -186,7 +208,7 @@ namespace CmsApp20.GARSANORCmsBack
             Response.Write(strSql);
         }
 
-        string GetTuwenTemp()
+        internal static string GetTuwenTemp(BLL1.BLL Bll1)
         {
             string strReVal = "";
             List<string[]> list = Bll1.DAL1.ReadDataReaderListStr("select [order], Title,Descrpt,PicUrl,Url from QH_WeixinTemp order by [Order] asc,id asc", 5);
@@ -297,7 +319,7 @@ namespace CmsApp20.GARSANORCmsBack
         /// </summary>
         /// <param name="dataRow"></param>
         /// <returns></returns>
-        string GetMenuType(DataRow dataRow, out string strContent)
+        internal static string GetMenuType(DataRow dataRow, out string strContent)
         {
             string reVal = "";
             strContent = "";

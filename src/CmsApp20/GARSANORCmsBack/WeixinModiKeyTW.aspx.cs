@@ -192,7 +192,7 @@ namespace CmsApp20.GARSANORCmsBack
             HdnOldJson.Value = strB.ToString().TrimEnd(',') + "]";
         }
 
-        private bool IsWeixinPicFile(string strPath)
+        internal static bool IsWeixinPicFile(string strPath)
         {
             string strFull = Path.GetFullPath(strPath);
             string strDir = Path.GetDirectoryName(strFull);

@@ -7,6 +7,9 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Text;
 using System.Data;
+using System.Data.OleDb;
+using System.IO;
+using Newtonsoft.Json.Linq;
 
 namespace CmsApp20.GARSANORCmsBack
 {
@@ -184,6 +187,72 @@ namespace CmsApp20.GARSANORCmsBack
                 str = str.Replace(sourceArray[j], arrayBF[j]);
             }
             return str;
+        }
+
+        /// <summary>
+        /// 保存标题和图文：新选的项、原有项的排序，删除的项及其上传的图片
+        /// </summary>
+        protected void BtnSave_Click(object sender, EventArgs e)
+        {
+            string sState = Request.QueryString["state"];
+            strPage = Request.QueryString["Page"] == null ? "" : Request.QueryString["Page"];
+            strSel = Request.QueryString["Sel"] == null ? "" : Request.QueryString["Sel"];
+            int iMID;
+            int.TryParse(Request.QueryString["id"], out iMID);
+
+            if (HdnOldKey.Value != Key.Value.Trim() || sState == "1")
+            {
+                Bll1.DAL1.ExecuteNonQuery("update QH_WxMassSend set title=@title" + (sState == "1" ? ",state='2'" : "") + " where id=@id",
+                    new OleDbParameter("@title", Key.Value.Trim()), new OleDbParameter("@id", iMID));
+                HdnOldKey.Value = Key.Value.Trim();
+                if (sState == "1" && strSel != "") { strSel = strSel.Substring(0, 2) + "3"; }
+            }
+
+            foreach (string s in HdnOldDelId.Value.Split(','))
+            {
+                if (s != "") { Bll1.DAL1.ExecuteNonQuery("delete from QH_WxMSContent where id=@id and MID=@MID", new OleDbParameter("@id", s), new OleDbParameter("@MID", iMID)); }
+            }
+            foreach (string s in HdnDelPic.Value.Split(','))
+            {
+                if (s == "") { continue; }
+                string path = Server.MapPath(s);
+                if (WeixinModiKeyTW.IsWeixinPicFile(path) && File.Exists(path)) { File.Delete(path); }
+            }
+
+            int iOrder = 0;
+            foreach (JToken o in JArray.Parse(HdnOldJson.Value == "" ? "[]" : HdnOldJson.Value))
+            {
+                if ((int)o["Or"] != ++iOrder)
+                {
+                    Bll1.DAL1.ExecuteNonQuery("update QH_WxMSContent set Order1=@Order1 where id=@id and MID=@MID",
+                        new OleDbParameter("@Order1", iOrder), new OleDbParameter("@id", (int)o["id"]), new OleDbParameter("@MID", iMID));
+                }
+            }
+
+            bool bOK = true;
+            string strDomain = Bll1.GetDomainUrl(1);
+            string[] strTables = { "", "QH_News", "QH_Product", "QH_Img" };
+            List<string[]>[] lsContent = new List<string[]>[4];
+            foreach (JToken o in JArray.Parse(HdnJson.Value == "" ? "[]" : HdnJson.Value))
+            {
+                int iType = (int)o["type"];
+                string strID = o["id"].ToString(), strContent = "";
+                if (iType > 0)
+                {
+                    if (lsContent[iType] == null) { lsContent[iType] = Bll1.DAL1.ReadDataReaderListStr("select id,content from " + strTables[iType] + " where WeixinShow=true", 2); }
+                    strContent = GetContent(lsContent[iType], strID, strDomain);
+                }
+                bOK &= Bll1.DAL1.ExecuteNonQuery("insert into QH_WxMSContent(MID,Title,Descrpt,PicUrl,Url,ColumnID,Order1,content) values(@MID,@Title,@Descrpt,@PicUrl,@Url,@ColumnID,@Order1,@content)",
+                    new OleDbParameter("@MID", iMID), new OleDbParameter("@Title", o["title"].ToString()), new OleDbParameter("@Descrpt", o["Des"].ToString()),
+                    new OleDbParameter("@PicUrl", o["Pic"].ToString()), new OleDbParameter("@Url", o["Url"].ToString()),
+                    new OleDbParameter("@ColumnID", "$NPIS"[iType] + strID), new OleDbParameter("@Order1", ++iOrder), new OleDbParameter("@content", strContent)) == 1;
+            }
+
+            Page.ClientScript.RegisterStartupScript(GetType(), "Save", bOK ? "<script>alert('保存成功！');</script>" : "<script>alert('保存失败！');</script>");
+            HdnJson.Value = "[]";
+            HdnOldDelId.Value = HdnDelPic.Value = HdnHas.Value = "";
+            BtnMS.Enabled = true;
+            DataToBind();
         }
 
         protected void BtnMS_Click(object sender, EventArgs e)
