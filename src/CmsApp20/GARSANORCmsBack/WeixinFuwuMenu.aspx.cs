@@ -158,16 +158,9 @@ namespace CmsApp20.GARSANORCmsBack
             if (aaa.Length != 3)
                 return;
 
-            int nR = Bll1.DAL1.ExecuteNonQuery("insert into QH_WeixinMenu([order],class,title,ParentID,type,clickType,clickKey) values(@order,@class,@title,@ParentID,@type,@clickType,@clickKey)",
-                new OleDbParameter("@Order", Request.Form["TOrN"]), new OleDbParameter("@class", aaa[1] == "-1" ? "1" : "2"),
-                new OleDbParameter("@title", Request.Form["TNmN"]), new OleDbParameter("@ParentID", aaa[0]),
-                new OleDbParameter("@type", "1"),
-                 new OleDbParameter("@clickType", "1"),
-                new OleDbParameter("@clickKey", "VK_GARSANOR_" + new Random().Next(100000, 999999)));
+            int nR = AddMenu(Bll1, Request.Form["TOrN"], Request.Form["TNmN"], aaa[0], aaa[1] != "-1");
             if (nR == 1)
             {
-                if (aaa[1] != "-1")
-                    nR = Bll1.DAL1.ExecuteNonQuery("update QH_WeixinMenu set type='0',viewUrl='',clickText='',clickTuwen='' where id=@id", new OleDbParameter("@id", aaa[0]));
                 Page.ClientScript.RegisterStartupScript(Page.GetType(), "AddOk", "<script>alert('添加成功！');</script>");
             }
             else
@@ -177,6 +170,22 @@ namespace CmsApp20.GARSANORCmsBack
             DataToBind();
         }
 
+
+        /// <summary>
+        /// 添加一个点击菜单；添加子菜单时，上级菜单不再有动作
+        /// </summary>
+        internal static int AddMenu(BLL1.BLL Bll1, string order, string title, string parentID, bool sub)
+        {
+            int nR = Bll1.DAL1.ExecuteNonQuery("insert into QH_WeixinMenu([order],class,title,ParentID,type,clickType,clickKey) values(@order,@class,@title,@ParentID,@type,@clickType,@clickKey)",
+                new OleDbParameter("@Order", order), new OleDbParameter("@class", sub ? "2" : "1"),
+                new OleDbParameter("@title", title), new OleDbParameter("@ParentID", parentID),
+                new OleDbParameter("@type", "1"),
+                 new OleDbParameter("@clickType", "1"),
+                new OleDbParameter("@clickKey", "VK_GARSANOR_" + new Random().Next(100000, 999999)));
+            if (nR == 1 && sub)
+                Bll1.DAL1.ExecuteNonQuery("update QH_WeixinMenu set type='0',viewUrl='',clickText='',clickTuwen='' where id=@id", new OleDbParameter("@id", parentID));
+            return nR;
+        }
 
         protected void BDel_Click(object sender, EventArgs e)
         {

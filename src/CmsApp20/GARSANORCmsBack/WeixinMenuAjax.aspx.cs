@@ -110,13 +110,7 @@ namespace CmsApp20.GARSANORCmsBack
 
         void AddMenu2()
         {
-            string strID = Request.QueryString["id"] == null ? "" : Request.QueryString["id"];
-            int intN = Bll1.DAL1.ExecuteNonQuery("insert into QH_WeixinMenu([order],class,title,ParentID,type,clickType,clickKey) values(@order,'2',@title,@ParentID,'1','1',@clickKey)",
-                new OleDbParameter("@order", Request.Form["Order"]), new OleDbParameter("@title", Request.Form["Title"]), new OleDbParameter("@ParentID", strID),
-                new OleDbParameter("@clickKey", "VK_GARSANOR_" + new Random().Next(100000, 999999)));
-            if (intN != 1) { Response.Write("Wrong"); return; }
-            Bll1.DAL1.ExecuteNonQuery("update QH_WeixinMenu set type='0',viewUrl='',clickText='',clickTuwen='' where id=@id", new OleDbParameter("@id", strID));
-            SendMenu();
+            if (WeixinFuwuMenu.AddMenu(Bll1, Request.Form["Order"], Request.Form["Title"], Request.QueryString["id"], true) == 1) { SendMenu(); } else { Response.Write("Wrong"); }
         }
 
         void DelMenu1()
