@@ -172,6 +172,10 @@ public class Admin_OnlineCashSet : System.Web.UI.Page
             // On failure the error is logged and no alert is shown. SetData below still reloads
             // the stored values, so what the user typed is lost.
             SystemError.CreateErrorLog("修改在线支付错误： " + ex.ToString());
+            if (MyConn != null)
+            {
+                MyConn.Close();
+            }
         }
         SetData();
     }
