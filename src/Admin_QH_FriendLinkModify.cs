@@ -68,10 +68,12 @@ public class Admin_QH_FriendLinkModify : System.Web.UI.Page
         if (strReads[4] == "True")
         {
             LinkType1.Checked = true;
+            LinkType2.Checked = false;
         }
         else
         {
             LinkType2.Checked = true;
+            LinkType1.Checked = false;
         }
         no_order.Value = strReads[5];
     }
