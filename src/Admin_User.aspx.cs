@@ -168,7 +168,12 @@ public partial class Admin_Admin_User : System.Web.UI.Page
     protected void DataGrid1_UpdateCommand(object source, System.Web.UI.WebControls.DataGridCommandEventArgs e)
     {
         string id = DataGrid1.DataKeys[e.Item.ItemIndex].ToString();
-        string newPwd = FunStr(((TextBox)e.Item.Cells[2].Controls[0]).Text);
+        string newPwd = ((TextBox)e.Item.Cells[2].Controls[0]).Text;
+        if (newPwd == "")
+        {
+            this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Empty", "<script>alert('密码不能为空！');</script>");
+            return;
+        }
         if (newPwd.Length > 20)
         {
             this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Length", "<script>alert('密码长度不能超过20！');//window.location.href='Admin_User.aspx'</script>");
