@@ -37,7 +37,14 @@ public partial class AjaxHrAccept : System.Web.UI.Page
         if (!Regex.IsMatch(Gradyear.Trim(), @"^(?:(?!0000)[0-9]{4}([-]?)(?:(?:0?[1-9]|1[0-2])([-]?)(?:0?[1-9]|1[0-9]|2[0-8])|(?:0?[13-9]|1[0-2])([-]?)(?:29|30)|(?:0?[13578]|1[02])([-]?)31)|(?:[0-9]{2}(?:0[48]|[2468][048]|[13579][26])|(?:0[48]|[2468][048]|[13579][26])00)([-]?)0?2([-]?)29)$"))
             Gradyear = "";
         else
+        {
             Gradyear = Gradyear.Trim();
+            DateTime gd;
+            if (DateTime.TryParse(Gradyear, out gd) || DateTime.TryParseExact(Gradyear, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out gd))
+                Gradyear = gd.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+            else
+                Gradyear = "";
+        }
         try
         {
             StringBuilder sb = new StringBuilder("insert into QH_Resume([Position], [Name], Sex, Marry, Birthday, Stature, School, Studydegree, [Specialty], Gradyear, Residence, Edulevel, Experience, Phone,Mobile,Email,[Add],Postcode,state) ");
