@@ -341,6 +341,7 @@ namespace CmsApp.CmsBack
 			string strPath,DelFilePath,strSql;
 
 			string columnimg_1 = columnimg.Value;
+			string strOldImg1 = null, strOldImg2 = null, strOldImg3 = null;
 			string filename = this.upload1.Value;
 			HttpPostedFile imgFile1;
 			imgFile1 = this.upload1.PostedFile;
@@ -366,9 +367,7 @@ namespace CmsApp.CmsBack
 						string imageurl = (string)ViewState["ImgUrl"];
 						if(imageurl!="")
 						{
-							DelFilePath = Server.MapPath(imageurl);
-							if(File.Exists(DelFilePath))
-								File.Delete(DelFilePath);
+							strOldImg1 = Server.MapPath(imageurl);
 						}
 						string modNum = DateTime.Now.ToString("yyyyMMddhhmmssfffL");
 						string path1="../upload/"+modNum+"."+extendName;
@@ -417,9 +416,7 @@ namespace CmsApp.CmsBack
 						string imageurl = (string)ViewState["ImgUrl2"];
 						if(imageurl!="")
 						{
-							DelFilePath = Server.MapPath(imageurl);
-							if(File.Exists(DelFilePath))
-								File.Delete(DelFilePath);
+							strOldImg2 = Server.MapPath(imageurl);
 						}
 						string modNum = DateTime.Now.ToString("yyyyMMddhhmmssfffI");
 						string path1="../upload/"+modNum+"."+extendName;
@@ -468,9 +465,7 @@ namespace CmsApp.CmsBack
 						string imageurl = (string)ViewState["Mbl_Img"];
 						if(imageurl!="")
 						{
-							DelFilePath = Server.MapPath(imageurl);
-							if(File.Exists(DelFilePath))
-								File.Delete(DelFilePath);
+							strOldImg3 = Server.MapPath(imageurl);
 						}
 						string modNum = DateTime.Now.ToString("yyyyMMddhhmmssfffM");
 						string path1="../upload/"+modNum+"."+extendName;
@@ -512,7 +507,7 @@ namespace CmsApp.CmsBack
 				this.description.Value,
 				columnimg_1,
 				this.C_EnTitle.Value,
-				this.TxtContent.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("#39;","'"),
+				this.TxtContent.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("&#39;","'"),
 				this.TIDPre.Value,
 				sDspPrice,
 				this.TDspNum.Value.Trim(),
@@ -527,6 +522,12 @@ namespace CmsApp.CmsBack
 			strSql="UPDATE QH_Column SET ColumnName=@ColumnName,order1=@order1 ,IDMark=@IDMark,Nav=@Nav,TemplateName=@TemplateName,fileName=@fileName,outLink=@outLink,NewWin=@NewWin,ListOrder=@ListOrder,ListContent=@ListContent,IsShow=@IsShow,Access=@Access,ctitle=@ctitle,KeyW=@KeyW,Description=@Description,C_img=@C_img,C_EnTitle=@C_EnTitle,content=@content,PtIDPre=@PtIDPre,DspPrice=@DspPrice,NumInPage=@NumInPage,BriefIntro=@BriefIntro,ImageUrl=@ImageUrl,DetailTemplate=@DetailTemplate,ProductTMInherit=@ProductTMInherit,ThumbSize=@ThumbSize,Mbl_Img=@Mbl_Img WHERE ID=@id";
 			if (Bll1.UpdateTable(strSql,prefix,prefixValue)==1)
 			{
+				if(strOldImg1 != null && File.Exists(strOldImg1))
+					File.Delete(strOldImg1);
+				if(strOldImg2 != null && File.Exists(strOldImg2))
+					File.Delete(strOldImg2);
+				if(strOldImg3 != null && File.Exists(strOldImg3))
+					File.Delete(strOldImg3);
 				
 				if(!OldTmpltExist)
 				{
@@ -661,7 +662,7 @@ namespace CmsApp.CmsBack
 				return;
 			}
 			string strDelOld = strTemplatePath+"/"+strOldTmplt;
-			if(IsInFolder(strTemplatePath,strDelOld) && File.Exists(strDelOld))
+			if(!string.Equals(strOldTmplt,strNewTemplate,StringComparison.OrdinalIgnoreCase) && IsInFolder(strTemplatePath,strDelOld) && File.Exists(strDelOld))
 			{
 				File.Delete(strDelOld);
 			}
