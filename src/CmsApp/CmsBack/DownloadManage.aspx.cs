@@ -170,7 +170,7 @@ namespace CmsApp.CmsBack
                 {
                     // Example: "1_2_0_abc" sets DDLDsp to 1, DDLFps to 2 and DDLTop to 0, and puts
                     // abc in the search box.
-                    string[] strSlct = strSelect.Split('_');
+                    string[] strSlct = strSelect.Split(new char[] { '_' }, 4);
                     DDLDsp.SelectedIndex = int.Parse(strSlct[0]);
                     DDLFps.SelectedIndex = int.Parse(strSlct[1]);
                     DDLTop.SelectedIndex = int.Parse(strSlct[2]);
@@ -298,7 +298,7 @@ namespace CmsApp.CmsBack
                 Cr = dt.Select(" id=" + dr["ParentID"] + " and [Module]<>'4'", "id asc");
                 foreach (DataRow dr1 in Cr)
                 {
-                    ds.Tables[0].ImportRow(dr1);
+                    if (ds.Tables[0].Select(" id=" + dr1["id"]).Length == 0) ds.Tables[0].ImportRow(dr1);
                 }
             }
             // For a third-level download column, its grandparent is added when the grandparent is
@@ -311,7 +311,7 @@ namespace CmsApp.CmsBack
                     DataRow[] Cr4 = dt.Select(" id=" + dr1["ParentID"] + " and [Module]<>'4'", "id asc");
                     foreach (DataRow dr2 in Cr4)
                     {
-                        ds.Tables[0].ImportRow(dr2);
+                        if (ds.Tables[0].Select(" id=" + dr2["id"]).Length == 0) ds.Tables[0].ImportRow(dr2);
                     }
                 }
             }
