@@ -115,6 +115,7 @@ namespace CmsApp.CmsBack
 
             if (sIDM.Length != 2)// 参数必须为2个
             {
+                this.DataToBind();//重新绑定
                 return;
             }
 
