@@ -53,6 +53,8 @@ namespace CmsApp.CmsBack
                 // Without a column id nothing is counted or bound and the list stays empty.
                 if (strClmnID == "")
                 {
+                    this.ViewState["PageIndex"] = 0;
+                    this.ViewState["PageCount"] = 1;
                     return;
                 }
 
