@@ -213,7 +213,7 @@ public class QH_ModifyNews : System.Web.UI.Page
 
         string MidField = "Title,BriefIntro,Content,AddDate,ModyDate,ImageUrl,LinkUrl,Author,firstPageShow,TopShow,Access,ctitle,KeyW,Description,Tags,hits,WeixinShow,Recommend,ContentMobile,TitleNews,AltText,Order1,id";
         string[] MidInfo = new string[]{Request.Form["title"].Trim(),Request.Form["BriefIntro"].Trim().Replace("&lt;","<").Replace("&gt;",">"),
-         this.TxtContent.Value.Replace("&lt;", "<").Replace("&gt;",">").Replace("#39;","'"), Request.Form["addtime"].Trim(), Request.Form["updatetime"].Trim(),
+         this.TxtContent.Value.Replace("&lt;", "<").Replace("&gt;",">").Replace("&#39;","'"), Request.Form["addtime"].Trim(), Request.Form["updatetime"].Trim(),
          savepath,
          Request.Form["LinkUrl"].Trim(),Request.Form["Author"].Trim(),Fps_ok,top_ok,
          Request.Form["access"],ctitle .Value ,keywords .Value  ,description .Value  ,Request.Form["Tags"].Trim(),Request.Form["hits"].Trim(),
