@@ -49,7 +49,7 @@ namespace CmsApp.CmsBack
                 string Sel = Request.QueryString["Sel"] == null ? "" : Request.QueryString["Sel"];
                 if (Sel != "" && Sel != "0_0_0_")
                 {
-                    string[] s = Sel.Split('_');
+                    string[] s = Sel.Split(new char[] { '_' }, 4);
                     DDLDsp.SelectedIndex = int.Parse(s[0]);
                     DDLFps.SelectedIndex = int.Parse(s[1]);
                     DDLTop.SelectedIndex = int.Parse(s[2]);
@@ -126,7 +126,7 @@ namespace CmsApp.CmsBack
                 dr3_Parent = dt.Select(" id=" + dr_cr["ParentID"] + " and [Module]<>'5'", "id asc");
                 foreach (DataRow dr3_pcr in dr3_Parent)
                 {
-                    ODS.Tables[0].ImportRow(dr3_pcr);
+                    if (ODS.Tables[0].Select(" id=" + dr3_pcr["id"]).Length == 0) ODS.Tables[0].ImportRow(dr3_pcr);
                 }
             }
             foreach (DataRow dr_cr in dr2)
@@ -137,7 +137,7 @@ namespace CmsApp.CmsBack
                     dr4_ParentParent = dt.Select(" id=" + dr3_cr["ParentID"] + " and [Module]<>'5'", "id asc");
                     foreach (DataRow dr4_cr in dr4_ParentParent)
                     {
-                        ODS.Tables[0].ImportRow(dr4_cr);
+                        if (ODS.Tables[0].Select(" id=" + dr4_cr["id"]).Length == 0) ODS.Tables[0].ImportRow(dr4_cr);
                     }
                 }
             }
@@ -233,7 +233,7 @@ namespace CmsApp.CmsBack
                     string[] urlarr = lst[j][2].Split(',');
                     foreach (string url in urlarr)
                     {
-                        string[] uarr = url.Split('-');
+                        string[] uarr = url.Split(new char[] { '-' }, 2);
                         string FileName = Server.MapPath(uarr[1].ToString());
                         if (System.IO.File.Exists(FileName)) System.IO.File.Delete(FileName);
                     }
