@@ -78,7 +78,7 @@ namespace CmsApp.CmsBack
                 bool blRet = false;
                 if (strTmp != "" && strTmp != "0_0_0_")
                 {
-                    string[] strTmp1 = strTmp.Split('_');
+                    string[] strTmp1 = strTmp.Split(new char[] { '_' }, 4);
                     DDLDsp.SelectedIndex = int.Parse(strTmp1[0]);
                     DDLFps.SelectedIndex = int.Parse(strTmp1[1]);
                     DDLTop.SelectedIndex = int.Parse(strTmp1[2]);
@@ -174,7 +174,7 @@ namespace CmsApp.CmsBack
                 drr = dt.Select(" id=" + d1["ParentID"] + " and [Module]<>'3'", "id asc");
                 foreach (DataRow d in drr)
                 {
-                    ds.Tables[0].ImportRow(d);
+                    if (ds.Tables[0].Select(" id=" + d["id"]).Length == 0) ds.Tables[0].ImportRow(d);
                 }
             }
             foreach (DataRow d1 in drr2)
@@ -185,7 +185,7 @@ namespace CmsApp.CmsBack
                     drr = dt.Select(" id=" + d2["ParentID"] + " and [Module]<>'3'", "id asc");
                     foreach (DataRow d3 in drr)
                     {
-                        ds.Tables[0].ImportRow(d3);
+                        if (ds.Tables[0].Select(" id=" + d3["id"]).Length == 0) ds.Tables[0].ImportRow(d3);
                     }
                 }
             }
@@ -277,7 +277,7 @@ namespace CmsApp.CmsBack
                     string[] strlst3 = lstlst[i1][3].Split(',');
                     foreach (string strItem in strlst3)
                     {
-                        string[] strTmp = strItem.Split('-');
+                        string[] strTmp = strItem.Split(new char[] { '-' }, 2);
                         string strFileP = Server.MapPath(strTmp[1].ToString());
                         if (File.Exists(strFileP)) File.Delete(strFileP);
                     }
