@@ -36,9 +36,8 @@ namespace CmsApp.CmsBack
                 //查询手机模块是否开启
                 string[] OffArr = Bll1.DAL1.ReadDataReaderStringArray("select top 1 MobileOn, Author from QH_SiteInfo", 2);
                 //默认作者
-                if (OffArr[1] == null)
-                    return;
-                this.Author.Value = OffArr[1];
+                if (OffArr[1] != null)
+                    this.Author.Value = OffArr[1];
                 if (OffArr[0] == "False")
                     this.MobileTr.Style["display"] = "none";//隐藏掉手机端
                 string cmsColumnID = Request.QueryString["ColumnID"];
