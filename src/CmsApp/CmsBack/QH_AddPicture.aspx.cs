@@ -68,8 +68,7 @@ namespace CmsApp.CmsBack
                 //-- 手机站
                 string[] strtmp = Bll1.DAL1.ReadDataReaderStringArray("select top 1 MobileOn, Author from QH_SiteInfo", 2);
 
-                if (strtmp[1] == null) { return; }
-                this.Author.Value = strtmp[1];
+                if (strtmp[1] != null) this.Author.Value = strtmp[1];
                 if (strtmp[0] == "False")
                 {
                     this.MobileTr.Style["display"] = "none";
@@ -133,7 +132,7 @@ namespace CmsApp.CmsBack
                         DataRow[] XPLists = tlbPList.Select("BigId='" + dr["id"].ToString() + "'", "no_order asc");
                         foreach (DataRow drX in XPLists)
                         {
-                            strTmpSB.Append("<option value='" + drX["info"].ToString() + "' >" + drX["info"].ToString() + "</option>");
+                            strTmpSB.Append("<option value='" + HttpUtility.HtmlAttributeEncode(drX["info"].ToString()) + "' >" + HttpUtility.HtmlEncode(drX["info"].ToString()) + "</option>");
                         }
                         strTmpSB.Append("</select>");
                         strSB.Append(string.Format(strTemp1, tmprWrOk + dr["name"].ToString(), strTmpSB.ToString()));
@@ -157,7 +156,7 @@ namespace CmsApp.CmsBack
                         strTmpSB = new StringBuilder();
                         foreach (DataRow drC in CPLists)
                         {
-                            strTmpSB.Append("<input name=\"N" + dr["id"].ToString() + "C" + intIndex + "\" id=\"C_N" + dr["id"].ToString() + "C" + (intIndex++) + "\" type=\"checkbox\" value='" + drC["info"].ToString() + "' >" + drC["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                            strTmpSB.Append("<input name=\"N" + dr["id"].ToString() + "C" + intIndex + "\" id=\"C_N" + dr["id"].ToString() + "C" + (intIndex++) + "\" type=\"checkbox\" value='" + HttpUtility.HtmlAttributeEncode(drC["info"].ToString()) + "' >" + HttpUtility.HtmlEncode(drC["info"].ToString()) + "&nbsp;&nbsp;&nbsp;");
                         }
                         strSB.Append(string.Format(strTemp1, tmprWrOk + dr["name"].ToString(), strTmpSB.ToString()));
                         PList += "|C" + dr["id"].ToString() + "," + intIndex;
@@ -426,7 +425,7 @@ strTmp[13]
                 k = k + 1;
 
                 string tmpTitleString = tmpstr[2 * i] == "" ? "图片" + k : tmpstr[2 * i];
-                tmpTitleString = tmpTitleString.Replace("-", "－");
+                tmpTitleString = tmpTitleString.Replace("-", "－").Replace(",", "，");
                 strSB.Append("," + tmpTitleString + "-" + tmpstr[2 * i + 1]);
             }
             if (strSB.Length > 0)
