@@ -33,8 +33,7 @@ namespace CmsApp.CmsBack
                 if (Convert.ToBoolean(Bll1.ExecuteScalar("select top 1 WeixinOn from QH_WeixinSet"))) Weixin.Style["display"] = "";
 
                 string[] strAs = Bll1.DAL1.ReadDataReaderStringArray("select top 1 MobileOn, Author from QH_SiteInfo",2);
-                if (strAs[1] == null) return;
-                Author.Value = strAs[1];
+                if (strAs[1] != null) Author.Value = strAs[1];
                 if (strAs[0] == "False")
                     MobileTr.Style["display"] = "none";
                 BindProductContentFL();
@@ -253,8 +252,8 @@ namespace CmsApp.CmsBack
                 string idColumn3 = Request.QueryString["id3"] == null ? "" : Request.QueryString["id3"];
                 string mdl = Request.QueryString["Mdl"] == null ? "" : Request.QueryString["Mdl"];
                 
-                OleDbParameter[] idParameters = { new OleDbParameter("@ColumnID", strClsID) };
-                string strID = Bll1.ReadDataReader("select top 1 id from QH_Product where ColumnID=@ColumnID order by id desc ", idParameters);
+                OleDbParameter[] idParameters = { new OleDbParameter("@ColumnID", strClsID), new OleDbParameter("@Product_id", Request.Form["Product_id"].Trim()), new OleDbParameter("@Title", strOtherInfo[0].Trim()) };
+                string strID = Bll1.ReadDataReader("select top 1 id from QH_Product where ColumnID=@ColumnID and Product_id=@Product_id and Title=@Title order by id desc ", idParameters);
                 string strMsg = "生成成功！";
                 //生成---首页，详细页
                 CreateStatic cs = new CreateStatic(Request.Url.AbsoluteUri);
@@ -290,7 +289,8 @@ namespace CmsApp.CmsBack
             string strSql1 = "select top 1 * from QH_pList where 1<>1"; //初始化表
             string strSql2 = "insert into QH_pList(listid,paraid,info,[module]) values(@listid,@paraid,@info,@module)";
 
-            string listnm = Bll1.ReadDataReader("select top 1 id from QH_Product order by id desc");
+            OleDbParameter[] idParameters = { new OleDbParameter("@ColumnID", Request.QueryString["ColumnID"]), new OleDbParameter("@Product_id", Request.Form["Product_id"].Trim()), new OleDbParameter("@Title", HdnValue.Value.Split('`')[0].Trim()) };
+            string listnm = Bll1.ReadDataReader("select top 1 id from QH_Product where ColumnID=@ColumnID and Product_id=@Product_id and Title=@Title order by id desc", idParameters);
             listnm = listnm == "" ? "1" : listnm;
             string[] strColumns = { "listid", "paraid", "info", "module" };
             string[] filter1 ={ "listid", "module" };
@@ -366,7 +366,7 @@ namespace CmsApp.CmsBack
                 if (cimage[2 * i + 1] == "") { continue; }
                 x++;
                 string strtp = cimage[2 * i] == "" ? "图片" + x : cimage[2 * i];
-                strtp = strtp.Replace("-", "－");
+                strtp = strtp.Replace("-", "－").Replace(",", "，");
                 str_image.Append("," + strtp + "-" + cimage[2 * i + 1]);
             }
             if (str_image.Length > 0)
