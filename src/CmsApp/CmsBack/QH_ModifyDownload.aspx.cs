@@ -79,7 +79,7 @@ namespace CmsApp.CmsBack
             string updatetime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             string access = strReData[12] == "" ? "0" : strReData[12];
             string DLAccess = strReData[13] == "" ? "0" : strReData[13];
-            ClientScript.RegisterStartupScript(GetType(), "Init", "<script>$(\"title\").value='" + strReData[0] + "';$(\"Fps_ok\").checked=" + firstPageShow + ";$(\"top_ok\").checked=" + topShow + ";$(\"Author\").value='" + strReData[6] + "';$(\"hits\").value='" + strReData[14] + "';$(\"addtime\").value='" + addtime + "';$(\"updatetime\").value='" + updatetime + "';$(\"access\").selectedIndex=" + access + ";$(\"DLAccess\").selectedIndex=" + DLAccess + ";$(\"FSize\").value='" + strReData[2] + "';$(\"Dload\").value='" + strReData[1] + "'</script>");
+            ClientScript.RegisterStartupScript(GetType(), "Init", "<script>$(\"title\").value='" + System.Web.HttpUtility.JavaScriptStringEncode(strReData[0]) + "';$(\"Fps_ok\").checked=" + firstPageShow + ";$(\"top_ok\").checked=" + topShow + ";$(\"Author\").value='" + System.Web.HttpUtility.JavaScriptStringEncode(strReData[6]) + "';$(\"hits\").value='" + System.Web.HttpUtility.JavaScriptStringEncode(strReData[14]) + "';$(\"addtime\").value='" + addtime + "';$(\"updatetime\").value='" + updatetime + "';$(\"access\").selectedIndex=" + access + ";$(\"DLAccess\").selectedIndex=" + DLAccess + ";$(\"FSize\").value='" + System.Web.HttpUtility.JavaScriptStringEncode(strReData[2]) + "';$(\"Dload\").value='" + System.Web.HttpUtility.JavaScriptStringEncode(strReData[1]) + "'</script>");
 
             ViewState["title"] = strReData[0];
 
@@ -135,7 +135,7 @@ namespace CmsApp.CmsBack
                 switch (r0["type"].ToString())
                 {
                     case "0":
-                        sbText.Append(string.Format(strTr, star + r0["name"].ToString(), "<input name='N" + r0["id"].ToString() + "' id='S_N" + r0["id"].ToString() + "' type='text' maxlength=200  value=" + info + " >"));
+                        sbText.Append(string.Format(strTr, star + r0["name"].ToString(), "<input name='N" + r0["id"].ToString() + "' id='S_N" + r0["id"].ToString() + "' type='text' maxlength=200  value=\"" + Server.HtmlEncode(info) + "\" >"));
                         hPlist += "|S" + r0["id"].ToString();
                         if (!(bool)r0["wr_ok"])
                             continue;
@@ -155,7 +155,7 @@ namespace CmsApp.CmsBack
                         hID += "|X_N" + r0["id"].ToString() + "," + r0["name"].ToString();
                         break;
                     case "2":
-                        sbText.Append(string.Format(strTr, star + r0["name"].ToString(), "<textarea name=\"N" + r0["id"].ToString() + "\" id=\"S_N" + r0["id"].ToString() + "\" cols=\"50\" rows=\"4\" runat=server onkeydown=\"checklength(this,200);\" onblur=\"maxtext(this,200)\"  >" + info + "</textarea>"));
+                        sbText.Append(string.Format(strTr, star + r0["name"].ToString(), "<textarea name=\"N" + r0["id"].ToString() + "\" id=\"S_N" + r0["id"].ToString() + "\" cols=\"50\" rows=\"4\" runat=server onkeydown=\"checklength(this,200);\" onblur=\"maxtext(this,200)\"  >" + Server.HtmlEncode(info) + "</textarea>"));
                         hPlist += "|S" + r0["id"].ToString();
                         if (!(bool)r0["wr_ok"])
                             continue;
@@ -379,7 +379,7 @@ namespace CmsApp.CmsBack
                         break;
                     case "R":
                         id = info[i0].Replace("R", "");
-                        value = Request.Form["N" + id];
+                        value = Request.Form["N" + id] ?? "";
                         break;
                 }
 
