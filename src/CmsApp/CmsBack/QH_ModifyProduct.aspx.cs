@@ -88,12 +88,12 @@ namespace CmsApp.CmsBack
                 "Init",//注册信息
                 //绑定属性
                 "<script>" +
-                    "$(\"title\").value='" + str[0] + "';" +      //显示标题
+                    "$(\"title\").value='" + HttpUtility.JavaScriptStringEncode(str[0]) + "';" +      //显示标题
                     "$(\"Fps_ok\").checked=" + sJb + ";" +        //首页显示
                     "$(\"top_ok\").checked=" + sTo + ";" +        //幻灯图片
                     "$(\"New_ok\").checked=" + sNw + ";" +        //最新
                     "$(\"Hot_ok\").checked=" + sEl + ";" +        //特价
-                    "$(\"Author\").value='" + str[9] + "';" +     //作者
+                    "$(\"Author\").value='" + HttpUtility.JavaScriptStringEncode(str[9]) + "';" +     //作者
                     "$(\"hits\").value='" + str[16] + "';" +      //加载次数
                     "$(\"addtime\").value='" + strDate + "';" +    //写入日期
                     "$(\"updatetime\").value='" + str[7] + "';" +  //修改日期
@@ -104,7 +104,7 @@ namespace CmsApp.CmsBack
                     "$(\"Weixin_ok\").checked=" + sWB + ";"+//是否启用微信
                     "if('" + WeixinOn + "'=='True') $(\"Weixin\").style.display='';"+//处理微信链接显示   
                     "$(\"HdnTSize\").value='" + Convert.ToString(Bll1.DAL1.ExecuteScalar("select ThumbSize from QH_Column where id=" + strID)) + "';" +              //预览图尺寸
-                    "$(\"subtitle\").value='" + str[28] + "'; " + //显示副标题
+                    "$(\"subtitle\").value='" + HttpUtility.JavaScriptStringEncode(str[28]) + "'; " + //显示副标题
                 "</script>");
             if (str[18].Trim() != "") SetImgList(str[18].Trim());//展示图片列表(图片名-图片地址)
             ViewState["title"] = str[0];
@@ -147,11 +147,11 @@ namespace CmsApp.CmsBack
             int j = 1;
             for (; j <= i.Length; j++)
             {
-                ii = i[j - 1].Split('-');
+                ii = i[j - 1].Split(new char[] { '-' }, 2);
                 strblImg.Append("<tr id='Up" + j + "' >\n");
                 strblImg.Append("<td align=right>展示图片" + j + "：<br /><a href =javascript:CancelImg(" + j + ") >删除</a></td>\n");
                 strblImg.Append("<td align=left>\n");
-                strblImg.Append("<input name='dspName" + j + "' id='dspName" + j + "' type='text' value='" + ii[0] + "' />\n");
+                strblImg.Append("<input name='dspName" + j + "' id='dspName" + j + "' type='text' value='" + HttpUtility.HtmlAttributeEncode(ii[0]) + "' />\n");
                 strblImg.Append("<span class='tips'>请输入名称，留空将采用默认名称</span> <br>\n");
                 strblImg.Append("<input  id=\"ImgUrl" + j + "\" name=\"ImgUrl" + j + "\" type=\"text\" style=\"width: 200px;\" value='" + ii[1] + "' />\n");
                 strblImg.Append("<span id=\"upImg\"> \n"); //转换地址
@@ -220,7 +220,7 @@ namespace CmsApp.CmsBack
                 {
                     //文本框
                     case "0":
-                        bl.Append(string.Format(Fstr, FStar + pRow["name"].ToString(), "<input name='N" + pRow["id"].ToString() + "' id='S_N" + pRow["id"].ToString() + "' type='text' maxlength=200  value=" + FValue + " >"));
+                        bl.Append(string.Format(Fstr, FStar + pRow["name"].ToString(), "<input name='N" + pRow["id"].ToString() + "' id='S_N" + pRow["id"].ToString() + "' type='text' maxlength=200  value='" + HttpUtility.HtmlAttributeEncode(FValue) + "' >"));
                         Lscript += "|S" + pRow["id"].ToString();
                         if (!(bool)pRow["wr_ok"]) continue;
                         Fscript += "|S_N" + pRow["id"].ToString() + "," + pRow["name"].ToString();
@@ -240,7 +240,7 @@ namespace CmsApp.CmsBack
                         break;
                     //多行文本
                     case "2":
-                        bl.Append(string.Format(Fstr, FStar + pRow["name"].ToString(), "<textarea name=\"N" + pRow["id"].ToString() + "\" id=\"S_N" + pRow["id"].ToString() + "\" cols=\"50\" rows=\"4\" runat=server onkeydown=\"checklength(this,200);\" onblur=\"maxtext(this,200)\"  >" + FValue + "</textarea>"));
+                        bl.Append(string.Format(Fstr, FStar + pRow["name"].ToString(), "<textarea name=\"N" + pRow["id"].ToString() + "\" id=\"S_N" + pRow["id"].ToString() + "\" cols=\"50\" rows=\"4\" runat=server onkeydown=\"checklength(this,200);\" onblur=\"maxtext(this,200)\"  >" + HttpUtility.HtmlEncode(FValue) + "</textarea>"));
                         Lscript += "|S" + pRow["id"].ToString();
                         if (!(bool)pRow["wr_ok"]) continue;
                         Fscript += "|S_N" + pRow["id"].ToString() + "," + pRow["name"].ToString();
@@ -491,7 +491,7 @@ namespace CmsApp.CmsBack
                         break;
                     case "R":
                         paraID = ListPArray[i].Replace("R", "");
-                        paraInfo = Request.Form["N" + paraID];
+                        paraInfo = Request.Form["N" + paraID] ?? "";
                         break;
                 }
                 DataRow[] drs = dd.Select("paraid='" + paraID + "'");
@@ -553,7 +553,7 @@ namespace CmsApp.CmsBack
                 if (imgs[2 * i + 1] == "") continue;
                 n++;
                 string name = imgs[2 * i] == "" ? "图片" + n : imgs[2 * i];//留空采用默认名称
-                name = name.Replace("-", "－");
+                name = name.Replace("-", "－").Replace(",", "，");
                 sb.Append("," + name + "-" + imgs[2 * i + 1]);
             }
             if (sb.Length > 0) return sb.ToString().Substring(1);
