@@ -115,6 +115,7 @@ namespace CmsApp {
 
 				if(Img.Width<970 || Img.Height<600)
 				{
+					Img.Dispose();
 					Img = new System.Drawing.Bitmap(970, 600);
 					Graphics gTemp=Graphics.FromImage(Img);
 					gTemp.Clear(ColorTranslator.FromHtml("#d2d2d2"));
@@ -131,6 +132,7 @@ namespace CmsApp {
 			Img_syp=new System.Drawing.Bitmap(nThbWidth,nThbHeight);
 			gp=Graphics.FromImage(Img_syp);
 			gp.DrawImage(Img, new Rectangle(0,0,nThbWidth, nThbHeight), 970-nThbWidth, 600-nThbHeight, nThbWidth, nThbHeight, GraphicsUnit.Pixel);
+			Img.Dispose();
 
 			System.Drawing.Image logoPic = null;	
 			if(System.IO.File.Exists(Path_sypf))
@@ -507,7 +509,7 @@ namespace CmsApp {
 
             Bll1.ReadDataReader(eventnameall, ref astrRet, loadone);
 
-            string SYText = Server.MapPath(astrRet[0].Replace("../", ""));
+            string SYText = astrRet[0].Replace("../", "");
 
             if (astrRet[0].Trim() == "")
             {
@@ -612,6 +614,7 @@ namespace CmsApp {
 
                 if (Img.Width < 970 || Img.Height < 600)
                 {
+                    Img.Dispose();
                     Img = new System.Drawing.Bitmap(970, 600);
                     gtemp = Graphics.FromImage(Img);
                     gtemp.Clear(ColorTranslator.FromHtml("#d2d2d2"));
@@ -630,6 +633,7 @@ namespace CmsApp {
             g = Graphics.FromImage(img);
 
             g.DrawImage(Img, new Rectangle(0, 0, nThbWidth, nThbHeight), 970 - nThbWidth, 600 - nThbHeight, nThbWidth, nThbHeight, GraphicsUnit.Pixel);
+            Img.Dispose();
 
             float PW = img.Width * 1f / 3;
             float PH = img.Height * 1f / 3;
