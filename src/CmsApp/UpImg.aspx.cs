@@ -25,7 +25,7 @@ namespace CmsApp
 
             if (!IsPostBack)
             {
-                string sNum = Request.QueryString["Num"] == null ? "" : Request.QueryString["Num"];
+                string sNum = Request.QueryString["Num"] == null ? "" : HttpUtility.JavaScriptStringEncode(Request.QueryString["Num"]);
 
                 if (sNum == "")
                 {
