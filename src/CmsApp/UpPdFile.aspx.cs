@@ -39,7 +39,7 @@ namespace CmsApp
                 string Id = Request.QueryString["Type"] == null ? "" : Request.QueryString["Type"];
                 if (Id != "1" && Id != "2" && Id != "3" && Id != "4" && Id != "5" && Id != "11" && Id != "13")
                 {
-                    Response.Write("<script>window.parent.$('Wait" + Id + "').style.display=\"none\";alert('参数不对！');</script>");
+                    Response.Write("<script>window.parent.$('Wait" + HttpUtility.JavaScriptStringEncode(Id) + "').style.display=\"none\";alert('参数不对！');</script>");
                     return;
                 }
                 string TypeStr = "";
@@ -109,10 +109,6 @@ namespace CmsApp
                     }
                     try
                     {
-                        string columnimg = Request.Form["columnimg"];
-                        DeleteOldFile(columnimg, "../../upload/");
-                        columnimg = Request.Form["Thumbimg"];
-                        DeleteOldFile(columnimg, "../../upload/");
                         string AbsPath = Server.MapPath(NewOriImgPth);
                         file.SaveAs(AbsPath);
                         string thumbWH = "";
@@ -139,6 +135,10 @@ namespace CmsApp
                         {
                             Bll1.AddWaterMark(AbsPath, newPth, "0", true);
                         }
+                        string columnimg = Request.Form["columnimg"];
+                        DeleteOldFile(columnimg, "../../upload/");
+                        columnimg = Request.Form["Thumbimg"];
+                        DeleteOldFile(columnimg, "../../upload/");
                     }
                     catch (Exception ex)
                     {
@@ -183,8 +183,6 @@ namespace CmsApp
                     bool SaveFile = true;
                     try
                     {
-                        string columnimg = Request.Form["Thumbimg"];
-                        DeleteOldFile(columnimg, "../../upload/");
                         string AbsPath = this.Server.MapPath(NewThumbPth);
                         file.SaveAs(AbsPath);
                         string thumbWH = "";
@@ -200,6 +198,8 @@ namespace CmsApp
                             thumbHH = tSizeAry[1];
                         }
                         Bll1.ThumbImg(AbsPath, newPth, TypeStr, "0", true, thumbWH, thumbHH);
+                        string columnimg = Request.Form["Thumbimg"];
+                        DeleteOldFile(columnimg, "../../upload/");
                     }
                     catch (Exception ex)
                     {
