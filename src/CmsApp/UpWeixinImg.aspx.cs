@@ -26,6 +26,7 @@ namespace CmsApp
                     return;
                 }
                 HttpPostedFile postedFile = Request.Files["File" + vNum];
+                vNum = HttpUtility.JavaScriptStringEncode(vNum);
                 if (postedFile.ContentLength == 0)
                 {
                     Response.Write("<script>window.parent.$('UpWt" + vNum + "').style.display=\"none\";alert('上传文件不存在！');var file=window.parent.$('File" + vNum + "');file.outerHTML=file.outerHTML;</script>");
@@ -44,7 +45,7 @@ namespace CmsApp
                     Response.Write("<script>window.parent.$('UpWt" + vNum + "').style.display=\"none\";alert('对不起，请上传图片文件');var file=window.parent.$('File" + vNum + "');file.outerHTML=file.outerHTML;</script>");
                     return;
                 }
-                string vNewImg = "../../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + vFt;
+                string vNewImg = "../../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + vFt;
                 string NewOriImg = vNewImg.Insert(vNewImg.LastIndexOf('.'), "Or");
                 bool SaveFile = true;
                 try
