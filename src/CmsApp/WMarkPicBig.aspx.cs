@@ -159,6 +159,7 @@ namespace CmsApp
                 img.Dispose();
                 waterImg.Dispose();
                 g.Dispose();
+                imgAttributes.Dispose();
             }
         }
     }
