@@ -28,7 +28,7 @@ namespace CmsApp20.Ajax.ProductDownload
                 return;
             }
 
-            if (filename.Contains("http://"))
+            if (filename.Contains("http://") || filename.Contains("https://"))
             {
                 Response.Redirect(filename);
                 return;
