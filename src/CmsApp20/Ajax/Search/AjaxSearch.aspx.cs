@@ -88,6 +88,10 @@ namespace CmsApp20.Ajax.Search
             {
                 strWhere = "  ColumnID not in(" + strColumnIDIn.Substring(1) + ") ";
             }
+            if (strWhere != " 1=1 " && !Regex.IsMatch(strColumnIDIn.Substring(1), "^\\s*\\d+(\\s*,\\s*\\d+)*\\s*$"))
+            {
+                return;
+            }
             
             //mode 代表是否模糊搜索，1是 =  其他是 like  主要是为已经做好url规则的系统搜索使用
             strMode = Request.QueryString["Mode"] == null ? "-1" : Request.QueryString["Mode"];
@@ -121,23 +125,22 @@ namespace CmsApp20.Ajax.Search
             string strSql;
             if (strType == "PS")
             {
-                strSql = "select id,Title,ImageUrl,Format(AddDate,'yyyy-MM-dd'),Key,ThumbUrl,Product_id,Price,SpecialName,NewProduct,Elite,Author,Brand ,Memo1,Content from QH_Product where Title like @strContent and @where order by TopShow asc, id desc";
+                strSql = "select id,Title,ImageUrl,Format(AddDate,'yyyy-MM-dd'),Key,ThumbUrl,Product_id,Price,SpecialName,NewProduct,Elite,Author,Brand ,Memo1,Content from QH_Product where Title like @strContent and " + strWhere + " order by TopShow asc, id desc";
             }
             else if (strType == "PT")
             {
-                strSql = "select id,Title,ImageUrl,Format(AddDate,'yyyy-MM-dd'),Key,ThumbUrl,Product_id,Price,SpecialName,NewProduct,Elite,Author,Brand ,Memo1,Content from QH_Product where Key like @strContent and @where order by TopShow asc,id desc";
+                strSql = "select id,Title,ImageUrl,Format(AddDate,'yyyy-MM-dd'),Key,ThumbUrl,Product_id,Price,SpecialName,NewProduct,Elite,Author,Brand ,Memo1,Content from QH_Product where Key like @strContent and " + strWhere + " order by TopShow asc,id desc";
             }
             else
             {
-                strSql = "select id,Title,ImageUrl,Format(AddDate,'yyyy-MM-dd'),Key,ThumbUrl,Product_id,Price,SpecialName,NewProduct,Elite,Author,Brand ,Memo1,Content from QH_Product where Brand like @strContent and @where order by TopShow asc,id desc";
+                strSql = "select id,Title,ImageUrl,Format(AddDate,'yyyy-MM-dd'),Key,ThumbUrl,Product_id,Price,SpecialName,NewProduct,Elite,Author,Brand ,Memo1,Content from QH_Product where Brand like @strContent and " + strWhere + " order by TopShow asc,id desc";
             }
 
             // Mode "1" drops the wildcards, so LIKE must match the whole field. Otherwise S=red is
             // sent as "%red%".
             strMode = strMode == "1" ? "" : "%";
             var param = new OleDbParameter[] {
-                new OleDbParameter("@strContent", (object)(strMode + strContent + strMode)), 
-                new OleDbParameter("@where", (object)strWhere)
+                new OleDbParameter("@strContent", (object)(strMode + strContent + strMode))
             };
 
             List<string[]> arrProducts = null;
@@ -148,6 +151,7 @@ namespace CmsApp20.Ajax.Search
             catch (Exception userException)
             {
                 SystemError.CreateErrorLog("获取NewsSearch错误： " + userException.ToString());
+                return;
             }
 
             // No matching rows gives an empty response body.
@@ -273,12 +277,11 @@ namespace CmsApp20.Ajax.Search
         private void GetNewsSearchResult(string strType)
         {
             //NT = 标签搜索        NS = 标题搜索
-            string strSql = strType == "NS" ? "select id,Title,BriefIntro,Format(AddDate,'yyyy-MM-dd'),Tags,Content,ImageUrl from QH_News where Title like @strContent and @where order by TopShow asc,id desc" : "select id,Title,BriefIntro,Format(AddDate,'yyyy-MM-dd'),Tags,Content,ImageUrl from QH_News where Tags like @strContent and @where order by TopShow asc,id desc";
+            string strSql = strType == "NS" ? "select id,Title,BriefIntro,Format(AddDate,'yyyy-MM-dd'),Tags,Content,ImageUrl from QH_News where Title like @strContent and " + strWhere + " order by TopShow asc,id desc" : "select id,Title,BriefIntro,Format(AddDate,'yyyy-MM-dd'),Tags,Content,ImageUrl from QH_News where Tags like @strContent and " + strWhere + " order by TopShow asc,id desc";
             
             strMode = strMode == "1" ? "" : "%";
             var param = new OleDbParameter[] {
-                new OleDbParameter("@strContent", (object)(strMode + strContent + strMode)),
-                new OleDbParameter("@where", (object)strWhere)
+                new OleDbParameter("@strContent", (object)(strMode + strContent + strMode))
             };
 
             List<string[]> arrNews = null;
@@ -289,6 +292,7 @@ namespace CmsApp20.Ajax.Search
             catch (Exception userException)
             {
                 SystemError.CreateErrorLog("获取NewsSearch错误： " + userException.ToString());
+                return;
             }
 
             if (arrNews.Count == 0)
