@@ -57,7 +57,7 @@ namespace CmsApp20
                 {
                     if (nCount++ >= nJson1)
                     {
-                        sbJson.Append(",{\"img\":\"" + PageUrlSet(temp1[2].ToString()) + "\",\"title\":\"" + temp1[1] + "\",\"id\":\"" + temp1[0] + "\",\"Or\":\"0\"}");
+                        sbJson.Append(",{\"img\":\"" + PageUrlSet(temp1[2].ToString()) + "\",\"title\":\"" + HttpUtility.JavaScriptStringEncode(temp1[1].ToString()) + "\",\"id\":\"" + temp1[0] + "\",\"Or\":\"0\"}");
                         nJsonLen++;
                     }
                 }
@@ -69,8 +69,8 @@ namespace CmsApp20
                     {
                         if (nCount++ >= nJson1)
                         {
-                            string[] str2 = str1[i - 1].Split('-');
-                            sbJson.Append(",{\"img\":\"" + PageUrlSet(str2[1]) + "\",\"title\":\"" + str2[0] + "\",\"id\":\"" + temp1[0] + "\",\"Or\":\"" + i +"\"}");
+                            string[] str2 = str1[i - 1].Split(new char[] { '-' }, 2);
+                            sbJson.Append(",{\"img\":\"" + PageUrlSet(str2[1]) + "\",\"title\":\"" + HttpUtility.JavaScriptStringEncode(str2[0]) + "\",\"id\":\"" + temp1[0] + "\",\"Or\":\"" + i +"\"}");
                             nJsonLen ++;
                             if (nJsonLen >= nTimesSize) break;
                         }
@@ -108,7 +108,7 @@ namespace CmsApp20
                         nnum += strdisImg.Length;
                 }
                 nMaxPageSize += nnum;
-                temp1["Num"] = Math.Min(nnum, nTimesSize-1).ToString();
+                temp1["Num"] = nnum.ToString();
             }
             return nMaxPageSize;
 
