@@ -128,7 +128,8 @@ namespace CmsApp20
                 if (strCIP == str4[0])
                 {
                     string strtemp33 = str4[0] + "-" + (int.Parse(str4[1]) + 1).ToString();
-                    strOldIPStr = strOldIPStr.Replace(str2, strtemp33);
+                    str1[Array.IndexOf(str1, str2)] = strtemp33;
+                    strOldIPStr = string.Join(",", str1);
                     return strOldIPStr;
                 }
             }
@@ -150,7 +151,8 @@ namespace CmsApp20
                 if (strkeyWord == str4[0])
                 {
                     string strtemp33 = str4[0] + "~" + (int.Parse(str4[1]) + 1).ToString();
-                    strOldKWordStr = strOldKWordStr.Replace(str2, strtemp33);
+                    str1[Array.IndexOf(str1, str2)] = strtemp33;
+                    strOldKWordStr = string.Join("`", str1);
                     return strOldKWordStr;
                 }
             }
