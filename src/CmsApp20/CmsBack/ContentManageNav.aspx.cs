@@ -66,7 +66,7 @@ namespace CmsApp20.CmsBack
                 return;
             }
             
-            strColumn = ("<a href=\"ContentManageNav.aspx?id1=" + Server.UrlEncode(strID1) + "&Mdl=" + Server.UrlEncode(foundRows[0]["Module"].ToString().Trim()) + " \"> {0} " + foundRows[0]["ColumnName"] + "{1}</a>");
+            strColumn = ("<a href=\"ContentManageNav.aspx?id1=" + Server.UrlEncode(strID1) + "&Mdl=" + Server.UrlEncode(foundRows[0]["Module"].ToString().Trim()) + " \"> {0} " + foundRows[0]["ColumnName"].ToString().Replace("{", "{{").Replace("}", "}}") + "{1}</a>");
 
             strID = strID3 == "" ? (strID2 == "" ? strID1 : strID2) : strID3;
 
@@ -91,7 +91,7 @@ namespace CmsApp20.CmsBack
             {
                 strColumn = string.Format(strColumn, "", "", "", "");
             }
-            foundRows = dtColumn.Select("id=" + ViewState["v0"]);
+            foundRows = Regex.IsMatch(strID, @"^\d+$") ? dtColumn.Select("id=" + ViewState["v0"]) : new DataRow[0];
             if (foundRows.Length == 0)
             {
                 Response.Write("读数据库错误！");
@@ -101,7 +101,7 @@ namespace CmsApp20.CmsBack
             string strTitle = foundRows[0]["ColumnName"].ToString().Trim();
             if (strOutLink != string.Empty)
             {
-                Page.ClientScript.RegisterStartupScript(this.GetType(), "Main", "var Frameset3=window.parent.document.getElementsByTagName(\"frameset\")[2];Frameset3.setAttribute(\"rows\",\"100,*\");var mainFrame=parent.document.getElementById(\"main-frame\");mainFrame.src=\"OutOrNextLink.aspx?Type=Out&Name=" + strTitle + "&Link=" + strOutLink + "&\"+Math.random()", true);
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "Main", "var Frameset3=window.parent.document.getElementsByTagName(\"frameset\")[2];Frameset3.setAttribute(\"rows\",\"100,*\");var mainFrame=parent.document.getElementById(\"main-frame\");mainFrame.src=\"OutOrNextLink.aspx?Type=Out&Name=" + Server.UrlEncode(strTitle) + "&Link=" + Server.UrlEncode(strOutLink) + "&\"+Math.random()", true);
                 return;
             }
             if (foundRows[0]["IsShow"].ToString().Trim() == "0" && int.Parse(foundRows[0]["depth"].ToString().Trim()) < 2 && strMdl.IndexOfAny(new char[] { '2', '3', '4', '5' }) == -1)
@@ -150,7 +150,7 @@ namespace CmsApp20.CmsBack
                 if (strID2 == curRow["id"].ToString())
                 {
                     strbCol.Append("-  <a href=\"ContentManageNav.aspx?" + strTrans + "\"><font color=red>" + curRow["ColumnName"] + "</font></a>\n");
-                    strColumn += (" >> <a href=\"ContentManageNav.aspx?" + strTrans + "\"> {2}" + curRow["ColumnName"] + "{3}</a>");
+                    strColumn += (" >> <a href=\"ContentManageNav.aspx?" + strTrans + "\"> {2}" + curRow["ColumnName"].ToString().Replace("{", "{{").Replace("}", "}}") + "{3}</a>");
                     strTransQuery = strTrans;
                     strlevel = "2";
                 }
@@ -175,7 +175,7 @@ namespace CmsApp20.CmsBack
                 if (strID3 == curRow["id"].ToString())
                 {
                     strbCol.Append("-  <a href=\"ContentManageNav.aspx?" + strTrans + "\"><font color=red>" + curRow["ColumnName"] + "</font></a>\n");
-                    strColumn += " >> " + curRow["ColumnName"];
+                    strColumn += " >> " + curRow["ColumnName"].ToString().Replace("{", "{{").Replace("}", "}}");
                     strTransQuery = strTrans;
                     strlevel = "3";
                 }
