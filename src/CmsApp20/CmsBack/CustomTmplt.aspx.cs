@@ -88,9 +88,9 @@ namespace CmsApp20.CmsBack
             string strFullName = strTmpPath + "/" + strFNameR;
             if (!IsInsideFolder(strTmpPath, strFullName) || !File.Exists(strFullName))
             {
-                this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "File", "<script>alert('自定义模板文件/template/" + strPath + "/" + strFNameR + "不存在！');</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "File", "<script>alert('自定义模板文件/template/" + strPath + "/" + HttpUtility.JavaScriptStringEncode(strFNameR) + "不存在！');</script>");
 
-                Response.Write("自定义模板文件/template/" + strPath + "/" + strFNameR + "不存在！");
+                Response.Write("自定义模板文件/template/" + strPath + "/" + HttpUtility.HtmlEncode(strFNameR) + "不存在！");
                 Btn.Style.Add("display", "none");
                 return;
             }
@@ -172,10 +172,11 @@ namespace CmsApp20.CmsBack
 
 
             if (!blnStaticSite)
-                ClientScript.RegisterStartupScript(this.Page.GetType(), "C", "<script>alert('写模板文件错误,未能修改/template/" + ViewState["TPath"] + "/" + Request.QueryString["File"] + "！');</script>");
+                ClientScript.RegisterStartupScript(this.Page.GetType(), "C", "<script>alert('写模板文件错误,未能修改/template/" + ViewState["TPath"] + "/" + HttpUtility.JavaScriptStringEncode(Request.QueryString["File"]) + "！');</script>");
 
             DataToBind();
-            this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "OK", "alert('修改成功！');", true); 
+            if (blnStaticSite)
+                this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "OK", "alert('修改成功！');", true); 
         }
 
     }
