@@ -48,6 +48,7 @@ namespace CmsApp20.CmsBack
             string sAllowTyps = "JPG|BMP|GIF|PNG";
             string strImgUrl = this.ImgUrl.Value;
             string strPath = this.Img.Value;
+            string sOldToDelete = null;
             System.Web.HttpPostedFile postFile = this.Img.PostedFile;
             int iLen = postFile.ContentLength;
             if (iLen != 0)//有上传新图片
@@ -70,9 +71,8 @@ namespace CmsApp20.CmsBack
                     string sOldPath = (string)ViewState["ImgUrl"];
                     if (sOldPath != "")
                     {
-                        //删除旧文件
-                        string sOldPathFile = Server.MapPath(sOldPath);
-                        if (File.Exists(sOldPathFile)) File.Delete(sOldPathFile);
+                        //更新成功后删除旧文件
+                        sOldToDelete = sOldPath;
                     }
 
                     ViewState["Url"] = strImgUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "B." + strExt;
@@ -90,9 +90,7 @@ namespace CmsApp20.CmsBack
                 string sOldPath = (string)ViewState["ImgUrl"];
                 if (sOldPath != strImgUrl)
                 {
-                    //删除旧文件
-                    string sOldPathFile = Server.MapPath(sOldPath);
-                    if (File.Exists(sOldPathFile)) File.Delete(sOldPathFile);
+                    sOldToDelete = sOldPath;
                 }
             }
 
@@ -107,8 +105,18 @@ namespace CmsApp20.CmsBack
                 {
                     try
                     {
+                        if (sOldToDelete != null)
+                        {
+                            //删除旧文件
+                            string sOldPathFile = Server.MapPath(sOldToDelete);
+                            if (File.Exists(sOldPathFile)) File.Delete(sOldPathFile);
+                        }
                         string strRtn = (Request.QueryString["Page"] == null) ? "" : Request.QueryString["Page"];
                         Server.Transfer("MobileBannerManage.aspx?Page=" + strRtn);
+                    }
+                    catch (System.Threading.ThreadAbortException)
+                    {
+                        bDone = true;
                     }
                     catch (Exception ce)
                     {
