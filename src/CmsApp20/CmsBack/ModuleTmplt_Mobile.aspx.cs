@@ -116,7 +116,7 @@ namespace CmsApp20.CmsBack
             }
             if (!bSucc)
             {
-                this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "C", "<script>alert('写模板文件错误,未能修改/template/" + (string)ViewState["TPath"] + "/" + Request.QueryString["File"] + "！');</script>");
+                this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "C", "<script>alert('写模板文件错误,未能修改/template/" + (string)ViewState["TPath"] + "/" + HttpUtility.JavaScriptStringEncode(Request.QueryString["File"]) + "！');</script>");
                 return;
             }
             this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "OK", "alert('修改成功！');", true);
