@@ -39,7 +39,13 @@ namespace CmsApp20.CmsBack
                     return;
                 }
 
-                // "Out" gives a link to Link, labelled Name, with both HTML-encoded. "Jump" says
+                if (System.Text.RegularExpressions.Regex.IsMatch(Link, @"^[^/?#]*:") && !System.Text.RegularExpressions.Regex.IsMatch(Link, @"^\s*(https?|ftp|mailto):", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                {
+                    Link = "#";
+                }
+
+                // "Out" gives a link to Link (# for a scheme other than http, https, ftp or mailto),
+                // labelled Name, with both HTML-encoded. "Jump" says
                 // the section links to its child section. Any other value says the section shows
                 // all child content and cannot take content of its own.
                 strText=Type=="Out"?"本栏目链接到外部地址<a href=\""+HttpUtility.HtmlAttributeEncode(Link)+"\">"+HttpUtility.HtmlEncode(Name)+"</a>":(Type=="Jump"?"本栏目链接到下级子栏目！":"本栏目显示所有子栏目内容，,不允许添加内容！");
