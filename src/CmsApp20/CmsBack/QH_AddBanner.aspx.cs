@@ -358,6 +358,11 @@ namespace CmsApp20.CmsBack
                         // log.
                         Server.Transfer("QH_BannerManage.aspx");
                     }
+                    catch (System.Threading.ThreadAbortException)
+                    {
+                        err = true;
+                        throw;
+                    }
                     catch (Exception ex)
                     {
                         err = true;
