@@ -98,7 +98,7 @@ namespace CmsApp20.CmsBack
                     Response.ContentEncoding = System.Text.Encoding.GetEncoding("UTF-8");
                     Response.AddHeader("Content-Disposition", "attachment; filename=" + Server.UrlEncode(fi.Name));
                     Response.AddHeader("Content-length", fi.Length.ToString());
-                    Response.ContentType = "appliction/octet-stream";
+                    Response.ContentType = "application/octet-stream";
                     Response.TransmitFile(fi.FullName);
                     Response.Flush();
                     Response.Close();
