@@ -257,6 +257,7 @@ namespace CmsApp20.CmsBack
             string UploadPath;
             string File;
             int FileLength;
+            string strOldFile = null;
             if (mode == "0")
             {
                 condition = "图片";
@@ -297,15 +298,11 @@ namespace CmsApp20.CmsBack
                     }
                     #endregion
 
-                    #region 删掉原来的物理文件
+                    #region 记下原来的物理文件
                     string strOldUrl = mode == "0" ? (string)ViewState["ImgUrl"] : (string)ViewState["FlashUrl"];
                     if(strOldUrl!="")
                     {
-                        string strFile = UploadFilePath(strOldUrl);
-                        if (strFile != null && System.IO.File.Exists(strFile))
-                        {
-                            System.IO.File.Delete(strFile);
-                        }
+                        strOldFile = UploadFilePath(strOldUrl);
                     }
                     #endregion
 
@@ -325,11 +322,7 @@ namespace CmsApp20.CmsBack
                 string strOldUrl = mode == "0" ? (string)ViewState["ImgUrl"] : (string)ViewState["FlashUrl"];
                 if(strOldUrl!=UrlVal)
                 {
-                    string strFile = UploadFilePath(strOldUrl);
-                    if (strFile != null && System.IO.File.Exists(strFile))
-                    {
-                        System.IO.File.Delete(strFile);
-                    }
+                    strOldFile = UploadFilePath(strOldUrl);
                 }
             }
 
@@ -362,9 +355,18 @@ namespace CmsApp20.CmsBack
                     {
                         try
                         {
+                            if (strOldFile != null && System.IO.File.Exists(strOldFile))
+                            {
+                                System.IO.File.Delete(strOldFile);
+                            }
 
                             string strPageIndex = Request.QueryString["Page"] == null ? "" : Request.QueryString["Page"];
                             Server.Transfer("QH_BannerManage.aspx?Page=" + strPageIndex);
+                        }
+                        catch (System.Threading.ThreadAbortException)
+                        {
+                            bl = true;
+                            throw;
                         }
                         catch (Exception ex)
                         {
@@ -394,9 +396,18 @@ namespace CmsApp20.CmsBack
                     {
                         try
                         {
+                            if (strOldFile != null && System.IO.File.Exists(strOldFile))
+                            {
+                                System.IO.File.Delete(strOldFile);
+                            }
 
                             string strPageIndex = Request.QueryString["Page"] == null ? "" : Request.QueryString["Page"];
                             Server.Transfer("QH_BannerManage.aspx?Page=" + strPageIndex);
+                        }
+                        catch (System.Threading.ThreadAbortException)
+                        {
+                            bl = true;
+                            throw;
                         }
                         catch (Exception ex)
                         {
