@@ -171,7 +171,7 @@ namespace CmsApp20.CmsBack
 
 
                 // Exactly one changed row counts as success; any other count shows the failure
-                // alert and still falls through to the transfer.
+                // alert and stays on this page.
                 if (Bll1.UpdateTable(str_Cmd, str_Fileds, str_Value) == 1)
                 {
 
@@ -179,6 +179,7 @@ namespace CmsApp20.CmsBack
                 else
                 {
                     this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "InsertFail", "<script>alert('添加失败！');</script>");
+                    return;
                 }
             }
             catch (Exception ef)
