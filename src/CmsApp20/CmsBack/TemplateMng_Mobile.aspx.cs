@@ -161,6 +161,7 @@ namespace CmsApp20.CmsBack
             string strOne;
             foreach (string[] strRow in sList)
             {
+                strID = "空";
                 if (strRow[0] == "") strRow[0] = "2";
                 sM = Bll1.GetTmpltFileName(strRow[0]);
                 sTemp = strRow[1].Split('|');
@@ -199,7 +200,7 @@ namespace CmsApp20.CmsBack
 
                 #region
                 sbList.Append(sM + "：标识&nbsp;<input  name =\"IDM" + Irow + "\" id=\"IDM" + Irow + "\" type=\"text\" class=or1" + "  maxlength=30" + " value='" + strRow[1] + "' />"
-                    + "&nbsp;&nbsp;显示条数&nbsp;<input  name =\"Count" + Irow + "\" id='\"Count'" + Irow + "\" type=\"text\" class=or" + "  maxlength=3" + " value='" + strRow[2] + "' />&nbsp;&nbsp;"
+                    + "&nbsp;&nbsp;显示条数&nbsp;<input  name =\"Count" + Irow + "\" id=\"Count" + Irow + "\" type=\"text\" class=or" + "  maxlength=3" + " value='" + strRow[2] + "' />&nbsp;&nbsp;"
                     + strAdvise + "<br />\n");
                 Irow++;
                 #endregion
@@ -248,7 +249,7 @@ namespace CmsApp20.CmsBack
                 else strAdvise = "当前栏目设置中标识为" + strID + "的栏目是《" + drs[0][0] + "》";
 
 
-                sbLM.Append("栏目标识&nbsp;<input  name =\"IDMCL" + Irow + "\" id=\"IDMLM" + Irow + "\" type=\"text\" class=or" + "  maxlength=3" + " value='" + strID + "' />&nbsp;&nbsp;"
+                sbLM.Append("栏目标识&nbsp;<input  name =\"IDMCL" + Irow + "\" id=\"IDMCL" + Irow + "\" type=\"text\" class=or" + "  maxlength=3" + " value='" + strID + "' />&nbsp;&nbsp;"
                     + strAdvise + "<br />\n");
 
                 Irow++;
