@@ -63,9 +63,9 @@ namespace CmsApp20.GARSANORCmsBack
 
                 string[] strArray2;
                 // Content is not trimmed. Its &lt; and &gt; entities become angle brackets and the
-                // text "#39;" becomes an apostrophe, so "&lt;p&gt;" is stored as "<p>".
+                // &#39; entity becomes an apostrophe, so "&lt;p&gt;" is stored as "<p>".
                 strArray2 = new string[] {Request.Form["title"].Trim(),
-                    TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'"),
+                    TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'"),
                     Request.Form["addtime"].Trim(),
                     Request.Form["updatetime"].Trim(),
                     Request.Form["Author"].Trim(),
