@@ -63,7 +63,7 @@ namespace CmsApp20.GARSANORCmsBack
             string sFields = "Title,Content,AddDate,ModyDate,Author,hits,id";
             string[] sValues ={
                               Request.Form["title"].Trim()
-                              ,TxtContent.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("#39;","'")
+                              ,TxtContent.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("&#39;","'")
                               ,Request.Form["addtime"].Trim()                              
                               ,Request.Form["updatetime"].Trim()
                               ,Request.Form["Author"].Trim()
