@@ -112,6 +112,8 @@ namespace CmsApp20.GARSANORCmsBack
                 SystemError.CreateErrorLog("读定单错误： " + e.ToString());
             }
 
+            try
+            {
             if (MyDataReader != null)
             {
                 if (MyDataReader.Read())
@@ -137,7 +139,13 @@ namespace CmsApp20.GARSANORCmsBack
                 }
                 MyDataReader.Close();
             }
-            MyConn.Close();
+            }
+            finally
+            {
+                if (MyDataReader != null)
+                    MyDataReader.Close();
+                MyConn.Close();
+            }
 
         }
 
@@ -234,6 +242,8 @@ namespace CmsApp20.GARSANORCmsBack
             catch (Exception e1)
             {
                 SystemError.CreateErrorLog("修改购物车装蓝数据错误： " + e1.ToString());
+                this.Page.ClientScript.RegisterStartupScript(this.GetType(), "Fail", "<script language=javascript>alert('修改失败。');</script>");
+                return;
             }
             GgGrid.EditItemIndex = -1;
             DataToBind();
