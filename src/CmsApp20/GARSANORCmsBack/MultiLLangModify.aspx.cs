@@ -49,6 +49,8 @@ namespace CmsApp20.GARSANORCmsBack
                 return;
             }
             string LogoUrl;
+            string strOldImgDel = "";
+            string strNewImgPath = "";
             LogoUrl = Request.Form["LogoUrl"].Trim();
             //开始保存图片
             {
@@ -76,15 +78,12 @@ namespace CmsApp20.GARSANORCmsBack
                         if (strOldLogoUrl != "")
                         {
                             //要删除
-                            string strImgDel = Server.MapPath(strOldLogoUrl);
-                            if (File.Exists(strImgDel))
-                            {
-                                File.Delete(strImgDel);
-                            }
+                            strOldImgDel = Server.MapPath(strOldLogoUrl);
                         }
                         //将以当前时间为文件名，可避免重名
                         LogoUrl = "../upload/" + System.DateTime.Now.ToString("yyyyMMddhhmmssfff") +"."+extendName;
-                        imgFile.SaveAs(Server.MapPath(LogoUrl));
+                        strNewImgPath = Server.MapPath(LogoUrl);
+                        imgFile.SaveAs(strNewImgPath);
                     }
                     else
                     {
@@ -107,18 +106,21 @@ namespace CmsApp20.GARSANORCmsBack
                         && (id != dsBig.Tables[0].Rows[i]["id"].ToString()))
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "saveOk", "<script>alert('添加的语言版本已存在！');//window.location.href=Document.URL;</script>");
+                        DeleteImg(strNewImgPath);
                         return;
                     }
                     if (dsBig.Tables[0].Rows[i]["Dir"].ToString() == TbLink.Text.Trim()
                         && (id != dsBig.Tables[0].Rows[i]["id"].ToString()))
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "saveOk", "<script>alert('其它语言版本已使用此目录！');//window.location.href=Document.URL;</script>");
+                        DeleteImg(strNewImgPath);
                         return;
                     }
                     if (dsBig.Tables[0].Rows[i]["IDMark"].ToString() == IDMark.Text.Trim()
                         && (id != dsBig.Tables[0].Rows[i]["id"].ToString()))
                     {
                         this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "saveOk", "<script>alert('其它语言版本已使用此标识！');//window.location.href=Document.URL;</script>");
+                        DeleteImg(strNewImgPath);
                         return;
                     }
                 }
@@ -130,6 +132,7 @@ namespace CmsApp20.GARSANORCmsBack
                 string updsql = "Update QH_MultiLLang Set Lang=@Tags, Dir=@Dir, IDMark=@IDMark, ImgUrl=@ImgUrl where id=@id";
                 if (1 == Bll1.UpdateTable(updsql, sFealds, sValues))
                 {
+                    DeleteImg(strOldImgDel);
                     this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "saveOk", "<script>alert('修改成功！');window.location.href='MultiLLangManage.aspx';</script>");
                 }
                 else
@@ -173,6 +176,15 @@ namespace CmsApp20.GARSANORCmsBack
         private void ReadBigClass()
         {
             dsBig = Bll1.DAL1.GetDataSet("select * from QH_MultiLLang Order by id asc");
+        }
+
+        private void DeleteImg(string path)
+        {
+            string sBase = Path.GetFullPath(Server.MapPath("../upload/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            if (path != "" && Path.GetFullPath(path).StartsWith(sBase, StringComparison.OrdinalIgnoreCase) && File.Exists(path))
+            {
+                File.Delete(path);
+            }
         }
     }
 }
