@@ -71,8 +71,12 @@ namespace CmsApp20.GARSANORCmsBack.UpForm
                     string oldPhoto = Request.Form["PicUrl" + fileID];
                     if (oldPhoto != "")
                     {
-                        oldPhoto = Server.MapPath("../" + oldPhoto);
-                        if (System.IO.File.Exists(oldPhoto))
+                        oldPhoto = Path.GetFullPath(Server.MapPath("../" + oldPhoto));
+                        string uploadDir = Path.GetFullPath(Server.MapPath("../../upload")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                        string oldType = Path.GetExtension(oldPhoto).ToUpper();
+                        bool isUploadedImage = oldPhoto.StartsWith(uploadDir, StringComparison.OrdinalIgnoreCase)
+                            && (oldType == ".JPG" || oldType == ".BMP" || oldType == ".GIF" || oldType == ".PNG");
+                        if (isUploadedImage && System.IO.File.Exists(oldPhoto))
                         {
                             System.IO.File.Delete(oldPhoto);
                         }
