@@ -33,7 +33,7 @@ namespace CmsApp20.GARSANORCmsBack
             else
             {
                 DataTable dTableNav = Bll1.GetDataTable("select id,ColumnName,ParentID,depth,order1,[Module],folder,fileName,outLink,IsShow,BriefIntro,NavMobile from QH_Column order by CLNG(Order1) asc, CLNG(ParentID) asc,CLNG(depth) asc,id asc");
-                if (dTableNav.Rows.Count > 0)
+                if (!dTableNav.Columns.Contains("Order"))
                 {
                     AddClmnOderInt(dTableNav);
                 }
