@@ -258,7 +258,7 @@ namespace CmsApp20.GARSANORCmsBack
                 DataTable menuDataTable = Bll1.GetDataTable("select id,ColumnName,ParentID,depth,order1,[Module],folder,fileName,outLink,IsShow,BriefIntro,NavMobile from QH_Column"
                     + " order by CLNG(Order1) asc, CLNG(ParentID) asc,CLNG(depth) asc,id asc");
 
-                if (menuDataTable.Rows.Count > 0) AddClmnOderInt(menuDataTable);
+                AddClmnOderInt(menuDataTable);
                 DataRow[] foundRows = null;
                 foundRows = menuDataTable.Select(" depth='0' and (NavMobile='3' or NavMobile='1')", "order asc,id asc");
                 string[] sval = Bll1.DAL1.ReadDataReaderStringArray("select top 1 SitePath,Tel, CompanyName from QH_SiteInfo", 3);
