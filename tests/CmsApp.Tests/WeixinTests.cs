@@ -232,7 +232,7 @@ public class WeixinTests
         b.Post(ajax + "SaveNewMenu", new Dictionary<string, string> { { "class", "1" }, { "Order", "4" }, { "Title", menu }, { "Type", "2" }, { "Content", "文本" } });
         b.Get("/GARSANORCmsBack/WeixinFuwuSet.aspx");
         Assert.Matches(new Regex("function Save1\\(.*function Save2\\(.*function AddMenu2\\(", RegexOptions.Singleline), b.Html);
-        string id = Regex.Match(b.Html, "id=\"Title(\\d+)\" type=\"text\" value=" + menu + " ").Groups[1].Value;
+        string id = Regex.Match(b.Html, "id=\"Title(\\d+)\" type=\"text\" value=\"" + menu + "\" ").Groups[1].Value;
         Assert.Contains("javascript:AddMenu2('" + id + "',1)", b.Html);
 
         b.Post(ajax + "SaveMenu&id=" + id, new Dictionary<string, string> { { "Order", "5" }, { "Title", renamed } });

@@ -87,7 +87,7 @@ namespace CmsApp20.GARSANORCmsBack
                     + "\",\"Mclass\":\"" + dtDsp.Rows[i]["class"]
                     + "\",\"ChildNum\":\"" + dtDsp.Rows[i]["ChildNum"]
                     + "\",\"type\":\"" + type
-                    + "\",\"content\":\"" + strContent
+                    + "\",\"content\":\"" + HttpUtility.JavaScriptStringEncode(strContent)
                     + "\",\"NewSubOrder\":\"" + dtDsp.Rows[i]["SubOrderMax"]
                     + "\"},";
                 if (dtDsp.Rows[i]["class"].ToString() == "1")
@@ -96,7 +96,7 @@ namespace CmsApp20.GARSANORCmsBack
                     {
                         strMenu += ("<p class=\"pMenu\" id=\"p{id}\" ><input name =\"TOr{id}\" id =\"TOr{id}\" type=\"text\" value="
                         + dtDsp.Rows[i]["order"] + " class=or  maxlength=3 />&nbsp;&nbsp;<input name=\"Title{id}\" id=\"Title{id}\" type=\"text\" value="
-                        + dtDsp.Rows[i]["title"] + " class=or1 /><span  style=\"margin-left:38px;\"><a href =javascript:Save1('{id}')  >保存</a></span>"                        
+                        + "\"" + HttpUtility.HtmlAttributeEncode(dtDsp.Rows[i]["title"].ToString()) + "\" class=or1 /><span  style=\"margin-left:38px;\"><a href =javascript:Save1('{id}')  >保存</a></span>"                        
                         + "<span  style=\"margin-left:16px;\"><a href =javascript:Only5() disabled >添加子菜单</a></span>"
                         + "<span  style=\"margin-left:16px;\"><a href =javascript:del1('{id}') >删除</a></span></p>").Replace("{id}", ID);
                     }
@@ -104,7 +104,7 @@ namespace CmsApp20.GARSANORCmsBack
                     {
                         strMenu += ("<p class=\"pMenu\" id=\"p{id}\" ><input name =\"TOr{id}\" id =\"TOr{id}\" type=\"text\" value="
                         + dtDsp.Rows[i]["order"] + " class=or  maxlength=3 />&nbsp;&nbsp;<input name=\"Title{id}\" id=\"Title{id}\" type=\"text\" value="
-                        + dtDsp.Rows[i]["title"] + " class=or1 /><span  style=\"margin-left:38px;\"><a href =javascript:Save1('{id}')  >保存</a></span>"                        
+                        + "\"" + HttpUtility.HtmlAttributeEncode(dtDsp.Rows[i]["title"].ToString()) + "\" class=or1 /><span  style=\"margin-left:38px;\"><a href =javascript:Save1('{id}')  >保存</a></span>"                        
                         + "<span  style=\"margin-left:16px;\"><a href =javascript:AddMenu2('{id}',"+dtDsp.Rows[i]["SubOrderMax"]+")  >添加子菜单</a></span>"
                         + "<span  style=\"margin-left:16px;\"><a href =javascript:del1('{id}') >删除</a></span></p>").Replace("{id}", ID);
                     }
@@ -113,7 +113,7 @@ namespace CmsApp20.GARSANORCmsBack
                 {//子菜单
                     strMenu += ("<p class=\"pSubMenu\" id=\"p{id}\" ><input name =\"TOr{id}\" id =\"TOr{id}\" type=\"text\" value="
                     + dtDsp.Rows[i]["order"] + " class=or  maxlength=3 />&nbsp;&nbsp;<input name=\"Title{id}\" id=\"Title{id}\" type=\"text\" value="
-                    + dtDsp.Rows[i]["title"] + " class=or1 /><span  style=\"margin-left:65px;\"><a href =javascript:Save2('{id}')  >保存</a></span>"
+                    + "\"" + HttpUtility.HtmlAttributeEncode(dtDsp.Rows[i]["title"].ToString()) + "\" class=or1 /><span  style=\"margin-left:65px;\"><a href =javascript:Save2('{id}')  >保存</a></span>"
                     + "<span  style=\"margin-left:51px;\"><a href =javascript:del2('{id}') >删除</a></span></p>").Replace("{id}", ID);
                 }
             }
@@ -174,11 +174,11 @@ namespace CmsApp20.GARSANORCmsBack
             for (int i = 0; i < dtDsp.Rows.Count; i++)
             {
                 sbCloumnDsp.Append("<p style=\"margin-left :"+dtDsp.Rows[i]["margin"].ToString()
-                + "px;\" ondblclick=\"SetAutoMenu('" + BLL1.BLL.GetSubString(dtDsp.Rows[i]["ColumnName"].ToString(),10) 
+                + "px;\" ondblclick=\"SetAutoMenu('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(BLL1.BLL.GetSubString(HttpUtility.HtmlDecode(dtDsp.Rows[i]["ColumnName"].ToString()),10))) 
                     + "','"+GetLink(dtDsp.Rows[i]) + "')\" > " 
-                    + dtDsp.Rows[i]["ColumnName"] + "</p>\n");
+                    + HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(dtDsp.Rows[i]["ColumnName"].ToString())) + "</p>\n");
             }
-            if (sbCloumnDsp.Length == 0)
+            if (dtDsp.Rows.Count == 0)
             { sbCloumnDsp.Append("<font color=red>暂时没有设置栏目</font>"); }
 
             clmnDsp.InnerHtml = sbCloumnDsp.ToString();
