@@ -186,10 +186,10 @@ namespace CmsApp20.GARSANORCmsBack
                 strJson += "{\"id\":\"" + ID
                     + "\",\"Order\":\"" + dtDsp.Rows[i]["order"]
                     + "\",\"Mclass\":\"" + dtDsp.Rows[i]["class"]
-                    + "\",\"title\":\"" + dtDsp.Rows[i]["title"]
+                    + "\",\"title\":\"" + dtDsp.Rows[i]["title"].ToString().Replace("\\", "\\\\").Replace("\"", "\\\"")
                     + "\",\"ChildNum\":\"" + dtDsp.Rows[i]["ChildNum"]
                     + "\",\"type\":\"" + type
-                    + "\",\"content\":\"" + strContent
+                    + "\",\"content\":\"" + HttpUtility.JavaScriptStringEncode(strContent)
                     + "\",\"NewSubOrder\":\"" + dtDsp.Rows[i]["SubOrderMax"] + "\"},";
 
             }
@@ -322,7 +322,7 @@ namespace CmsApp20.GARSANORCmsBack
                 case "0":
                     reVal = "0"; break;
                 case "2":
-                    reVal = "1"; strContent = dataRow["viewUrl"].ToString(); break;
+                    reVal = "1"; strContent = dataRow["viewUrl"].ToString().Replace("\"", "&quot;"); break;
                 case "1":
                     if (dataRow["clickType"].ToString() == "1")
                     {
