@@ -60,7 +60,7 @@ namespace CmsApp20.GARSANORCmsBack
             }
             if (!IsPostBack)
             {
-                LblKey.Text = Key.Value = Request.QueryString["K"];
+                LblKey.Text = Server.HtmlEncode(Key.Value = Request.QueryString["K"]);
                 DataToBind();
             }
         }
@@ -103,7 +103,7 @@ namespace CmsApp20.GARSANORCmsBack
             int tri_m = 0;
             string strLinkUrl = "";
 
-            if (dTableClmn.Rows.Count > 0)
+            if (!dTableClmn.Columns.Contains("Order"))
             {
                 AddClmnOderInt(dTableClmn);
             }
@@ -172,7 +172,7 @@ namespace CmsApp20.GARSANORCmsBack
                 return;
             }
             // 将数据修改为页面展示方式
-            string dataTmpl="{id:{id},title:\"{title}\",Eff:{effect},Or:{order},NewOr:{newOrder},type:{type},Pic:'{PicUrl}'},";
+            string dataTmpl="{id:{id},title:{title},Eff:{effect},Or:{order},NewOr:{newOrder},type:{type},Pic:'{PicUrl}'},";
             StringBuilder strB = new StringBuilder("[");
 
             int ai = 0;
@@ -182,7 +182,7 @@ namespace CmsApp20.GARSANORCmsBack
             {
                 string strTmpPicUrl2 = dR["PicUrl"].ToString();
                 strTmpPicUrl2 = strTmpPicUrl2.ToLower().Contains("/weixinpic/") ? GetRelativeFile(strTmpPicUrl2) : "";
-                strB.Append(dataTmpl.Replace("{id}", dR["id"].ToString()).Replace("{title}", dR["title"].ToString()).Replace("{effect}", (bool)dR["effect"]?"1":"0")
+                strB.Append(dataTmpl.Replace("{id}", dR["id"].ToString()).Replace("{title}", JsonConvert.ToString(dR["title"].ToString())).Replace("{effect}", (bool)dR["effect"]?"1":"0")
                 .Replace("{order}", dR["order1"].ToString())
                 .Replace("{type}",TypeSymbol.IndexOf(dR["ColumnID"].ToString()[0]).ToString())
                 .Replace("{newOrder}",(++ai).ToString())
@@ -226,7 +226,7 @@ namespace CmsApp20.GARSANORCmsBack
         {
             string strSubSql = "";
 
-            if ( Key.Value.Trim() != LblKey.Text )
+            if ( Key.Value.Trim() != Server.HtmlDecode(LblKey.Text) )
             {
                 if ( Bll1.DAL1.ExecuteReader("select count(id) as co from QH_WeixinAuto where [key]='"
                     + Key.Value.Trim().Replace("'", "''") + "'") > 0){
@@ -236,13 +236,13 @@ namespace CmsApp20.GARSANORCmsBack
                     return;
                     }
                 Bll1.DAL1.ExecuteNonQuery("UPDATE QH_WeixinAuto SET [key]='"  + Key.Value.Trim().Replace("'", "''") +"',KeyEff='"  + ( EffN.Checked ? "1" : "0")
-                    +"' WHERE [key]='" + LblKey.Text.Replace("'", "''") + "'");
-                LblKey.Text = Key.Value.Trim();
+                    +"' WHERE [key]='" + Server.HtmlDecode(LblKey.Text).Replace("'", "''") + "'");
+                LblKey.Text = Server.HtmlEncode(Key.Value.Trim());
             }
             else if (EffN.Checked != EffNOld.Checked)
             {
                 Bll1.DAL1.ExecuteNonQuery("UPDATE QH_WeixinAuto set KeyEff='" + ( EffN.Checked ? "1" : "0") 
-                    + "' WHERE [key]='" + LblKey.Text.Replace("'", "''") + "'");
+                    + "' WHERE [key]='" + Server.HtmlDecode(LblKey.Text).Replace("'", "''") + "'");
             }
 
             if (HdnEmpty.Value != "")
@@ -259,7 +259,7 @@ namespace CmsApp20.GARSANORCmsBack
                 // 插入新数据
                 strSubSql = "select top 1 * from QH_WeixinAuto where 1<>1";
                 string insertedSql = "insert into QH_WeixinAuto(AutoType,Type,[key],Title,Descrpt,PicUrl,Url,effect,ColumnID,KeyEff,Order1) values('0','1','"
-                    + LblKey.Text.Replace("'", "''") + "',@Title,@Descrpt,@PicUrl,@Url,@effect,@ColumnID,'" + (EffN.Checked ? "1" : "0") + "',@Order1)";
+                    + Server.HtmlDecode(LblKey.Text).Replace("'", "''") + "',@Title,@Descrpt,@PicUrl,@Url,@effect,@ColumnID,'" + (EffN.Checked ? "1" : "0") + "',@Order1)";
 
                 string[] paramNames = new string[]{ "Title","Descrpt","PicUrl","Url","effect","ColumnID","Order1"};
 
@@ -359,7 +359,7 @@ namespace CmsApp20.GARSANORCmsBack
                 JArray jsonArr = (JArray)JsonConvert.DeserializeObject(HdnJson.Value);
                 strSubSql = "select top 1 * from QH_WeixinAuto where 1<>1";
                 string insertedSql = "insert into QH_WeixinAuto(AutoType,Type,[key],Title,Descrpt,PicUrl,Url,effect,ColumnID,KeyEff,Order1) values('0','1','"
-                        + LblKey.Text.Replace("'", "''") + "',@Title,@Descrpt,@PicUrl,@Url,@effect,@ColumnID,'" + (EffN.Checked ? "1" : "0") + "',@Order1)";
+                        + Server.HtmlDecode(LblKey.Text).Replace("'", "''") + "',@Title,@Descrpt,@PicUrl,@Url,@effect,@ColumnID,'" + (EffN.Checked ? "1" : "0") + "',@Order1)";
 
                 string[] ParamNames = new string[] { "Title", "Descrpt", "PicUrl", "Url", "effect", "ColumnID", "Order1" };
 
@@ -471,7 +471,7 @@ namespace CmsApp20.GARSANORCmsBack
         // 连结判定处理
         private string PageUrlSet(string str)
         {
-            if (str.Contains("http://"))
+            if (str.Contains("http://") || str.Contains("https://"))
             {
                 return str;
             }
