@@ -48,7 +48,7 @@ public class WeixinNewKeyTW : System.Web.UI.Page
 
     private void DataToBind()
     {
-        LblKey.Text = Request.QueryString["K"];
+        LblKey.Text = HttpUtility.HtmlEncode(Request.QueryString["K"]);
         EffN.Checked = Request.QueryString["C"] == "true" ? true : false;
         string domain = Bll1.GetDomainUrl(1);//域名
         string strPic = domain + "images/WeixinPic.jpg";
@@ -66,7 +66,7 @@ public class WeixinNewKeyTW : System.Web.UI.Page
           "select top 50 id,title,5,ModyDate,ImageUrl ,BriefIntro from QH_Img where WeixinShow=true  order by ModyDate desc");
 
         int i = 0; string strColumnUrl = "";
-        if (dTableClmn.Rows.Count > 0)
+        if (dTableClmn.Columns["Order"] == null)
         {
             AddClmnOderInt(dTableClmn);
         }
@@ -117,7 +117,7 @@ public class WeixinNewKeyTW : System.Web.UI.Page
     protected void BtnSave_Click(object sender, EventArgs e)
     {
         ///校验关键字重复
-        if (Bll1.DAL1.ExecuteReader("select count(id) as co from QH_WeixinAuto where [key]='" + LblKey.Text.Replace("'", "''") + "'") > 0)
+        if (Bll1.DAL1.ExecuteReader("select count(id) as co from QH_WeixinAuto where [key]='" + HttpUtility.HtmlDecode(LblKey.Text).Replace("'", "''") + "'") > 0)
         {
             this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "repeate", "<script>alert('关键字已重复！');</script>");
             return;
@@ -125,7 +125,7 @@ public class WeixinNewKeyTW : System.Web.UI.Page
         string sql;
         if (HdnJson.Value=="[]")
         {
-            sql = "insert into QH_WeixinAuto(AutoType,Type,[key],KeyEff) values('0','1','" + LblKey.Text.Replace("'", "''")
+            sql = "insert into QH_WeixinAuto(AutoType,Type,[key],KeyEff) values('0','1','" + HttpUtility.HtmlDecode(LblKey.Text).Replace("'", "''")
                 + "','" + (EffN.Checked ? 1 : 0) + "')";
             if (Bll1.DAL1.ExecuteNonQuery(sql) == 1)
             {
@@ -141,7 +141,7 @@ public class WeixinNewKeyTW : System.Web.UI.Page
         Newtonsoft.Json.Linq.JArray NewsArr = (Newtonsoft.Json.Linq.JArray)Newtonsoft.Json.JsonConvert.DeserializeObject(HdnJson.Value);
 
         string st = "select top 1 * from QH_WeixinAuto where 1<>1";
-        string ss = "insert into QH_WeixinAuto(AutoType,Type,[key],Title,Descrpt,PicUrl,Url,effect,ColumnID,KeyEff,Order1) values('0','1','" + LblKey.Text.Replace("'", "''")
+        string ss = "insert into QH_WeixinAuto(AutoType,Type,[key],Title,Descrpt,PicUrl,Url,effect,ColumnID,KeyEff,Order1) values('0','1','" + HttpUtility.HtmlDecode(LblKey.Text).Replace("'", "''")
             + "',@Title,@Descrpt,@PicUrl,@Url,@effect,@ColumnID,'" + (EffN.Checked ? 1 : 0) + "',@Order1)";
         string[] sParaName = new string[7] { "Title", "Descrpt", "PicUrl", "Url", "effect", "ColumnID", "Order1" };
         string[] sParaValue = new string[0];
@@ -248,7 +248,7 @@ public class WeixinNewKeyTW : System.Web.UI.Page
     /// <param name="str">默认页路径</param>
     private string PageUrlSet(string str)
     {
-        if (str.Contains("http://"))
+        if (str.Contains("http://") || str.Contains("https://"))
         {
             return str;
         }
