@@ -30,19 +30,19 @@ public class WeixinNewKeyTxt : System.Web.UI.Page
     }
     private void DataToBind()
     {
-        LblKey.Text = Request.QueryString["K"];
+        LblKey.Text = HttpUtility.HtmlEncode(Request.QueryString["K"]);
         EffN.Checked = Request.QueryString["C"] == "true"? true: false;
     }
     protected void BtnSave_Click(object sender, EventArgs e)
     {
         ///校验关键字重复
-        if (Bll1.DAL1.ExecuteReader("select count(id) as co from QH_WeixinAuto where [key]='" + LblKey.Text.Replace("'", "''") + "'") > 0)
+        if (Bll1.DAL1.ExecuteReader("select count(id) as co from QH_WeixinAuto where [key]='" + HttpUtility.HtmlDecode(LblKey.Text).Replace("'", "''") + "'") > 0)
         {
             this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "repeate", "<script>alert('关键字已重复！');</script>");
             return;
         }
         string Content = Tmplt.Value.Replace("&lt;", "<").Replace("&gt;", ">");
-        string sql = "insert into QH_WeixinAuto(AutoType,Type,[key],[text],KeyEff) values('0','0','" + LblKey.Text.Replace("'", "''")
+        string sql = "insert into QH_WeixinAuto(AutoType,Type,[key],[text],KeyEff) values('0','0','" + HttpUtility.HtmlDecode(LblKey.Text).Replace("'", "''")
             + "','" + Content.Replace("'", "''")
             + "','" + (EffN.Checked ? 1 : 0) + "')";
         if (Bll1.DAL1.ExecuteNonQuery(sql) == 1)
