@@ -56,17 +56,31 @@ public class WxApi
         stream.Write(data, 0, data.Length);
         stream.Close();
         // 获取响应内容...  
-        HttpWebResponse rsp = req.GetResponse() as HttpWebResponse;
-        Stream stream1 = rsp.GetResponseStream();
-        StreamReader reader = new StreamReader(stream1, Encoding.UTF8);
-        string Htmlstring = reader.ReadToEnd();
-        return Htmlstring;
+        using (HttpWebResponse rsp = req.GetResponse() as HttpWebResponse)
+        using (Stream stream1 = rsp.GetResponseStream())
+        using (StreamReader reader = new StreamReader(stream1, Encoding.UTF8))
+        {
+            string Htmlstring = reader.ReadToEnd();
+            return Htmlstring;
+        }
     }
     //拼接成Json
     public string CreateTextJson(string sData)
     {
-        string strData = "{\"filter\":{\"is_to_all\":true},\"text\":{\"content\":\"" + sData + "\"},\"msgtype\":\"text\"}";
+        string strData = "{\"filter\":{\"is_to_all\":true},\"text\":{\"content\":\"" + JsonEscape(sData) + "\"},\"msgtype\":\"text\"}";
         return strData;
+    }
+    private static string JsonEscape(string s)
+    {
+        if (s == null) return s;
+        StringBuilder sb = new StringBuilder();
+        foreach (char c in s)
+        {
+            if (c == '"' || c == '\\') sb.Append('\\').Append(c);
+            else if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
+            else sb.Append(c);
+        }
+        return sb.ToString();
     }
     public string GetJsonValue(string jsonStr, string key)
     {
@@ -113,10 +127,10 @@ public class WxApi
                 {
                     string media_id = GetJsonValue(pic, "media_id");
                     strB.Append("{"); strB.Append("\"thumb_media_id\":\"" + media_id + "\","); 
-                    strB.Append("\"title\":\""+dr["Title"].ToString()+"\",");
-                    strB.Append("\"content_source_url\":\"" + dr["Url"].ToString() + "\",");
-                    strB.Append("\"content\":\"" + dr["Content"].ToString() + "\",");
-                    strB.Append("\"digest\":\"" + dr["Descrpt"].ToString() + "\",");
+                    strB.Append("\"title\":\""+JsonEscape(dr["Title"].ToString())+"\",");
+                    strB.Append("\"content_source_url\":\"" + JsonEscape(dr["Url"].ToString()) + "\",");
+                    strB.Append("\"content\":\"" + JsonEscape(dr["Content"].ToString()) + "\",");
+                    strB.Append("\"digest\":\"" + JsonEscape(dr["Descrpt"].ToString()) + "\",");
                     strB.Append("\"show_cover_pic\":\"" + ((bool)dr["Cover"] ? "1" : "0") + "\"},");
                 }
             
@@ -149,6 +163,8 @@ public class WxApi
          //media form - data媒体文件标识，有filename、filelength、content-type等信息
          FileStream fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read);
          BinaryReader r = new BinaryReader(fileStream);
+         try
+         {
          byte[] fileContent = r.ReadBytes(Convert.ToInt32(fileStream.Length));
 
          string strBoundary = "---------------------------" + DateTime.Now.Ticks.ToString("x");
@@ -168,30 +184,43 @@ public class WxApi
          byte[] boundaryBytes = Encoding.UTF8.GetBytes("\r\n--" + boundary + "--\r\n");
          long contentLen = (fileHeaderBytes.Length + fileStream.Length + boundaryBytes.Length);
          request.ContentLength = contentLen;
-         Stream requestStream = request.GetRequestStream();
+         using (Stream requestStream = request.GetRequestStream())
+         {
          requestStream.Write(fileHeaderBytes, 0, fileHeaderBytes.Length);
          requestStream.Write(fileContent, 0, fileContent.Length);
          requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
          requestStream.Close();
+         }
          fileStream.Close();
          fileStream.Dispose();
          r.Close();
          WebResponse wr = request.GetResponse();
+         string HTMLStr;
+         try
+         {
          StreamReader stealthStreamReader = new StreamReader(wr.GetResponseStream(), System.Text.Encoding.UTF8);
-         string HTMLStr = stealthStreamReader.ReadToEnd().Trim();
+         HTMLStr = stealthStreamReader.ReadToEnd().Trim();
          stealthStreamReader.Close();
          stealthStreamReader.Dispose();
-
+         }
+         finally
+         {
          if (wr != null)
          {
              wr.Close();
              wr = null;
+         }
          }
          if (request != null)
          {
              request = null;
          }
          return HTMLStr;
+         }
+         finally
+         {
+             r.Close();
+         }
 
      }
 }
