@@ -25,6 +25,7 @@
     <p>新群发消息：<input type="text" id="keyN" runat="server" />
         <select id="SelType" runat="server"><option>图文</option><option>文本</option></select>
         <asp:Button ID="BtnSave" runat="server" Text="添加" OnClick="BtnSave_Click" /></p>
+    <p><asp:Button ID="ButtondeleteSV" runat="server" Text="删除所选" OnClick="ButtondeleteSV_Clicked" OnClientClick="return confirm('确定删除选中的信息？');" /></p>
 </form>
 </body>
 </html>

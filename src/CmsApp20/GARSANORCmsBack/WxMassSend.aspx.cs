@@ -90,7 +90,6 @@ namespace CmsApp20.GARSANORCmsBack
         {
             int iCount = 0, iYes = 0;
             StringBuilder strbuilder = new StringBuilder();
-            StringBuilder strIDs = new StringBuilder();
             foreach (RepeaterItem item in this.RepeaterNews.Items)
             {
                 HtmlInputCheckBox checkbox = (HtmlInputCheckBox)item.FindControl("checkbox");
@@ -98,8 +97,8 @@ namespace CmsApp20.GARSANORCmsBack
                 {
                     string strID = ((HtmlInputHidden)item.FindControl("SelectedID")).Value;
                     strbuilder.Append(",'" + strID + "'");
-                    strIDs.Append("," + strID);
                     iYes++;
+                    iCount += Bll1.DAL1.ExecuteNonQuery("delete from QH_WxMassSend where id=@id", new System.Data.OleDb.OleDbParameter("@id", strID));
                 }
             }
             if (iCount > 0)
