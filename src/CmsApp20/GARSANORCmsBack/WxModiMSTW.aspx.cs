@@ -73,7 +73,7 @@ namespace CmsApp20.GARSANORCmsBack
                                                           "union all select top 50 id,title,3,ModyDate,ThumbUrl,Memo1 from QH_Product where WeixinShow=true  order by ModyDate desc " +
                                                           "union all select top 50 id,title,5,ModyDate,ImageUrl ,BriefIntro from QH_Img where WeixinShow=true  order by ModyDate desc");
             int iA = 0; string link = "";
-            if (dTableClmn.Rows.Count > 0) { AddClmnOderInt(dTableClmn); }
+            AddClmnOderInt(dTableClmn);
             foreach (DataRow dR in dTableClmn.Select(" depth='0' and (NavMobile='3' or NavMobile='1')", "order asc,id asc"))
             {
                 string tmpLink1 = dR["outLink"].ToString().Trim();
@@ -113,7 +113,7 @@ namespace CmsApp20.GARSANORCmsBack
                 string strPic = dRow["PicUrl"].ToString();
                 strPic = strPic.ToLower().Contains("/weixinpic/") ? GetRelativeFile(strPic) : "";
                 strJson.Append(strJsonTr.Replace("{id}", dRow["id"].ToString())
-                                        .Replace("{title}", dRow["title"].ToString())
+                                        .Replace("{title}", dRow["title"].ToString().Replace("\\", "\\\\").Replace("\"", "\\\""))
                                         .Replace("{effect}", (bool)dRow["effect"] ? "1" : "0")
                                         .Replace("{order}", dRow["order1"].ToString())
                                         .Replace("{type}", strListClDic.IndexOf(dRow["ColumnID"].ToString()[0]).ToString())
@@ -278,12 +278,12 @@ namespace CmsApp20.GARSANORCmsBack
             if (strBody == "0") { Page.ClientScript.RegisterStartupScript(GetType(), "OK", "<script>alert('缩略图不存在!');</script>"); return; }
             if (strBody == "1") { Page.ClientScript.RegisterStartupScript(GetType(), "OK", "<script>alert('上传缩略图错误!');</script>"); return; }
             string strResult = wapi.UploadNews(strAccess_token, strBody);
-            if (strResult.Contains("errcode")) { Page.ClientScript.RegisterStartupScript(GetType(), "err", "<script>alert('上传图文失败：" + strResult.Replace("\"", "\\\"") + "');</script>"); return; }
+            if (strResult.Contains("errcode")) { Page.ClientScript.RegisterStartupScript(GetType(), "err", "<script>alert('上传图文失败：" + HttpUtility.JavaScriptStringEncode(strResult) + "');</script>"); return; }
             string strMedia_id = wapi.GetJsonValue(strResult, "media_id");
 
             string jsonResult1 = wapi.PostUrl(WxApi.ApiHost + @"/cgi-bin/message/mass/sendall?access_token=" + strAccess_token, wapi.CreateNewsJson(strMedia_id));
             string errcode1 = wapi.GetJsonValue(jsonResult1, "errcode");
-            if (errcode1 != "0") { Page.ClientScript.RegisterStartupScript(GetType(), "err", "<script>alert('群发失败：" + jsonResult1.Replace("\"", "\\\"") + "');</script>");SystemError.CreateErrorLog(jsonResult1); return; }
+            if (errcode1 != "0") { Page.ClientScript.RegisterStartupScript(GetType(), "err", "<script>alert('群发失败：" + HttpUtility.JavaScriptStringEncode(jsonResult1) + "');</script>");SystemError.CreateErrorLog(jsonResult1); return; }
             else { Page.ClientScript.RegisterStartupScript(GetType(), "OK", "<script>alert('群发成功!');</script>"); if (strSel != "") { strSel = strSel.Substring(0, 2) + "2"; } }
         }
 
@@ -358,7 +358,7 @@ namespace CmsApp20.GARSANORCmsBack
 
         private string PageUrlSet(string str)
         {
-            if (str.Contains("http://"))
+            if (str.Contains("http://") || str.Contains("https://"))
             {
                 return str;
             }
