@@ -156,7 +156,7 @@ namespace CmsApp20.GARSANORCmsBack
 
             if (errmsg != "0")
             {
-                this.Page.ClientScript.RegisterStartupScript(GetType(), "err", "<script>alert('群发失败：" + result.Replace("\"", "\\\"") + "');</script>");
+                this.Page.ClientScript.RegisterStartupScript(GetType(), "err", "<script>alert('群发失败：" + HttpUtility.JavaScriptStringEncode(result) + "');</script>");
             }
             else
             {
