@@ -46,9 +46,10 @@ namespace CmsApp20.MemberManage
                 ViewState["PageIndex"] = 0;
                 CurrentPage = 0;
                 string strPage = Request.QueryString["Page"] == null ? "" : Request.QueryString["Page"];
-                if (strPage != "")
+                int nParsedPage;
+                if (strPage != "" && int.TryParse(strPage, out nParsedPage) && nParsedPage >= 0)
                 {
-                    ViewState["PageIndex"] = CurrentPage = int.Parse(strPage);
+                    ViewState["PageIndex"] = CurrentPage = nParsedPage;
                 }
 
                 SetPageDisplay(CurrentPage);
