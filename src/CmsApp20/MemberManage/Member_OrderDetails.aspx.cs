@@ -369,7 +369,8 @@ namespace CmsApp20.MemberManage
 
 			// 判断是此人的定单
 
-			if (this.sub_name!=Request.Cookies["CmsUserName"].Value)
+			string ownerName = this.ViewState["UserName"] as string;
+			if (string.IsNullOrEmpty(ownerName) || this.sub_name!=ownerName)
 			{
 				Response.Redirect("Landing.aspx");
 			}
@@ -563,6 +564,11 @@ namespace CmsApp20.MemberManage
 			
 			DataToBind();
 			SetPayInterface();
+
+			if (pay.Style["display"]=="none" || tdTenpay.Style["display"]=="none")
+			{
+				return;
+			}
 
 			TransferToTenpay(sub_ProductName,sub_TotleCash,sub_number,this.Context,this.Page);
 		}
