@@ -79,9 +79,9 @@ namespace CmsApp20.MemberManage
             }
             else
             {
-                if (!Regex.IsMatch(UserName1.Value, @"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$"))
+                if (!Regex.IsMatch(UserName1.Value.Trim(), @"^[\w\u4e00-\u9fa5]+$"))
                 {
-                    this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "nameErr", "<script>alert('您的用户名E-mail邮箱地址格式不对。')</script>");
+                    this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "nameErr", "<script>alert('您的用户名必须为字母，数字或汉字。')</script>");
                     return;
                 }
 
@@ -142,7 +142,7 @@ namespace CmsApp20.MemberManage
                     OleDbParameter[] MebRegistLogParam =
                     {
                          new OleDbParameter("@Name", UserName),
-                         new OleDbParameter("@RegistDate", DateTime.Now.ToString("yyyy-M-d hh:mm:ss"))
+                         new OleDbParameter("@RegistDate", DateTime.Now.ToString("yyyy-M-d HH:mm:ss"))
                       };
 
                     if (intMebRegistLog < 10000)
