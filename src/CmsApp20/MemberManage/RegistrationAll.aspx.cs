@@ -141,12 +141,12 @@ namespace CmsApp20.MemberManage
                 flag = true;
                 sbCheck.Append("      密码提示问题不能为包含字符 & 。                               \\n");
             }
-            if (!System.Text.RegularExpressions.Regex.IsMatch(Email, @"^$|\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(Email, @"^$|^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$"))
             {
                 flag = true;
                 sbCheck.Append("      您的Email格式不对。                               \\n");
             }
-            if (!System.Text.RegularExpressions.Regex.IsMatch(Postcode, @"^$|[1-9]\d{5}(?!\d)"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(Postcode, @"^$|^[1-9]\d{5}$"))
             {
                 flag = true;
                 sbCheck.Append("      邮政编码格式不对。                               \\n");
@@ -156,7 +156,7 @@ namespace CmsApp20.MemberManage
                 flag = true;
                 sbCheck.Append("      电话格式不对。                               \\n");
             }
-            if (!System.Text.RegularExpressions.Regex.IsMatch(Mobile, @"^$|1[0-9]{10}"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(Mobile, @"^$|^1[0-9]{10}$"))
             {
                 flag = true;
                 sbCheck.Append("      手机号格式不对。                               \\n");
@@ -208,7 +208,7 @@ namespace CmsApp20.MemberManage
                 }
                 else
                 {
-                    Page.ClientScript.RegisterStartupScript(Page.GetType(), "add1", "<script language=javascript> window.alert('完善注册失败！请检查是否含有非法字符。');</script>");
+                    Page.ClientScript.RegisterStartupScript(Page.GetType(), "add", "<script language=javascript> window.alert('完善注册失败！请检查是否含有非法字符。');</script>");
                     return false;
                 }
             }
