@@ -331,7 +331,8 @@ namespace CmsApp20.MemberManage
         {
             string strID = GgGrid.DataKeys[e.Item.ItemIndex].ToString();
             strCount = ((TextBox)e.Item.Cells[2].Controls[0]).Text;
-            if (string.IsNullOrEmpty(strCount) || !IsNum(strCount)) strCount = "1";
+            int iCount;
+            if (string.IsNullOrEmpty(strCount) || !IsNum(strCount) || !int.TryParse(strCount, out iCount)) strCount = "1";
 
             try
             {
