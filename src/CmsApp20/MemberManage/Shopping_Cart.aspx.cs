@@ -287,6 +287,9 @@ namespace CmsApp20.MemberManage
             catch (Exception ex)
             {
                 SystemError.CreateErrorLog("修改购物车装蓝数据错误： " + ex.ToString());
+                Page.ClientScript.RegisterStartupScript(this.GetType(), "UpdateError", "<script language=javascript> alert('修改商品数量失败，请输入正确的数量。');</script>");
+                DataToBind();
+                return;
             }
 
             GgGrid.EditItemIndex = -1;
