@@ -19,10 +19,7 @@ namespace CmsApp20.MemberManage
         public string strCompany;
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack)
-            {
-                DataToBind();
-            }
+            DataToBind();
         }
         private void DataToBind()
         {
