@@ -37,7 +37,7 @@ namespace CmsApp20.WebApp.WeiXin
                     requestXml.PicUrl = root.SelectSingleNode("PicUrl").InnerText;
                     break;
                 case "event":
-                    requestXml.EventKey = root.SelectSingleNode("EventKey").InnerText;
+                    requestXml.EventKey = root.SelectSingleNode("EventKey") != null ? root.SelectSingleNode("EventKey").InnerText : null;
                     requestXml.Event = root.SelectSingleNode("Event").InnerText;
                     break;
             }
@@ -59,7 +59,7 @@ namespace CmsApp20.WebApp.WeiXin
             tmpStr = System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(tmpStr, "sha1");
             tmpStr = tmpStr.ToLower();
 
-            if (tmpStr == signature.ToLower())
+            if (signature != null && tmpStr == signature.ToLower())
             {
                 return true;
             }
@@ -74,7 +74,7 @@ namespace CmsApp20.WebApp.WeiXin
         {
             RequestXML requestXml = new RequestXML();
             GetXmlContent(requestXml, ReceivepostStr);
-            string strDate = DateTime.Now.ToString("yyyyMMdd");
+            string strDate = ((long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds).ToString();
             string req = "";
 
             string sTextTpl1 = "<xml><ToUserName><![CDATA[{0}]]></ToUserName><FromUserName><![CDATA[{1}]]></FromUserName><CreateTime>{2}</CreateTime><MsgType><![CDATA[text]]></MsgType><Content><![CDATA[{4}]]></Content></xml>";
