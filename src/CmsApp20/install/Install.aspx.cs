@@ -110,6 +110,7 @@ namespace CmsApp20.install
             if (Bll1.DAL1.ExecuteNonQuery("insert into admin([admin],pwd) values(@admin,@pwd)", new System.Data.OleDb.OleDbParameter("@admin", Adminuser.Value.Trim())
                     , new System.Data.OleDb.OleDbParameter("@pwd", System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(PWord.Value.Trim(), "MD5"))) != 1)
             {
+                if (DirNew != DirOld) Directory.Move(Server.MapPath("~/" + DirNew), Server.MapPath("~/" + DirOld));
                 Response.Write("<script>alert('安装失败，请检查文件目录权限是否可写！\\n');</script>");
                 return;
             }
@@ -131,6 +132,9 @@ namespace CmsApp20.install
                 , new System.Data.OleDb.OleDbParameter("@Author", Author.Value.Trim())
                 , new System.Data.OleDb.OleDbParameter("@CompanyName", CompanyName.Value.Trim())) != 1)
             {
+                Bll1.DAL1.ExecuteNonQuery("delete from admin where [admin]=@admin and pwd=@pwd", new System.Data.OleDb.OleDbParameter("@admin", Adminuser.Value.Trim())
+                    , new System.Data.OleDb.OleDbParameter("@pwd", System.Web.Security.FormsAuthentication.HashPasswordForStoringInConfigFile(PWord.Value.Trim(), "MD5")));
+                if (DirNew != DirOld) Directory.Move(Server.MapPath("~/" + DirNew), Server.MapPath("~/" + DirOld));
                 Response.Write("<script>alert('安装失败，请检查文件目录权限是否可写！\\n');window .onload =function(){Show(3);};</script>");
                 return;
             }
