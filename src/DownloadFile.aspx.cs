@@ -63,7 +63,7 @@ public partial class DownloadFile : System.Web.UI.Page
         string str = "";
         string[] str2 = Bll1.DAL1.ReadDataReaderStringArray("select DownloadUrl,hits from QH_DownLoad where id=@id", 2, new System.Data.OleDb.OleDbParameter("@id", strID.Trim()));
         str = str2[0];
-        str2[1] = str2[1].Trim()== ""?"0": str2[1];
+        str2[1] = (str2[1] == null || str2[1].Trim() == "") ? "0" : str2[1];
         nNumber = int.Parse(str2[1])+ 1;
         return str;
     }
