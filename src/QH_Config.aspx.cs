@@ -54,6 +54,8 @@ public class QH_Config : System.Web.UI.Page
 
     protected void BtnSave_Click(object sender, EventArgs e)
     {
+        if (!Commen1.JudgeLogin(this.Page, DAL1)) return;
+
         try
         {
             // 取出用户数据
@@ -224,6 +226,7 @@ public class QH_Config : System.Web.UI.Page
         catch (Exception ee)
         {
             SystemError.CreateErrorLog("修改系统配置错误： " + ee.ToString());
+            Response.Write("<script>alert('数据修改失败');</script>");
         }
         finally
         {
