@@ -97,7 +97,7 @@ public class QH_LookGuestBook : System.Web.UI.Page
                     case "WantReply":
                         ((HtmlTableCell)e.Item.Cells[0].FindControl("DspReply")).Style.Add("display", "none");
                         ((HtmlTableCell)e.Item.Cells[0].FindControl("modifyReply")).Style.Add("display", "none");
-                        ((HtmlTableCell)e.Item.Cells[0].FindControl("WantReply")).Style.Add("display", "none");
+                        ((HtmlTableCell)e.Item.Cells[0].FindControl("WantReply")).Style.Add("display", "");
                         break;
                     default:
                         break;
