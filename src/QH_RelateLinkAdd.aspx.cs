@@ -60,16 +60,17 @@ public partial class QH_RelateLinkAdd : System.Web.UI.Page
             if (Bll1.UpdateTable(str_Cmd, str_Fileds, str_Value) == 1)
             {
 
-                this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "saveOk", "<script>alert('添加成功！');window.location.href='QH_RelateLinkManage.aspx';</script>");
+                Response.Write("<script>alert('添加成功！');window.location.href='QH_RelateLinkManage.aspx';</script>");
             }
             else
             {
-                this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "saveFail", "<script>alert('添加失败！');window.location.href='QH_RelateLinkManage.aspx';</script>");
+                Response.Write("<script>alert('添加失败！');window.location.href='QH_RelateLinkManage.aspx';</script>");
             }
         }
         catch (Exception ef)
         {
             SystemError.CreateErrorLog("添加相关链接错误： " + ef.ToString());
+            Response.Write("<script>alert('添加失败！');window.location.href='QH_RelateLinkManage.aspx';</script>");
         }
 
         // Reached after success, failure and a logged exception alike.

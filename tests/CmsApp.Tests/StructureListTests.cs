@@ -94,6 +94,7 @@ public class StructureListTests
         b.Get("/CmsBack/QH_RelateLinkAdd.aspx");
         b.PostBack(new Dictionary<string, string> { { "TagsName", text }, { "TbLink", "http://example.com/r" }, { "BtnSubmit", "提交" } });
         string id = Id("select id from QH_RelatedLink where Tags=@p0", text);
+        Assert.Contains("alert('添加成功！')", b.Html);
         Assert.Contains("<title>相关链接管理</title>", b.Html);
         Assert.Contains(text, b.Html);
         Assert.Contains("QH_RelateLinkModify.aspx?id=" + id + "'", b.Html);
