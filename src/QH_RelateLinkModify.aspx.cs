@@ -53,8 +53,6 @@ public partial class QH_RelateLinkModify : System.Web.UI.Page
                 }
 
             }
-            Response.Write("<script>alert('数据修改成功');window.location.href='QH_RelateLinkManage.aspx';</script>");
-
             string str_Fileds = "Tags,Link,id";
             string[] str_Value = { Tagname,
                                      TbLink.Text.Trim(),
@@ -68,17 +66,18 @@ public partial class QH_RelateLinkModify : System.Web.UI.Page
             if (Bll1.UpdateTable(str_Cmd, str_Fileds, str_Value) == 1)
             {
 
-                this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "saveOk", "<script>alert('修改成功！');window.location.href='QH_RelateLinkManage.aspx';</script>");
+                Response.Write("<script>alert('修改成功！');window.location.href='QH_RelateLinkManage.aspx';</script>");
             }
             else
             {
-                this.Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "saveFail", "<script>alert('修改失败！');window.location.href='QH_RelateLinkManage.aspx';</script>");
+                Response.Write("<script>alert('修改失败！');window.location.href='QH_RelateLinkManage.aspx';</script>");
             }
 
         }
         catch (Exception ef)
         {
             SystemError.CreateErrorLog("添加标签类别错误： " + ef.ToString());
+            Response.Write("<script>alert('修改失败！');window.location.href='QH_RelateLinkManage.aspx';</script>");
         }
 
         Server.Transfer("QH_RelateLinkManage.aspx");
