@@ -98,7 +98,9 @@ public partial class QH_TagsAdd : System.Web.UI.Page
         strMdlName = string.Format("{0}", strMdlName1);
         strTagName = string.Format("{0}名称", strMdlName1);
 
-        int nMdl = int.Parse(strMdl);
+        int nMdl;
+        if (!int.TryParse(strMdl, out nMdl))
+            return;
         // This picks the label for the duplicate message. Tag codes 2 to 5 (for example "3", which
         // is less than 6) use the generic tag-category label, while search-word codes such as "20"
         // use the section's own label.
@@ -139,8 +141,8 @@ public partial class QH_TagsAdd : System.Web.UI.Page
         }
         catch (Exception ex)
         {
-            // A failure is only logged, and the user gets no alert or redirect.
             SystemError.CreateErrorLog("添加标签类别错误： " + ex.ToString());
+            Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "saveFail", "<script>alert('添加失败！');window.location.href='QH_TagsType.aspx?Mdl=" + (string)ViewState["Mdl"] + "';</script>");
         }
     }
     protected void Btncancel_Click(object sender, EventArgs e)
