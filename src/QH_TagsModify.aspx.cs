@@ -95,7 +95,8 @@ public partial class QH_TagsModify :System.Web.UI.Page
         }
         strMdlName = string.Format("{0}", strMdlName1);
         strTagName = string.Format("{0}名称", strMdlName1);
-        int iMdl = int.Parse(strMdl);
+        int iMdl;
+        int.TryParse(strMdl, out iMdl);
         // Codes below 6 (2–5) use a generic category wording in the duplicate alert; for 20 and 21
         // the module label itself is used.
         string chinese = iMdl < 6 ? "标签分类名" : strMdlName1;
@@ -140,6 +141,7 @@ public partial class QH_TagsModify :System.Web.UI.Page
         catch (Exception ex)
         {
             SystemError.CreateErrorLog("添加标签类别错误： " + ex.ToString());
+            Page.ClientScript.RegisterStartupScript(Page.GetType(), "saveFail", "<script>alert('修改失败！');window.location.href='QH_TagsType.aspx?Mdl=" + (string)ViewState["Mdl"] + "';</script>");
         }
 
 
