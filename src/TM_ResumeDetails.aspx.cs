@@ -62,38 +62,38 @@ public class ResumeDetails : System.Web.UI.Page
                 string sql = "[Position],[Name],[Sex],[Marry],[Birthday],[Stature],[School],Studydegree,Specialty,Gradyear,[Residence],Edulevel,[Experience],[Phone],[Mobile],[Email],[Postcode],[Add],[state]";
                 string[] colums = Bll1.DAL1.ReadDataReaderStringArray("select " + sql + " from QH_Resume where id=" + int.Parse(id), 19);
                 if (null == colums[18]) return;
-                jobname.Text = colums[0];
-                LabelName.Text = colums[1];
-                LabelSex.Text = colums[2];
-                LabelMarry.Text = colums[3];
+                jobname.Text = HttpUtility.HtmlEncode(colums[0]);
+                LabelName.Text = HttpUtility.HtmlEncode(colums[1]);
+                LabelSex.Text = HttpUtility.HtmlEncode(colums[2]);
+                LabelMarry.Text = HttpUtility.HtmlEncode(colums[3]);
                 if (!System.Text.RegularExpressions.Regex.IsMatch(colums[4].Trim(), @"^(?:(?!0000)[0-9]{4}([-]?)(?:(?:0?[1-9]|1[0-2])([-]?)(?:0?[1-9]|1[0-9]|2[0-8])|(?:0?[13-9]|1[0-2])([-]?)(?:29|30)|(?:0?[13578]|1[02])([-]?)31)|(?:[0-9]{2}(?:0[48]|[2468][048]|[13579][26])|(?:0[48]|[2468][048]|[13579][26])00)([-]?)0?2([-]?)29) 0:00:00$"))
                 {
-                    LabelBirthday.Text = colums[4].Trim();
+                    LabelBirthday.Text = HttpUtility.HtmlEncode(colums[4].Trim());
                 }
                 else
                 {
                     LabelBirthday.Text = DateTime.Parse(colums[4].Trim()).ToString("yyyy-MM-dd");
                 }
-                LabelStature.Text = colums[5] + "cm";
-                LabelSchool.Text = colums[6];
-                LabelStudydegree.Text = colums[7];
-                LabelSpecialty.Text = colums[8];
+                LabelStature.Text = HttpUtility.HtmlEncode(colums[5]) + "cm";
+                LabelSchool.Text = HttpUtility.HtmlEncode(colums[6]);
+                LabelStudydegree.Text = HttpUtility.HtmlEncode(colums[7]);
+                LabelSpecialty.Text = HttpUtility.HtmlEncode(colums[8]);
                 if (!System.Text.RegularExpressions.Regex.IsMatch(colums[9].Trim(), @"^(?:(?!0000)[0-9]{4}([-]?)(?:(?:0?[1-9]|1[0-2])([-]?)(?:0?[1-9]|1[0-9]|2[0-8])|(?:0?[13-9]|1[0-2])([-]?)(?:29|30)|(?:0?[13578]|1[02])([-]?)31)|(?:[0-9]{2}(?:0[48]|[2468][048]|[13579][26])|(?:0[48]|[2468][048]|[13579][26])00)([-]?)0?2([-]?)29) 0:00:00$"))
                 {
-                    LabelGradyear.Text = colums[9].Trim();
+                    LabelGradyear.Text = HttpUtility.HtmlEncode(colums[9].Trim());
                 }
                 else
                 {
                     LabelGradyear.Text = DateTime.Parse(colums[9].Trim()).ToString("yyyy-MM-dd");
                 }
-                LabelResidence.Text = colums[10];
+                LabelResidence.Text = HttpUtility.HtmlEncode(colums[10]);
                 Edulevel1.Value = colums[11];
                 Experience1.Value = colums[12];
-                LabelPhone.Text = colums[13];
-                LabelMobile.Text = colums[14];
-                LabelEmail.Text = colums[15];
-                LabelPostcode.Text = colums[16];
-                LabelAdd.Text = colums[17];
+                LabelPhone.Text = HttpUtility.HtmlEncode(colums[13]);
+                LabelMobile.Text = HttpUtility.HtmlEncode(colums[14]);
+                LabelEmail.Text = HttpUtility.HtmlEncode(colums[15]);
+                LabelPostcode.Text = HttpUtility.HtmlEncode(colums[16]);
+                LabelAdd.Text = HttpUtility.HtmlEncode(colums[17]);
                 
                 Labelstate.Text = colums[18] == "0" ? "未处理" : "已处理";
                 SubState.SelectedIndex = colums[18] == "0" ? 0 : 1;
@@ -119,6 +119,7 @@ public class ResumeDetails : System.Web.UI.Page
         catch (Exception ex)
         {
             SystemError.CreateErrorLog("修改简历状态错误： " + ex.ToString());
+            ClientScript.RegisterStartupScript(GetType(), "ChangeStateError", "alert('修改简历状态失败');", true);
         }
         DataToBind();
     }
