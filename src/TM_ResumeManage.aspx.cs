@@ -228,6 +228,7 @@ public class ResumeManage : System.Web.UI.Page
         {
             string SelectSql = "select *, DateDiff( 'yyyy',  Birthday,   Now()) as age,switch(state=0,'未处理',True,'已处理') as state  from QH_Resume  " + strWhere + " order by id asc";
             DataSet ds = Bll1.DAL1.GetDataSet(SelectSql);
+            foreach (DataRow r in ds.Tables[0].Rows) foreach (string c in new[] { "Position", "Name", "Sex", "Studydegree" }) r[c] = HttpUtility.HtmlEncode(r[c].ToString());
             recordCount = ds.Tables[0].Rows.Count;
             pageCount = (int)Math.Ceiling((recordCount * 1.0) / this.PageSize);
 
@@ -383,6 +384,6 @@ public class ResumeManage : System.Web.UI.Page
         whereJob = DropDownListJobs.Text;
         whereJob = whereJob == "全部岗位" ? "" : whereState == "" ? " where [Position]='" + whereJob + "' " : " and [Position]='" + whereJob + "' ";
 
-        Server.Transfer("ResumeManage.aspx?W=" + whereState+whereJob+"&S="+DropDownListState.SelectedIndex+"&J="+DropDownListJobs.SelectedIndex);
+        Server.Transfer("ResumeManage.aspx?W=" + HttpUtility.UrlEncode(whereState+whereJob)+"&S="+DropDownListState.SelectedIndex+"&J="+DropDownListJobs.SelectedIndex);
     }
 }
