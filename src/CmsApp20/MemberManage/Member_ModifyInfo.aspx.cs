@@ -172,7 +172,7 @@ namespace CmsApp20.MemberManage
         {
             System.Text.StringBuilder Err = new System.Text.StringBuilder("");
             bool i = false;
-            if (!System.Text.RegularExpressions.Regex.IsMatch(Email, @"^$|\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(Email, @"^$|^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$"))
             {
                 i = true;
                 Err.Append("      您的Email格式不对。                               \\n");

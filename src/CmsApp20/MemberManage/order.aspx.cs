@@ -308,13 +308,13 @@ namespace CmsApp20.MemberManage
                 }
             }
             //Email可以为空
-            if (!Regex.IsMatch(Email, @"^$|\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*"))
+            if (!Regex.IsMatch(Email, @"^$|^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$"))
             {
                 blnCheck = true;
                 ck.Append("      收货人Email格式不对。                               \\n");
             }
             //邮邮编可以为空
-            if (!Regex.IsMatch(Postcode, @"^$|[1-9]\d{5}(?!\d)"))
+            if (!Regex.IsMatch(Postcode, @"^$|^[1-9]\d{5}$"))
             {
                 blnCheck = true;
                 ck.Append("      收货人邮政编码格式不对。                               \\n");
@@ -333,7 +333,7 @@ namespace CmsApp20.MemberManage
                     ck.Append("      收货人电话格式不对。                               \\n");
                 }
             }
-            if (!Regex.IsMatch(Mobile, @"^$|1[0-9]{10}")) //手机正则经测试可行
+            if (!Regex.IsMatch(Mobile, @"^$|^1[0-9]{10}$")) //手机正则经测试可行
             {
                 blnCheck = true;
                 ck.Append("      收货人手机号格式不对。                               \\n");

@@ -320,12 +320,12 @@ namespace CmsApp20.MemberManage
                 strCheck.Append("      姓名必须为字母数字及下划线 。                                 \\n");
                 isCheck = true;
             }
-            if (!System.Text.RegularExpressions.Regex.IsMatch(Mobile1.Value.Trim(), @"1[0-9]{10}"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(Mobile1.Value.Trim(), @"^1[0-9]{10}$"))
             {
                 isCheck = true;
                 strCheck.Append("      手机号格式不对。                               \\n");
             }
-            if (!System.Text.RegularExpressions.Regex.IsMatch(Email, @"^$|\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(Email, @"^$|^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$"))
             {
                 isCheck = true;
                 strCheck.Append("      收货人Email格式不对。                               \\n");
@@ -340,7 +340,7 @@ namespace CmsApp20.MemberManage
                 isCheck = true;
                 strCheck.Append("      收货地址不能为空。                               \\n");
             }
-            if (!System.Text.RegularExpressions.Regex.IsMatch(Postcode, @"^$|[1-9]\d{5}(?!\d)"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(Postcode, @"^$|^[1-9]\d{5}$"))
             {
                 isCheck = true;
                 strCheck.Append("      收货人邮政编码格式不对。                               \\n");
@@ -350,7 +350,7 @@ namespace CmsApp20.MemberManage
                 isCheck = true;
                 strCheck.Append("      收货人电话格式不对。                               \\n");
             }
-            if (!System.Text.RegularExpressions.Regex.IsMatch(Mobile, @"^$|1[0-9]{10}"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(Mobile, @"^$|^1[0-9]{10}$"))
             {
                 isCheck = true;
                 strCheck.Append("      收货人手机号格式不对。                               \\n");
