@@ -144,7 +144,7 @@ public class Admin_QH_FriendLinkModify : System.Web.UI.Page
                 }
 
                 //得到新的Url
-                strImgUrl1 = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + strFileEx;
+                strImgUrl1 = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + strFileEx;
                 
                 //保存到服务器
                 postFile.SaveAs(Server.MapPath(strImgUrl1));

@@ -143,7 +143,7 @@ public class QH_Config : System.Web.UI.Page
                     {
                         // 新文件名
 
-                        strLogoUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + typeName;
+                        strLogoUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + typeName;
                         fileInfo.SaveAs(Server.MapPath(strLogoUrl));
                     }
                 }
@@ -171,7 +171,7 @@ public class QH_Config : System.Web.UI.Page
 
                         // 新文件名
 
-                        strBakImg1 = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff1") + "." + typeName;
+                        strBakImg1 = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff1") + "." + typeName;
                         fileInfo1.SaveAs(Server.MapPath(strBakImg1));
                     }
                 }
@@ -198,7 +198,7 @@ public class QH_Config : System.Web.UI.Page
                     {
                         // 新文件名
 
-                        strBakImg2 = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff2") + "." + typeName;
+                        strBakImg2 = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff2") + "." + typeName;
                         fileInfo2.SaveAs(Server.MapPath(strBakImg2));
                     }
                 }

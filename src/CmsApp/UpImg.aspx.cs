@@ -59,7 +59,7 @@ namespace CmsApp
 
 
                 string sImgUrl = "../../upload/";
-                string sUrl = sImgUrl + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + sExt;
+                string sUrl = sImgUrl + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + sExt;
                 string imgurl = sUrl.Insert(sUrl.LastIndexOf('.'), "Or");
 
                 bool bCK = true;

@@ -94,7 +94,7 @@ namespace CmsApp
                         Response.Write("<script>window.parent.$('Wait" + Id + "').style.display=\"none\";alert('对不起，请上传图片文件');var file=window.parent.$('" + fName + "');file.outerHTML=file.outerHTML;</script>");
                         return;
                     }
-                    string newPth = "../../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + FileType;
+                    string newPth = "../../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + FileType;
                     string NewThumbPth = newPth.Insert(newPth.LastIndexOf('.'), "T");
                     string NewOriImgPth = newPth.Insert(newPth.LastIndexOf('.'), "Or");
                     bool SaveFile = true;
@@ -178,7 +178,7 @@ namespace CmsApp
                         Response.Write("<script>window.parent.$('Wait" + Id + "').style.display=\"none\";alert('对不起，请上传图片文件');var file=window.parent.$('" + fName + "');file.outerHTML=file.outerHTML;</script>");
                         return;
                     }
-                    string newPth = "../../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "T." + FileType;
+                    string newPth = "../../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "T." + FileType;
                     string NewThumbPth = newPth.Insert(newPth.LastIndexOf('.'), "TempPt");
                     bool SaveFile = true;
                     try
@@ -234,7 +234,7 @@ namespace CmsApp
                     }
                     string fName1 = Server.MapPath("../../UpFile/");
                     if (!System.IO.Directory.Exists(fName1)) System.IO.Directory.CreateDirectory(fName1);
-                    string newPth = "../../UpFile/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + FileType;
+                    string newPth = "../../UpFile/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + FileType;
                     bool SaveFile = true;
                     try
                     {
@@ -286,7 +286,7 @@ namespace CmsApp
                     }
                     string fName1 = Server.MapPath("../../UpFile/");
                     if (!System.IO.Directory.Exists(fName1)) System.IO.Directory.CreateDirectory(fName1);
-                    string newPth = "../../UpFile/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + FileType;
+                    string newPth = "../../UpFile/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + FileType;
                     bool SaveFile = true;
                     try
                     {
@@ -326,7 +326,7 @@ namespace CmsApp
                         Response.Write("<script>window.parent.$('Wait" + Id + "').style.display=\"none\";alert('对不起，上传文件大小不能大于" + Mes + "，若要上传大文件请修改安全设置中的文件上传最大值。');var file=window.parent.$('" + fName + "');file.outerHTML=file.outerHTML;</script>");
                         return;
                     }
-                    string newPth = "../../DBBAK/DB_" + DateTime.Now.ToString("yyyyMMddhhmmssfffUp") + "." + FileType;
+                    string newPth = "../../DBBAK/DB_" + DateTime.Now.ToString("yyyyMMddHHmmssfffUp") + "." + FileType;
                     bool SaveFile = true;
                     try
                     {

@@ -369,7 +369,7 @@ namespace CmsApp.CmsBack
 						{
 							strOldImg1 = Server.MapPath(imageurl);
 						}
-						string modNum = DateTime.Now.ToString("yyyyMMddhhmmssfffL");
+						string modNum = DateTime.Now.ToString("yyyyMMddHHmmssfffL");
 						string path1="../upload/"+modNum+"."+extendName;
 						columnimg_1 = path1;
 						imgFile1.SaveAs(Server.MapPath(path1));
@@ -418,7 +418,7 @@ namespace CmsApp.CmsBack
 						{
 							strOldImg2 = Server.MapPath(imageurl);
 						}
-						string modNum = DateTime.Now.ToString("yyyyMMddhhmmssfffI");
+						string modNum = DateTime.Now.ToString("yyyyMMddHHmmssfffI");
 						string path1="../upload/"+modNum+"."+extendName;
 						columnimg_2 = path1;
 						imgFile1.SaveAs(Server.MapPath(path1));
@@ -467,7 +467,7 @@ namespace CmsApp.CmsBack
 						{
 							strOldImg3 = Server.MapPath(imageurl);
 						}
-						string modNum = DateTime.Now.ToString("yyyyMMddhhmmssfffM");
+						string modNum = DateTime.Now.ToString("yyyyMMddHHmmssfffM");
 						string path1="../upload/"+modNum+"."+extendName;
 						imgFile1.SaveAs(Server.MapPath(path1));
 						Mbl_Img = path1;

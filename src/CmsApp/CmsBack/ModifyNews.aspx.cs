@@ -168,7 +168,7 @@ public class QH_ModifyNews : System.Web.UI.Page
                 }
 
                 #region
-                savepath = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + postfix;
+                savepath = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + postfix;
                 if (Convert.ToBoolean(Bll1.DAL1.ExecuteScalar("select top 1 thumbNewsOff from QH_ImgSet ")))
                 {
                     string imgSmall = savepath.Insert(savepath.LastIndexOf('.'), "Or");

@@ -188,7 +188,7 @@ namespace CmsApp.CmsBack
                         Page.ClientScript.RegisterStartupScript(Page.GetType(), "2big", "<script>alert('对不起，栏目图片大小不能大于" + p + "');</script>");
                         return;
                     }
-                    strImg = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + Extension;
+                    strImg = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + Extension;
                     oFile.SaveAs(Server.MapPath(strImg));
                 }
                 else

@@ -124,7 +124,7 @@ namespace CmsApp.CmsBack
                     #endregion
 
                     //上传原图
-                    columnimg = "../upload/" + System.DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + fileextname;//绝对路径的图片
+                    columnimg = "../upload/" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + fileextname;//绝对路径的图片
                     //是否生成缩略图
                     if (Convert.ToBoolean(Bll1.DAL1.ExecuteScalar("select top 1 thumbNewsOff from QH_ImgSet ")))
                     {

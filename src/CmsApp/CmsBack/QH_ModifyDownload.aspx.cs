@@ -242,7 +242,7 @@ namespace CmsApp.CmsBack
                             File.Delete(fullpath);
                         }
                     }
-                    imgUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + ext;
+                    imgUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + ext;
                     uploadFile.SaveAs(Server.MapPath(imgUrl));
                 }
                 else

@@ -135,7 +135,7 @@ namespace CmsApp.CmsBack
                         if (File.Exists(filepath))
                             File.Delete(filepath);
                     }
-                    strImgUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + str;
+                    strImgUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + str;
                     upFile.SaveAs(Server.MapPath(strImgUrl));
                 }
                 else
@@ -175,7 +175,7 @@ namespace CmsApp.CmsBack
                         if (File.Exists(filepath))
                             File.Delete(filepath);
                     }
-                    strImgUrl2 = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + str;
+                    strImgUrl2 = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + str;
                     upFile.SaveAs(Server.MapPath(strImgUrl2));
                 }
                 else

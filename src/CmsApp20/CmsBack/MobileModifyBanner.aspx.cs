@@ -75,7 +75,7 @@ namespace CmsApp20.CmsBack
                         sOldToDelete = sOldPath;
                     }
 
-                    ViewState["Url"] = strImgUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "B." + strExt;
+                    ViewState["Url"] = strImgUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "B." + strExt;
                     postFile.SaveAs(Server.MapPath(strImgUrl));
                 }
                 else

@@ -120,7 +120,7 @@ namespace CmsApp20.CmsBack
                         Page.ClientScript.RegisterStartupScript(Page.GetType(), "2big", "<script>alert('对不起，广告图片大小不能大于" + sizeInfo + "');</script>");
                         return;
                     }
-                    strImgUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + TName;
+                    strImgUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + TName;
                     MyFile.SaveAs(Server.MapPath(strImgUrl));
                 }
                 else

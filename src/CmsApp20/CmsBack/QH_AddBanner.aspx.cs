@@ -283,7 +283,7 @@ namespace CmsApp20.CmsBack
                     }
                     // The saved path is kept in ViewState so the failure branches below can find
                     // and delete the file written during this request.
-                    this.ViewState["Url"] = strUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "B." + tName;
+                    this.ViewState["Url"] = strUrl = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "B." + tName;
                     upFile.SaveAs(Server.MapPath(strUrl));
                 }
                 else

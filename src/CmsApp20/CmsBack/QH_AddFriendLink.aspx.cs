@@ -60,7 +60,7 @@ namespace CmsApp20.CmsBack
                         Page.ClientScript.RegisterStartupScript(Page.GetType(), "2big", "<script>alert('对不起，logo图片大小不能大于" + p + "');</script>");
                         return;
                     }
-                    strImg = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + Extension;
+                    strImg = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + Extension;
 
                     oFile.SaveAs(Server.MapPath(strImg));
                 }

@@ -306,7 +306,7 @@ namespace CmsApp20.CmsBack
                     }
                     #endregion
 
-                    ViewState["Url"] = UrlVal = "../upload/" + System.DateTime.Now.ToString("yyyyMMddhhmmssfff") + "B." + filenamebit;
+                    ViewState["Url"] = UrlVal = "../upload/" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff") + "B." + filenamebit;
                     PostedFile.SaveAs(Server.MapPath(UrlVal));
                 }
                 else

@@ -139,7 +139,7 @@ namespace CmsApp20.CmsBack
                         }
                         // The new name comes from the current time down to milliseconds and keeps
                         // the checked extension.
-                        string ColumnImage = "../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + extension1;//定义文件的存储文件名
+                        string ColumnImage = "../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + extension1;//定义文件的存储文件名
                         filess.SaveAs(Server.MapPath(ColumnImage));//保存文件
                         upload2 = ColumnImage;//赋值图片链接
                     }

@@ -65,7 +65,7 @@ namespace CmsApp20.GARSANORCmsBack
                             return;
                         }
                         //将以当前时间为文件名，可避免重名
-                        LogoUrl = "../upload/" + System.DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + extendName;
+                        LogoUrl = "../upload/" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + extendName;
                         imgFile.SaveAs(Server.MapPath(LogoUrl));
                     }
                     else

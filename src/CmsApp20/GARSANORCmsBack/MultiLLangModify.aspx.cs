@@ -81,7 +81,7 @@ namespace CmsApp20.GARSANORCmsBack
                             strOldImgDel = Server.MapPath(strOldLogoUrl);
                         }
                         //将以当前时间为文件名，可避免重名
-                        LogoUrl = "../upload/" + System.DateTime.Now.ToString("yyyyMMddhhmmssfff") +"."+extendName;
+                        LogoUrl = "../upload/" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff") +"."+extendName;
                         strNewImgPath = Server.MapPath(LogoUrl);
                         imgFile.SaveAs(strNewImgPath);
                     }

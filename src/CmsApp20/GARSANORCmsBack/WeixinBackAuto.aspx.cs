@@ -178,7 +178,7 @@ namespace CmsApp20.GARSANORCmsBack
                         }// end if
                         #endregion
 
-                        strFilePicPath = "../upload/" + System.DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + str2;
+                        strFilePicPath = "../upload/" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + str2;
                         imgfile.SaveAs(Server.MapPath(strFilePicPath)); //保存图片
                     }
                 }

@@ -108,7 +108,7 @@ namespace CmsApp20.GARSANORCmsBack
                         }// end if
                         #endregion
 
-                        strFilePicPath = "../weixinpic/" + System.DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + str2;
+                        strFilePicPath = "../weixinpic/" + System.DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + str2;
                         imgfile.SaveAs(Server.MapPath(strFilePicPath)); //保存图片
                     }
                 }

@@ -138,7 +138,7 @@ namespace CmsApp20.GARSANORCmsBack
                         }
                     }
 
-                    strPicUrl = "../weixinpic/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + fExtension;
+                    strPicUrl = "../weixinpic/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + fExtension;
                     file.SaveAs(Server.MapPath(strPicUrl));
                 }
                 else

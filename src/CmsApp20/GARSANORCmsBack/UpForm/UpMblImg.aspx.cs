@@ -63,7 +63,7 @@ namespace CmsApp20.GARSANORCmsBack.UpForm
                     return;
                 }
                 string savepath;
-                savepath = "../../upload/" + DateTime.Now.ToString("yyyyMMddhhmmssfff") + "." + type;
+                savepath = "../../upload/" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "." + type;
                 bool flag = true;
                 try
                 {
