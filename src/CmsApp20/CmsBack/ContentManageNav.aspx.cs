@@ -59,7 +59,7 @@ namespace CmsApp20.CmsBack
             }
             AddClmnOderInt(dtColumn);
 
-            foundRows = dtColumn.Select("id=" + ViewState["v1"]);
+            foundRows = Regex.IsMatch(strID1, @"^\d+$") ? dtColumn.Select("id=" + ViewState["v1"]) : new DataRow[0];
             if (foundRows.Length == 0)
             {
                 Response.Write("读数据库错误！");
