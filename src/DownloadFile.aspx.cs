@@ -25,7 +25,7 @@ public partial class DownloadFile : System.Web.UI.Page
             Response.Write("<script>alert('没有此下载文件！');history.back();</script>");
             return;
         }
-        if (filename.Contains("http://"))
+        if (filename.Contains("http://") || filename.Contains("https://"))
         {
             Response.Redirect(filename);
             return ;
