@@ -199,6 +199,7 @@ namespace CmsApp {
 				Img_syp.Dispose();
 				logoPic.Dispose();
 				gp.Dispose();
+				ia.Dispose();
 			}
 		}
 	}
