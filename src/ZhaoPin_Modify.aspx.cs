@@ -51,7 +51,7 @@ public partial class ZhaoPin_Modify : System.Web.UI.Page
             string People = FunStr(TextBoxNumber.Text);
             string Releasedate = FunStr(TextBoxdate.Text);
             string Expiration = FunStr(TextBoxPeriod.Text);
-            string Contents = FunStr(TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'"));
+            string Contents = FunStr(TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'"));
 
             if (Releasedate.Trim() == "")
             {

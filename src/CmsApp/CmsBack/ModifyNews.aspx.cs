@@ -217,7 +217,7 @@ public class QH_ModifyNews : System.Web.UI.Page
          savepath,
          Request.Form["LinkUrl"].Trim(),Request.Form["Author"].Trim(),Fps_ok,top_ok,
          Request.Form["access"],ctitle .Value ,keywords .Value  ,description .Value  ,Request.Form["Tags"].Trim(),Request.Form["hits"].Trim(),
-         Weixin_ok,Recommend,this.TxtContentMbl.Value.Replace("&lt;", "<").Replace("&gt;",">").Replace("#39;","'"),
+         Weixin_ok,Recommend,this.TxtContentMbl.Value.Replace("&lt;", "<").Replace("&gt;",">").Replace("&#39;","'"),
          Passed .Checked ?"1":"0",Request.Form["subtitle"].Trim(),Request.Form["no_order"].Trim(),
           (string)ViewState["id"],};
 

@@ -203,7 +203,7 @@ namespace CmsApp.CmsBack
             string Cmdnames = "ColumnID,Title,DownloadUrl,FileSize,BriefIntro,Content,AddDate,ModyDate,Author,firstPageShow,TopShow,ctitle,KeyW,Description,Access,DLAccess,hits,Tags,ImageUrl,Order1";
             string[] Cmdvalues = new string[] {	
                 strColumnID,vs[0].Trim(),vs[10].Trim(),vs[9].Trim(),Request.Form["BriefIntro"].Trim().Replace("&lt;", "<").Replace("&gt;", ">"),
-                TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'"),
+                TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'"),
                 vs[5].Trim(),vs[6].Trim(),vs[3].Trim(),vs[1].Trim(),
                 vs[2].Trim(),ctitle.Value.Trim(),keywords.Value,description.Value,vs[7].Trim(),vs[8].Trim(),vs[4].Trim(),Request.Form["Tags"].Trim(),strImg,vs[11]
             };

@@ -208,7 +208,7 @@ namespace CmsApp.CmsBack
                         ColumnID,
                         Request.Form["title"].Trim(),
                         Request.Form["BriefIntro"].Trim().Replace("&lt;","<").Replace("&gt;",">"),
-                          TxtContent.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("#39;","'"),//新闻内容
+                          TxtContent.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("&#39;","'"),//新闻内容
                         Request.Form["addtime"].Trim(),//添加新闻时间
                         Request.Form["updatetime"].Trim(),//更新时间
 
@@ -225,7 +225,7 @@ namespace CmsApp.CmsBack
                         Request.Form["hits"].Trim(),
                         Weixin_ok,
                         Recommend,
-                        this.TxtContentMbl.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("#39;","'"),
+                        this.TxtContentMbl.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("&#39;","'"),
 
                         Passed.Checked ? "1" : "0",
                         Request.Form["subtitle"].Trim(),//副标题

@@ -224,18 +224,18 @@ namespace CmsApp.CmsBack
             string strImageUrl = GetUpImgString();
             string[] strOtherInfo = HdnValue.Value.Split('`');
             string strColumns1 = "ColumnID,Title,Product_id,SpecialName,Memo1,Key,Price,Content,AddDate,ModyDate,ImageUrl,LinkUrl,displayImg,Author,firstPageShow,TopShow,Access,ctitle,KeyW,Description,hits,Annex,ThumbUrl,NewProduct,Elite,Brand,WeixinShow,ContentMobile,Passed,spec,content1,content2,content3,content4,content5,Order1";
-            string strUE1 = TxtContent1.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'").Trim();
+            string strUE1 = TxtContent1.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'").Trim();
             string[] strUEs = new string[5];
             int ueNum = int.Parse(HdnUENum.Value);
             for (int i = 1; i < 6; i++)
             {
-                strUEs[i - 1] = ueNum == i ? strUE1 : Request.Form["UE" + i].Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'").Trim();
+                strUEs[i - 1] = ueNum == i ? strUE1 : Request.Form["UE" + i].Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'").Trim();
             }
 
             string[] info1 ={ strClsID, strOtherInfo[0].Trim(), Request.Form["Product_id"].Trim(),Request.Form["SpecialName"].Trim(), Request.Form["Memo1"].Trim().Replace("&lt;", "<").Replace("&gt;", ">"), Request.Form["Tags"].Trim(),
-                             Request.Form["Price"].Trim(),TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'"),strOtherInfo[5].Trim(), strOtherInfo[6].Trim () ,
+                             Request.Form["Price"].Trim(),TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'"),strOtherInfo[5].Trim(), strOtherInfo[6].Trim () ,
                                 strOtherInfo[8].Trim (), Request.Form["LinkUrl"].Trim (),strImageUrl,strOtherInfo[3].Trim (),strOtherInfo[1],strOtherInfo[2],strOtherInfo[7],ctitle.Value.Trim (),keywords.Value,description.Value,
-                                strOtherInfo[4].Trim (),strOtherInfo[9].Trim (), strOtherInfo[10].Trim() ,strOtherInfo[11],strOtherInfo[12],Request.Form["Brand"].Trim () ,strOtherInfo[13],TxtContentMbl.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'"),
+                                strOtherInfo[4].Trim (),strOtherInfo[9].Trim (), strOtherInfo[10].Trim() ,strOtherInfo[11],strOtherInfo[12],Request.Form["Brand"].Trim () ,strOtherInfo[13],TxtContentMbl.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'"),
                                 Passed.Checked?"1":"0",strOtherInfo[14].Trim(),strUEs[0],strUEs[1],strUEs[2],strUEs[3],strUEs[4], strOtherInfo[15]};
 
             string strSql1 = @"insert into QH_Product(ColumnID,Title,Product_id,SpecialName,Memo1,[Key],Price,Content,AddDate,ModyDate,ImageUrl,LinkUrl,displayImg,Author,firstPageShow,TopShow,Access,ctitle,KeyW,Description,hits,Annex,ThumbUrl,NewProduct,Elite,Brand,WeixinShow,ContentMobile,Passed,spec,content1,content2,content3,content4,content5,Order1) values(@ColumnID,@Title,@Product_id,@SpecialName,@Memo1,@Key,@Price,@Content,@AddDate,@ModyDate,@ImageUrl,@LinkUrl,@displayImg,@Author,@firstPageShow,@TopShow,@Access,@ctitle,@KeyW,@Description,@hits,@Annex,@ThumbUrl,@NewProduct,@Elite,@Brand,@WeixinShow,@ContentMobile,@Passed,@spec,@content1,@content2,@content3,@content4,@content5,@Order1)";

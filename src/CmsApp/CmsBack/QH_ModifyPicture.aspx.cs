@@ -259,7 +259,7 @@ namespace CmsApp.CmsBack
 
            hdnvalue[9].Trim(),                                         //缩略图标记
 
-           TxtContent.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("#39;","'"), //内容
+           TxtContent.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("&#39;","'"), //内容
 
            hdnvalue[5].Trim(),                                         //添加时间
 
@@ -285,7 +285,7 @@ namespace CmsApp.CmsBack
            Imgurlstring,                                                   //图片字符串
            hdnvalue[10],
            hdnvalue[11],
-           TxtContentMbl.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("#39;","'"),
+           TxtContentMbl.Value.Replace("&lt;","<").Replace("&gt;",">").Replace("&#39;","'"),
            hdnvalue[12].Trim(),
            Passed.Checked ? "1" : "0",
            hdnvalue[13],

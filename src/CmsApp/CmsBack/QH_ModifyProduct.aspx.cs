@@ -294,10 +294,10 @@ namespace CmsApp.CmsBack
                 + ",ThumbUrl,NewProduct,Elite,Brand"
                 + ",WeixinShow,ContentMobile,Passed,spec"
                 + ",content1,content2,content3,content4,content5,Order1,id";
-            string cont1 = TxtContent1.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'").Trim();
+            string cont1 = TxtContent1.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'").Trim();
             string[] uEValues = new string[5];
             int uENum = Int32.Parse(HdnUENum.Value);//位置计算
-            for (int i = 1; i < 6; i++) uEValues[i - 1] = uENum == i ? cont1 : Request.Form["UE" + i].Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'").Trim();
+            for (int i = 1; i < 6; i++) uEValues[i - 1] = uENum == i ? cont1 : Request.Form["UE" + i].Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'").Trim();
             string[] record = { strID,              //ColumnID : Number 1 栏目ID
                    strP[0].Trim(),                   //Title : Text 产品名称
                    Request.Form["Product_id"].Trim(),//Product_id : Text编号
@@ -305,7 +305,7 @@ namespace CmsApp.CmsBack
                    Memo1,                 //Memo1 : memo 简评
                    Request.Form["Tags"].Trim(), //Key: Text 标签
                    Request.Form["Price"].Trim(), //Price:Text 价格
-                   TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'"),//Content : memo 介绍
+                   TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'"),//Content : memo 介绍
                    strP[5].Trim(),//AddDate: Date add 写入时间
                    strP[6].Trim(),//ModyDate: Date 更新时间
                    strP[8].Trim(),//ImageUrl : Text信息图
@@ -325,7 +325,7 @@ namespace CmsApp.CmsBack
                    strP[12],//Elite: bool 是否设为特价
                    Request.Form["Brand"].Trim(),//Brand: Text 品牌                    
                    strP[13],//WeiShow: 是否显示在微商城
-                   TxtContentMbl.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'"),//ContentMobile: 手机内容
+                   TxtContentMbl.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'"),//ContentMobile: 手机内容
                    Passed.Checked ? "1" : "0",//是否通过审核
                    strP[14].Trim(),//  核心参数
                    uEValues[0],//content1 : memo

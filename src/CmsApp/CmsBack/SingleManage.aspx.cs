@@ -189,10 +189,10 @@ namespace CmsApp.CmsBack
             string pName = "TemplateName,fileName,ctitle,KeyW,Description,content,C_img,BriefIntro,ImageUrl,ContentMobile,id";
             string[] pValue = { TemplateName.Value, filename.Value, ctitle.Value, keywords.Value,
                                 description.Value, TxtContent.Value.Replace("&lt;", "<")
-                                .Replace("&gt;", ">").Replace("#39;", "'"), 
+                                .Replace("&gt;", ">").Replace("&#39;", "'"), 
                                 strImgUrl, Request.Form["BriefIntro"].Trim().Replace("&lt;", "<").Replace("&gt;", ">"),
                                 strImgUrl2, TxtContentMbl.Value.Replace("&lt;", "<")
-                                .Replace("&gt;", ">").Replace("#39;", "'"),
+                                .Replace("&gt;", ">").Replace("&#39;", "'"),
                                 (string)ViewState["id"] };
             //执行Sql语句操作              
             string UpDateScript = "UPDATE QH_Column SET TemplateName=@TemplateName,fileName=@fileName,ctitle=@ctitle,KeyW=@KeyW,Description=@Description,content=@content,C_img=@C_img,BriefIntro=@BriefIntro,ImageUrl=@ImageUrl,ContentMobile=@ContentMobile WHERE ID=@id";

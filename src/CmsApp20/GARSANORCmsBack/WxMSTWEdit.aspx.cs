@@ -161,7 +161,7 @@ namespace CmsApp20.GARSANORCmsBack
                     strPicUrl, Url.Text.Trim(),
                     EffN.Checked ? "1" : "0", order1.Text.Trim(),
                     Cvr.Checked ? "1" : "0",
-                    TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("#39;", "'"),
+                    TxtContent.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&#39;", "'"),
                     (string)ViewState["id"]
                 };
 
