@@ -32,7 +32,8 @@ namespace CmsApp20.GARSANORCmsBack
                     string[] sValues = new string[] { userid };
                     {
                         string theImg = Server.MapPath(Convert.ToString(Bll1.DAL1.ExecuteScalar("select ImgUrl from QH_MultiLLang  where id=@id", new OleDbParameter("@id", userid))));
-                        if (File.Exists(theImg))
+                        string sBase = Path.GetFullPath(Server.MapPath("../upload/")).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                        if (Path.GetFullPath(theImg).StartsWith(sBase, StringComparison.OrdinalIgnoreCase) && File.Exists(theImg))
                         {
                             File.Delete(theImg);
                         }
