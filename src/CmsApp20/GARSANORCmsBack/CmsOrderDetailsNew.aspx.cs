@@ -123,6 +123,8 @@ namespace CmsApp20.GARSANORCmsBack
                 SystemError.CreateErrorLog("读定单错误： " + e.ToString());
             }
 
+            try
+            {
             if (MyDataReader != null)
             {
 
@@ -151,7 +153,13 @@ namespace CmsApp20.GARSANORCmsBack
                 }
                 MyDataReader.Close();
             }
-            MyConn.Close();
+            }
+            finally
+            {
+                if (MyDataReader != null)
+                    MyDataReader.Close();
+                MyConn.Close();
+            }
 
         }
 
