@@ -31,7 +31,7 @@ namespace CmsApp20.MemberManage
             {
                 return;
             }
-            if (dt.Rows.Count > 0)
+            if (!dt.Columns.Contains("Order"))
             {
                 AddClmnOderInt(dt);
             }
