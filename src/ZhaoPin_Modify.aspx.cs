@@ -74,6 +74,7 @@ public partial class ZhaoPin_Modify : System.Web.UI.Page
         catch (Exception exp)
         {
             SystemError.CreateErrorLog("添加招聘信息错误： "+exp.ToString());
+            Page.ClientScript.RegisterStartupScript(this.Page.GetType(), "UpdateFail", "<script>alert('修改失败！');</script>");
         }
     }
     protected void Btnreset_Click(object sender, EventArgs e)
