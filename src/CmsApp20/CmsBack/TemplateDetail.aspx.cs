@@ -126,7 +126,7 @@ namespace CmsApp20.CmsBack
         /// 更改模板的使用状态
         /// </summary>
         /// <param name="strID">模板ID</param>
-        /// <param name="IsUsed">模板使用状态，0为启用，1为不用</param>
+        /// <param name="IsUsed">模板使用状态，1为启用，0为不用</param>
         private void ChangeTemplateUsedState(string strID, string IsUsed)
         {
             try
