@@ -71,7 +71,7 @@ namespace CmsApp.CmsBack
             string updatetime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
             string access = allstr[12] == "" ? "0" : allstr[12];
             string WeixinOn = Convert.ToString(Bll1.ExecuteScalar("select top 1 WeixinOn from QH_WeixinSet"));
-            ClientScript.RegisterStartupScript(GetType(), "Init", "<script>$(\"title\").value='" + allstr[0] + "';$(\"Fps_ok\").checked=" + firstPageShow + ";$(\"top_ok\").checked=" + TopShow + ";$(\"Author\").value='" + allstr[6] + "';$(\"hits\").value='" + allstr[13] + "';$(\"addtime\").value='" + addtime + "';$(\"updatetime\").value='" + updatetime + "';$(\"access\").selectedIndex=" + access + ";$(\"Thumbimg\").value='" + allstr[2] + "';$(\"columnimg\").value='" + allstr[1] + "';$(\"Weixin_ok\").checked=" + WeixinShow + ";$(\"Recommend\").checked=" + Recommend + ";if('" + WeixinOn + "'=='True') $(\"Weixin\").style.display='';$(\"HdnTSize\").value='" + Convert.ToString(Bll1.DAL1.ExecuteScalar("select ThumbSize from QH_Column where id=" + strID)) + "';$(\"subtitle\").value='" + allstr[20] + "';</script>");
+            ClientScript.RegisterStartupScript(GetType(), "Init", "<script>$(\"title\").value='" + HttpUtility.JavaScriptStringEncode(allstr[0]) + "';$(\"Fps_ok\").checked=" + firstPageShow + ";$(\"top_ok\").checked=" + TopShow + ";$(\"Author\").value='" + HttpUtility.JavaScriptStringEncode(allstr[6]) + "';$(\"hits\").value='" + allstr[13] + "';$(\"addtime\").value='" + addtime + "';$(\"updatetime\").value='" + updatetime + "';$(\"access\").selectedIndex=" + access + ";$(\"Thumbimg\").value='" + allstr[2] + "';$(\"columnimg\").value='" + allstr[1] + "';$(\"Weixin_ok\").checked=" + WeixinShow + ";$(\"Recommend\").checked=" + Recommend + ";if('" + WeixinOn + "'=='True') $(\"Weixin\").style.display='';$(\"HdnTSize\").value='" + Convert.ToString(Bll1.DAL1.ExecuteScalar("select ThumbSize from QH_Column where id=" + strID)) + "';$(\"subtitle\").value='" + HttpUtility.JavaScriptStringEncode(allstr[20]) + "';</script>");
             //图片
             if (allstr[15].Trim() != "")
             {
@@ -98,12 +98,12 @@ namespace CmsApp.CmsBack
             int i;
             for (i = 1; i <= imglist.Length; i++)
             {
-                string[] imgdata = imglist[i - 1].Split('-');
+                string[] imgdata = imglist[i - 1].Split(new char[] { '-' }, 2);
 
                 sb.Append("<tr id='Up" + i + "' >\n");
                 sb.Append("<td align=right>展示图片" + i + "：<br /><a href =javascript:CancelImg(" + i + ") >删除</a></td>\n");
                 sb.Append("<td align=left>\n");
-                sb.Append("<input name='dspName" + i + "' id='dspName" + i + "' type='text' value='" + imgdata[0] + "' />\n");
+                sb.Append("<input name='dspName" + i + "' id='dspName" + i + "' type='text' value='" + HttpUtility.HtmlAttributeEncode(imgdata[0]) + "' />\n");
                 sb.Append("<span class='tips'>请输入名称，留空将采用默认名称</span> <br>\n");
 
 
@@ -187,7 +187,7 @@ namespace CmsApp.CmsBack
                         }
                     case "2"://多行文本
                         {
-                            sb.Append(string.Format(tse, str_wr + row["name"].ToString(), "<textarea name=\"N" + row["id"].ToString() + "\" id=\"S_N" + row["id"].ToString() + "\" cols=\"50\" rows=\"4\" runat=server onkeydown=\"checklength(this,200);\" onblur=\"maxtext(this,200)\"  >" + info + "</textarea>"));
+                            sb.Append(string.Format(tse, str_wr + row["name"].ToString(), "<textarea name=\"N" + row["id"].ToString() + "\" id=\"S_N" + row["id"].ToString() + "\" cols=\"50\" rows=\"4\" runat=server onkeydown=\"checklength(this,200);\" onblur=\"maxtext(this,200)\"  >" + HttpUtility.HtmlEncode(info) + "</textarea>"));
                             cbplist.Append("|S" + row["id"].ToString());
                             if ((bool)row["wr_ok"])
                                 cbid.Append("|S_N" + row["id"].ToString() + "," + row["name"].ToString());
@@ -482,7 +482,7 @@ namespace CmsApp.CmsBack
                         break;
                     case "R"://单选按钮
                         id = plist[i].Replace("R", "");
-                        drows = Request.Form["N" + id];
+                        drows = Request.Form["N" + id] ?? "";
                         break;
                     default:
                         break;
@@ -552,7 +552,7 @@ namespace CmsApp.CmsBack
                 if (img[2 * i + 1] != "")
                 {
                     ++j; string nn = img[2 * i] == "" ? ("图片" + j) : img[2 * i];
-                    nn = nn.Replace("-", "－");
+                    nn = nn.Replace("-", "－").Replace(",", "，");
                     sb.Append("," + nn + "-" + img[2 * i + 1]);
                 }
             }
