@@ -142,6 +142,8 @@ public class ContentTests
         Assert.Equal("参数内容", Site.Scalar("select content1 from QH_Product where id=@p0", id));
         Assert.Equal("包装内容", Site.Scalar("select content2 from QH_Product where id=@p0", id));
         Assert.Contains("丁" + t, File.ReadAllText(WebFile("ProductDetails/ProductDetails_" + id + ".html")));
+        long quoted = AddProduct(b, "O'" + t);
+        Assert.Contains("$(\"title\").value='O\\u0027" + t + "'", b.Get("/CmsBack/QH_ModifyProduct.aspx?id=" + quoted + "&ColumnID=8&id1=6&Mdl=3"));
     }
 
     [Fact]

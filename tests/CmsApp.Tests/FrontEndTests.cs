@@ -75,6 +75,9 @@ public class FrontEndTests
         f["Gradyear"] = "2012-07-01";
         Assert.StartsWith("简历递交成功！", new Browser().Post("/AjaxHrAccept.aspx", f));
         Assert.Equal("开发|175|0", Site.Scalar("select Position||'|'||Stature||'|'||state from QH_Resume where Name=@p0", "n" + t));
+        f["UserName"] = "d" + t;
+        f["Gradyear"] = "20120701";
+        Assert.StartsWith("简历递交成功！", new Browser().Post("/AjaxHrAccept.aspx", f));
     }
 
     [Fact]

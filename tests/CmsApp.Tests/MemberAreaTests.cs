@@ -86,9 +86,13 @@ public class MemberAreaTests
     }
 
     [Fact]
-    public void WrongCaptchaIsRefused()
+    public void WrongCaptchaIsRefusedThoughTheNamePassedItsCheck()
     {
         string name = "w" + Guid.NewGuid().ToString("N").Substring(0, 10);
+        var c = new Browser();
+        c.Get("/MemberManage/Member_Registration.aspx");
+        c.PostBack(new Dictionary<string, string> { { "UserName1", name }, { "CheckName", "检测会员名" } });
+        Assert.Contains("alert('可以注册')", c.Html);
         var b = Register(name, "abcd");
         Assert.Contains("alert('验证码不正确！')", b.Html);
         Assert.Equal(0, Convert.ToInt32(Site.Scalar("select count(*) from MemberUser where UserName=@p0", name)));

@@ -83,6 +83,11 @@ public class SettingsTests
         Assert.Equal(Md5("pw-2"), Site.Scalar("select pwd from admin where [admin]=@p0", name));
         Assert.Equal("/GARSANORCmsBack/Admin_Login.aspx", new Uri(Site.LoginAdmin(name, "pw-1").Url).AbsolutePath);
         Assert.EndsWith("/ZennoNo/MainFrameNew.aspx", Site.LoginAdmin(name, "pw-2").Url);
+
+        b.PostBack(F("__EVENTTARGET", Target(row, "修改密码")));
+        box = Regex.Match(b.Html, "type=\"text\" value=\"[^\"]*\" name=\"(DataGrid1\\$ctl\\d+\\$ctl00)\"").Groups[1].Value;
+        b.PostBack(F(box, "p'w   3", Regex.Match(b.Html, "name=\"(DataGrid1\\$ctl\\d+\\$BtnUpdate)\"").Groups[1].Value, "更新"));
+        Assert.EndsWith("/ZennoNo/MainFrameNew.aspx", Site.LoginAdmin(name, "p'w   3").Url);
     }
 
     [Fact]

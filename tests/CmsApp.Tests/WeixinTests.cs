@@ -77,6 +77,7 @@ public class WeixinTests
         string reply = Message("event", "<Event>subscribe</Event><EventKey></EventKey>");
         Assert.Contains("<MsgType><![CDATA[text]]></MsgType><Content><![CDATA[" + welcome, reply);
         Assert.Contains("<ToUserName><![CDATA[fan1]]></ToUserName>", reply);
+        Assert.Contains("<Content><![CDATA[" + welcome, Message("event", "<Event>subscribe</Event>"));
     }
 
     [Fact]
@@ -334,6 +335,14 @@ public class WeixinTests
             File.ReadAllText(Path.Combine(Site.Root, "run/weixin-mass.log")));
 
         b.Get("/GARSANORCmsBack/WxMSDel.aspx?id=" + id + "&t=1");
+        Assert.Contains("alert('删除成功！')", b.Html);
+        Assert.Equal(0L, Site.Scalar("select count(*) from QH_WxMassSend where id=@p0", id));
+
+        b.Get("/GARSANORCmsBack/WxMassSend.aspx");
+        b.PostBack(new Dictionary<string, string> { { "keyN", title + "2" }, { "SelType", "文本" }, { "BtnSave", "添加" } });
+        id = Site.Scalar("select id from QH_WxMassSend where title=@p0", title + "2");
+        string box = Regex.Match(b.Html, "name=\"([^\"]*checkbox)\"[^>]*/><input [^>]*value=\"" + id + "\"").Groups[1].Value;
+        b.PostBack(new Dictionary<string, string> { { box, "on" }, { "ButtondeleteSV", "删除所选" } });
         Assert.Contains("alert('删除成功！')", b.Html);
         Assert.Equal(0L, Site.Scalar("select count(*) from QH_WxMassSend where id=@p0", id));
     }
