@@ -97,7 +97,7 @@ namespace CmsApp.CmsBack
                         for (int i = 0; i < dra.Length; i++)
                         {
                             DataRow dr1 = dra[i];
-                            sText1.Append("<option value='" + dr1["info"].ToString() + "' >" + dr1["info"].ToString() + "</option>");
+                            sText1.Append("<option value='" + HttpUtility.HtmlAttributeEncode(dr1["info"].ToString()) + "' >" + dr1["info"].ToString() + "</option>");
                         }
 
                         sText1.Append( "</select>");
@@ -125,7 +125,7 @@ namespace CmsApp.CmsBack
                         for (int i = 0; i < dra1.Length; i++)
                         {
                             DataRow dr1 = dra1[i];
-                            sText1.Append("<input name=\"N" + dr["id"].ToString() + "C" + n1 + "\" id=\"C_N" + dr["id"].ToString() + "C" + (n1++) + "\" type=\"checkbox\" value='" + dr1["info"].ToString() + "' >" + dr1["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                            sText1.Append("<input name=\"N" + dr["id"].ToString() + "C" + n1 + "\" id=\"C_N" + dr["id"].ToString() + "C" + (n1++) + "\" type=\"checkbox\" value='" + HttpUtility.HtmlAttributeEncode(dr1["info"].ToString()) + "' >" + dr1["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
                         }
                         sb.Append(string.Format(strTr, strRequired + dr["name"].ToString(), sText1.ToString()));
                         strPlist = strPlist + "|C" + dr["id"].ToString() + "," + n1;
@@ -142,7 +142,7 @@ namespace CmsApp.CmsBack
                         for (int i = 0; i < dra2.Length; i++)
                         {
                             DataRow dr1 = dra2[i];
-                            sText1.Append("<input name=\"N" + dr["id"].ToString() + "\" id=\"R_N" + dr["id"].ToString() + "R" + (n2++) + "\" type=\"radio\" value='" + dr1["info"].ToString() + "' >" + dr1["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                            sText1.Append("<input name=\"N" + dr["id"].ToString() + "\" id=\"R_N" + dr["id"].ToString() + "R" + (n2++) + "\" type=\"radio\" value='" + HttpUtility.HtmlAttributeEncode(dr1["info"].ToString()) + "' >" + dr1["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
                         }
                         sb.Append(string.Format(strTr, strRequired + dr["name"].ToString(), sText1.ToString()));
                         strPlist = strPlist + "|R" + dr["id"].ToString();

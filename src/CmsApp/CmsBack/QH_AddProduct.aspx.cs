@@ -163,7 +163,7 @@ namespace CmsApp.CmsBack
                         DataRow[] s_dr = dtT.Select("BigId='" + dr["id"].ToString() + "'", "no_order asc");
                         for (int k = 0; k < s_dr.Length; k++)
                         {
-                            strSelect.Append("<option value='" + s_dr[k]["info"].ToString() + "' >" + s_dr[k]["info"].ToString() + "</option>");
+                            strSelect.Append("<option value='" + HttpUtility.HtmlAttributeEncode(s_dr[k]["info"].ToString()) + "' >" + s_dr[k]["info"].ToString() + "</option>");
                         }
                         strSelect.Append("</select>");
                         str_Description.Append(string.Format(strHTML, mark + dr["name"].ToString(), strSelect.ToString()));
@@ -183,7 +183,7 @@ namespace CmsApp.CmsBack
                         StringBuilder strSelect3 = new StringBuilder();
                         for (int k = 0; k < s_dr3.Length; k++)
                         {
-                            strSelect3.Append("<input name=\"N" + dr["id"].ToString() + "C" + x3 + "\" id=\"C_N" + dr["id"].ToString() + "C" + x3++ + "\" type=\"checkbox\" value='" + s_dr3[k]["info"].ToString() + "' >" + s_dr3[k]["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                            strSelect3.Append("<input name=\"N" + dr["id"].ToString() + "C" + x3 + "\" id=\"C_N" + dr["id"].ToString() + "C" + x3++ + "\" type=\"checkbox\" value='" + HttpUtility.HtmlAttributeEncode(s_dr3[k]["info"].ToString()) + "' >" + s_dr3[k]["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
                         }
                         str_Description.Append(string.Format(strHTML, mark + dr["name"].ToString(), strSelect3.ToString()));
                         strList += "|C" + dr["id"].ToString() + "," + x3;
@@ -196,7 +196,7 @@ namespace CmsApp.CmsBack
                         StringBuilder strSelect4 = new StringBuilder();
                         for (int k = 0; k < s_dr4.Length; k++)
                         {
-                            strSelect4.Append("<input name=\"N" + dr["id"].ToString() + "\" id=\"R_N" + dr["id"].ToString() + "R" + x4++ + "\" type=\"radio\" value='" + s_dr4[k]["info"].ToString() + "' >" + s_dr4[k]["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                            strSelect4.Append("<input name=\"N" + dr["id"].ToString() + "\" id=\"R_N" + dr["id"].ToString() + "R" + x4++ + "\" type=\"radio\" value='" + HttpUtility.HtmlAttributeEncode(s_dr4[k]["info"].ToString()) + "' >" + s_dr4[k]["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
                         }
                         str_Description.Append(string.Format(strHTML, mark + dr["name"].ToString(), strSelect4.ToString()));
                         strList += "|R" + dr["id"].ToString();

@@ -146,7 +146,7 @@ namespace CmsApp.CmsBack
                         sbSelect.Append("<option value='0' >留白</option>");
                         DataRow[] drRow = r1.Select("BigId='" + r0["id"].ToString() + "'", "no_order asc");
                         foreach (DataRow dr1 in drRow)
-                            sbSelect.Append("<option value='" + dr1["info"].ToString() + "' " + (dr1["info"].ToString() == info ? "selected" : "") + " >" + dr1["info"].ToString() + "</option>");
+                            sbSelect.Append("<option value='" + System.Web.HttpUtility.HtmlAttributeEncode(dr1["info"].ToString()) + "' " + (dr1["info"].ToString() == info ? "selected" : "") + " >" + dr1["info"].ToString() + "</option>");
                         sbSelect.Append("</select>");
                         sbText.Append(string.Format(strTr, star + r0["name"].ToString(), sbSelect.ToString()));
                         hPlist += "|X" + r0["id"].ToString();
@@ -174,7 +174,7 @@ namespace CmsApp.CmsBack
                                 if (arrT == dr1["info"].ToString())
                                     infos = "checked";
                             }
-                            sbSelect.Append("<input name=\"N" + r0["id"].ToString() + "C" + j + "\" id=\"C_N" + r0["id"].ToString() + "C" + (j++) + "\" type=\"checkbox\" value='" + dr1["info"].ToString() + "'" + infos + " >" + dr1["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                            sbSelect.Append("<input name=\"N" + r0["id"].ToString() + "C" + j + "\" id=\"C_N" + r0["id"].ToString() + "C" + (j++) + "\" type=\"checkbox\" value='" + System.Web.HttpUtility.HtmlAttributeEncode(dr1["info"].ToString()) + "'" + infos + " >" + dr1["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
                         }
                         sbText.Append(string.Format(strTr, star + r0["name"].ToString(), sbSelect.ToString()));
                         hPlist += "|C" + r0["id"].ToString() + "," + j;
@@ -187,7 +187,7 @@ namespace CmsApp.CmsBack
                         j = 0;
                         sbSelect = new StringBuilder();
                         foreach (DataRow dr1 in drRadio)
-                            sbSelect.Append("<input name=\"N" + r0["id"].ToString() + "\" id=\"R_N" + r0["id"].ToString() + "R" + (j++) + "\" type=\"radio\" value='" + dr1["info"].ToString() + "'" + (dr1["info"].ToString() == info ? "checked" : "") + " >" + dr1["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                            sbSelect.Append("<input name=\"N" + r0["id"].ToString() + "\" id=\"R_N" + r0["id"].ToString() + "R" + (j++) + "\" type=\"radio\" value='" + System.Web.HttpUtility.HtmlAttributeEncode(dr1["info"].ToString()) + "'" + (dr1["info"].ToString() == info ? "checked" : "") + " >" + dr1["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
                         sbText.Append(string.Format(strTr, star + r0["name"].ToString(), sbSelect.ToString()));
                         hPlist += "|R" + r0["id"].ToString();
                         if (!(bool)r0["wr_ok"])

@@ -175,7 +175,7 @@ namespace CmsApp.CmsBack
                             selects.Append("<option value='0' >留白</option>");
                             foreach (DataRow firstRow in dtitem.Select("BigId='" + row["id"].ToString() + "'", "no_order asc"))
                             {
-                                selects.Append("<option value='" + firstRow["info"].ToString() + "' " + (firstRow["info"].ToString() == info ? "selected" : "") + " >" + firstRow["info"].ToString() + "</option>");
+                                selects.Append("<option value='" + HttpUtility.HtmlAttributeEncode(firstRow["info"].ToString()) + "' " + (firstRow["info"].ToString() == info ? "selected" : "") + " >" + firstRow["info"].ToString() + "</option>");
                             }
                             selects.Append("</select>");
 
@@ -207,7 +207,7 @@ namespace CmsApp.CmsBack
                                     if (str == firstRow["info"].ToString())
                                         check = "checked";
                                 }
-                                cb_wr.Append("<input name=\"N" + row["id"].ToString() + "C" + listcount + "\" id=\"C_N" + row["id"].ToString() + "C" + (listcount++) + "\" type=\"checkbox\" value='" + firstRow["info"].ToString() + "'" + check + " >" + firstRow["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                                cb_wr.Append("<input name=\"N" + row["id"].ToString() + "C" + listcount + "\" id=\"C_N" + row["id"].ToString() + "C" + (listcount++) + "\" type=\"checkbox\" value='" + HttpUtility.HtmlAttributeEncode(firstRow["info"].ToString()) + "'" + check + " >" + firstRow["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
                             }
                             sb.Append(string.Format(tse, str_wr + row["name"].ToString(), cb_wr.ToString()));
                             cbplist.Append("|C" + row["id"].ToString() + "," + listcount);
@@ -222,7 +222,7 @@ namespace CmsApp.CmsBack
                             cb_wr = new StringBuilder();
                             foreach (DataRow firstRow in drs)
                             {
-                                cb_wr.Append("<input name=\"N" + row["id"].ToString() + "\" id=\"R_N" + row["id"].ToString() + "R" + (listcount++) + "\" type=\"radio\" value='" + firstRow["info"].ToString() + "'" + (firstRow["info"].ToString() == info ? "checked" : "") + " >" + firstRow["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                                cb_wr.Append("<input name=\"N" + row["id"].ToString() + "\" id=\"R_N" + row["id"].ToString() + "R" + (listcount++) + "\" type=\"radio\" value='" + HttpUtility.HtmlAttributeEncode(firstRow["info"].ToString()) + "'" + (firstRow["info"].ToString() == info ? "checked" : "") + " >" + firstRow["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
                             }
                             sb.Append(string.Format(tse, str_wr + row["name"].ToString(), cb_wr.ToString()));
                             cbplist.Append("|R" + row["id"].ToString());

@@ -231,7 +231,7 @@ namespace CmsApp.CmsBack
                         X.Append("<option value='0' >留白</option>");
                         DataRow[] Xrows = dOpt.Select("BigId='" + pRow["id"].ToString() + "'", "no_order asc");
                         foreach (DataRow Xrow in Xrows)
-                            X.Append("<option value='" + Xrow["info"].ToString() + "' " + ((Xrow["info"].ToString() == FValue) ? "selected" : "") + " >" + Xrow["info"].ToString() + "</option>");
+                            X.Append("<option value='" + HttpUtility.HtmlAttributeEncode(Xrow["info"].ToString()) + "' " + ((Xrow["info"].ToString() == FValue) ? "selected" : "") + " >" + Xrow["info"].ToString() + "</option>");
                         X.Append("</select>");
                         bl.Append(string.Format(Fstr, FStar + pRow["name"].ToString(), X.ToString()));
                         Lscript += "|X" + pRow["id"].ToString();
@@ -257,7 +257,7 @@ namespace CmsApp.CmsBack
                             foreach (string iC in Cval)
                                 if (iC == Crow["info"].ToString())
                                     Cvalue = "checked";
-                            C.Append("<input name=\"N" + pRow["id"].ToString() + "C" + hao + "\" id=\"C_N" + pRow["id"].ToString() + "C" + hao++ + "\" type=\"checkbox\" value='" + Crow["info"].ToString() + "'" + Cvalue + " >" + Crow["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                            C.Append("<input name=\"N" + pRow["id"].ToString() + "C" + hao + "\" id=\"C_N" + pRow["id"].ToString() + "C" + hao++ + "\" type=\"checkbox\" value='" + HttpUtility.HtmlAttributeEncode(Crow["info"].ToString()) + "'" + Cvalue + " >" + Crow["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
                         }
                         bl.Append(string.Format(Fstr, FStar + pRow["name"].ToString(), C.ToString()));
                         Lscript += "|C" + pRow["id"].ToString() + "," + hao;
@@ -269,7 +269,7 @@ namespace CmsApp.CmsBack
                         DataRow[] Rrows = dOpt.Select("BigId='" + pRow["id"].ToString() + "'", "no_order asc");
                         hao = 0;
                         StringBuilder R = new StringBuilder();
-                        foreach (DataRow Rrow in Rrows) R.Append("<input name=\"N" + pRow["id"].ToString() + "\" id=\"R_N" + pRow["id"].ToString() + "R" + hao++ + "\" type=\"radio\" value='" + Rrow["info"].ToString() + "'" + ((Rrow["info"].ToString() == FValue) ? "checked" : "") + " >" + Rrow["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
+                        foreach (DataRow Rrow in Rrows) R.Append("<input name=\"N" + pRow["id"].ToString() + "\" id=\"R_N" + pRow["id"].ToString() + "R" + hao++ + "\" type=\"radio\" value='" + HttpUtility.HtmlAttributeEncode(Rrow["info"].ToString()) + "'" + ((Rrow["info"].ToString() == FValue) ? "checked" : "") + " >" + Rrow["info"].ToString() + "&nbsp;&nbsp;&nbsp;");
                         bl.Append(string.Format(Fstr, FStar + pRow["name"].ToString(), R.ToString()));
                         Lscript += "|R" + pRow["id"].ToString();
                         if ((bool)pRow["wr_ok"]) Fscript += "|R_N" + pRow["id"].ToString() + "R," + hao + "," + pRow["name"].ToString();
