@@ -212,7 +212,10 @@ namespace CmsApp.CmsBack
                         values(@ColumnID,@Title,@DownloadUrl,@FileSize,@BriefIntro,@Content,@AddDate,@ModyDate,@Author,@firstPageShow,@TopShow,@ctitle,@KeyW,@Description,@Access,@DLAccess,@hits,@Tags,@ImageUrl,@Order1)";
             if (Bll1.UpdateTable(sql, Cmdnames, Cmdvalues) == 1)
             {
-                if (!SaveSelfField())
+                DataTable dtDetail = Bll1.GetDataTable("select top 1 id from QH_Download where ColumnID=@ColumnID and Title=@Title order by id desc ",
+                    new OleDbParameter[] { new OleDbParameter("@ColumnID", strColumnID), new OleDbParameter("@Title", vs[0].Trim()) });
+                string DetailId = (dtDetail == null || dtDetail.Rows.Count == 0) ? "" : Convert.ToString(dtDetail.Rows[0][0]);
+                if (!SaveSelfField(DetailId))
                 {
                     Page.ClientScript.RegisterStartupScript(Page.GetType(), "InsertFail", "<script>alert('添加失败！');</script>");
                     return;
@@ -224,9 +227,6 @@ namespace CmsApp.CmsBack
                 string strMdl = Uri.EscapeDataString(Request.QueryString["Mdl"] == null ? "" : Request.QueryString["Mdl"]);
                  
                 //生成内容页
-                DataTable dtDetail = Bll1.GetDataTable("select top 1 id from QH_Download where ColumnID=@ColumnID and Title=@Title order by id desc ",
-                    new OleDbParameter[] { new OleDbParameter("@ColumnID", strColumnID), new OleDbParameter("@Title", vs[0].Trim()) });
-                string DetailId = (dtDetail == null || dtDetail.Rows.Count == 0) ? "" : Convert.ToString(dtDetail.Rows[0][0]);
                 string msg = "生成成功！";
                 TProcess.CreateStatic On_Create = new TProcess.CreateStatic(Request.Url.AbsoluteUri);
 
@@ -246,11 +246,8 @@ namespace CmsApp.CmsBack
             }
         }
 
-        private bool SaveSelfField()
+        private bool SaveSelfField(string strId)
         {
-            DataTable dtNew = Bll1.GetDataTable("select top 1 id from QH_Download where ColumnID=@ColumnID and Title=@Title order by id desc ",
-                new OleDbParameter[] { new OleDbParameter("@ColumnID", Request.QueryString["ColumnID"] ?? ""), new OleDbParameter("@Title", HdnValue.Value.Split('`')[0].Trim()) });
-            string strId = (dtNew == null || dtNew.Rows.Count == 0) ? "" : Convert.ToString(dtNew.Rows[0][0]);
             strId = strId == "" ? "1" : strId;
             string strDel = "select top 1 * from QH_pList where 1<>1";
             string strAdd = "insert into QH_pList(listid,paraid,info,[module]) values(@listid,@paraid,@info,@module)";

@@ -241,7 +241,9 @@ namespace CmsApp.CmsBack
             string strSql1 = @"insert into QH_Product(ColumnID,Title,Product_id,SpecialName,Memo1,[Key],Price,Content,AddDate,ModyDate,ImageUrl,LinkUrl,displayImg,Author,firstPageShow,TopShow,Access,ctitle,KeyW,Description,hits,Annex,ThumbUrl,NewProduct,Elite,Brand,WeixinShow,ContentMobile,Passed,spec,content1,content2,content3,content4,content5,Order1) values(@ColumnID,@Title,@Product_id,@SpecialName,@Memo1,@Key,@Price,@Content,@AddDate,@ModyDate,@ImageUrl,@LinkUrl,@displayImg,@Author,@firstPageShow,@TopShow,@Access,@ctitle,@KeyW,@Description,@hits,@Annex,@ThumbUrl,@NewProduct,@Elite,@Brand,@WeixinShow,@ContentMobile,@Passed,@spec,@content1,@content2,@content3,@content4,@content5,@Order1)";
             if (Bll1.UpdateTable(strSql1, strColumns1, info1) == 1)
             {
-                if (SaveSelfField() == false)
+                OleDbParameter[] idParameters = { new OleDbParameter("@ColumnID", strClsID), new OleDbParameter("@Product_id", Request.Form["Product_id"].Trim()), new OleDbParameter("@Title", strOtherInfo[0].Trim()) };
+                string strID = Bll1.ReadDataReader("select top 1 id from QH_Product where ColumnID=@ColumnID and Product_id=@Product_id and Title=@Title order by id desc ", idParameters);
+                if (SaveSelfField(strID) == false)
                 {
                     Page.ClientScript.RegisterStartupScript(Page.GetType(), "InsertFail", "<script>alert('添加失败！');</script>");
                     return;
@@ -251,9 +253,6 @@ namespace CmsApp.CmsBack
                 string idColumn2 = Request.QueryString["id2"] == null ? "" : Request.QueryString["id2"];
                 string idColumn3 = Request.QueryString["id3"] == null ? "" : Request.QueryString["id3"];
                 string mdl = Request.QueryString["Mdl"] == null ? "" : Request.QueryString["Mdl"];
-                
-                OleDbParameter[] idParameters = { new OleDbParameter("@ColumnID", strClsID), new OleDbParameter("@Product_id", Request.Form["Product_id"].Trim()), new OleDbParameter("@Title", strOtherInfo[0].Trim()) };
-                string strID = Bll1.ReadDataReader("select top 1 id from QH_Product where ColumnID=@ColumnID and Product_id=@Product_id and Title=@Title order by id desc ", idParameters);
                 string strMsg = "生成成功！";
                 //生成---首页，详细页
                 CreateStatic cs = new CreateStatic(Request.Url.AbsoluteUri);
@@ -284,13 +283,11 @@ namespace CmsApp.CmsBack
             Page.ClientScript.RegisterStartupScript(Page.GetType(), "InsertFail", "<script>alert('添加失败！');</script>");
         }
         //自定义字段写入
-        private bool SaveSelfField()
+        private bool SaveSelfField(string listnm)
         {
             string strSql1 = "select top 1 * from QH_pList where 1<>1"; //初始化表
             string strSql2 = "insert into QH_pList(listid,paraid,info,[module]) values(@listid,@paraid,@info,@module)";
 
-            OleDbParameter[] idParameters = { new OleDbParameter("@ColumnID", Request.QueryString["ColumnID"]), new OleDbParameter("@Product_id", Request.Form["Product_id"].Trim()), new OleDbParameter("@Title", HdnValue.Value.Split('`')[0].Trim()) };
-            string listnm = Bll1.ReadDataReader("select top 1 id from QH_Product where ColumnID=@ColumnID and Product_id=@Product_id and Title=@Title order by id desc", idParameters);
             listnm = listnm == "" ? "1" : listnm;
             string[] strColumns = { "listid", "paraid", "info", "module" };
             string[] filter1 ={ "listid", "module" };
