@@ -510,7 +510,6 @@ namespace CmsApp {
 
             Bll1.ReadDataReader(eventnameall, ref astrRet, loadone);
 
-            string SYText = astrRet[0].Replace("../", "");
 
             if (astrRet[0].Trim() == "")
             {
