@@ -151,7 +151,6 @@ namespace CmsApp20.GARSANORCmsBack
                     sub_State = State[StateID];
                     Reply.Value = MyDataReader["Reply"].ToString();
                 }
-                MyDataReader.Close();
             }
             }
             finally
