@@ -86,11 +86,11 @@ namespace CmsApp20.GARSANORCmsBack
 
                     if (drs[j]["type"].ToString() == "2")
                     {
-                        strMenu2 += str1.Replace("{name}", JsonEscape(drs[j]["title"].ToString())).Replace("{url}", JsonEscape(drs[j]["viewUrl"].ToString()));
+                        strMenu2 += str1.Replace("{name}", WxApi.JsonEscape(drs[j]["title"].ToString())).Replace("{url}", WxApi.JsonEscape(drs[j]["viewUrl"].ToString()));
                     }
                     else
                     {
-                        strMenu2 += str2.Replace("{name}", JsonEscape(drs[j]["title"].ToString())).Replace("{key}", JsonEscape(drs[j]["clickKey"].ToString()));
+                        strMenu2 += str2.Replace("{name}", WxApi.JsonEscape(drs[j]["title"].ToString())).Replace("{key}", WxApi.JsonEscape(drs[j]["clickKey"].ToString()));
                     }
 
                 }
@@ -110,15 +110,15 @@ namespace CmsApp20.GARSANORCmsBack
                         }
                         if (drs1[k]["type"].ToString() == "2")
                         {
-                            strMenu3 += str1.Replace("{name}", JsonEscape(drs1[k]["title"].ToString())).Replace("{url}", JsonEscape(drs1[k]["viewUrl"].ToString()));
+                            strMenu3 += str1.Replace("{name}", WxApi.JsonEscape(drs1[k]["title"].ToString())).Replace("{url}", WxApi.JsonEscape(drs1[k]["viewUrl"].ToString()));
                         }
                         else
                         {
-                            strMenu3 += str2.Replace("{name}", JsonEscape(drs1[k]["title"].ToString())).Replace("{key}", JsonEscape(drs1[k]["clickKey"].ToString()));
+                            strMenu3 += str2.Replace("{name}", WxApi.JsonEscape(drs1[k]["title"].ToString())).Replace("{key}", WxApi.JsonEscape(drs1[k]["clickKey"].ToString()));
                         }
 
                     }
-                    strMenu2 += strMenu1.Replace("{name}", JsonEscape(drs[j]["title"].ToString())).Replace("{AllSubButton}", strMenu3);
+                    strMenu2 += strMenu1.Replace("{name}", WxApi.JsonEscape(drs[j]["title"].ToString())).Replace("{AllSubButton}", strMenu3);
 
                 }
 
@@ -188,11 +188,6 @@ namespace CmsApp20.GARSANORCmsBack
                 strAlertJS = "<script>alert('删除微信菜单失败！');</script>";
                 Response.Write(str);
             }
-        }
-
-        private static string JsonEscape(string s)
-        {
-            return s.Replace("\\", "\\\\").Replace("\"", "\\\"");
         }
 
         public string GetAccessToken()

@@ -70,7 +70,7 @@ public class WxApi
         string strData = "{\"filter\":{\"is_to_all\":true},\"text\":{\"content\":\"" + JsonEscape(sData) + "\"},\"msgtype\":\"text\"}";
         return strData;
     }
-    private static string JsonEscape(string s)
+    internal static string JsonEscape(string s)
     {
         if (s == null) return s;
         StringBuilder sb = new StringBuilder();
