@@ -186,7 +186,7 @@ namespace CmsApp20.GARSANORCmsBack
                 strJson += "{\"id\":\"" + ID
                     + "\",\"Order\":\"" + dtDsp.Rows[i]["order"]
                     + "\",\"Mclass\":\"" + dtDsp.Rows[i]["class"]
-                    + "\",\"title\":\"" + dtDsp.Rows[i]["title"].ToString().Replace("\\", "\\\\").Replace("\"", "\\\"")
+                    + "\",\"title\":\"" + HttpUtility.JavaScriptStringEncode(dtDsp.Rows[i]["title"].ToString())
                     + "\",\"ChildNum\":\"" + dtDsp.Rows[i]["ChildNum"]
                     + "\",\"type\":\"" + type
                     + "\",\"content\":\"" + HttpUtility.JavaScriptStringEncode(strContent)

@@ -113,7 +113,7 @@ namespace CmsApp20.GARSANORCmsBack
                 string strPic = dRow["PicUrl"].ToString();
                 strPic = strPic.ToLower().Contains("/weixinpic/") ? GetRelativeFile(strPic) : "";
                 strJson.Append(strJsonTr.Replace("{id}", dRow["id"].ToString())
-                                        .Replace("{title}", dRow["title"].ToString().Replace("\\", "\\\\").Replace("\"", "\\\""))
+                                        .Replace("{title}", HttpUtility.JavaScriptStringEncode(dRow["title"].ToString()))
                                         .Replace("{effect}", (bool)dRow["effect"] ? "1" : "0")
                                         .Replace("{order}", dRow["order1"].ToString())
                                         .Replace("{type}", strListClDic.IndexOf(dRow["ColumnID"].ToString()[0]).ToString())
