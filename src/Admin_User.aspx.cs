@@ -18,8 +18,8 @@ public partial class Admin_Admin_User : System.Web.UI.Page
         if (!Commen1.JudgeLogin(Page, Bll1.DAL1))
             return;
 
-        string admin = Request.QueryString["A"];
-        string pwd = Request.QueryString["P"];
+        string admin = Convert.ToString(Session["AdminName"]);
+        string pwd = Convert.ToString(Session["AdminPwd"]);
 
         if (admin == null || admin == "" || pwd == null || pwd == "")
         {

@@ -1,5 +1,5 @@
 // The pages the code sends the admin and the member back to: the lists of member messages, members-only news and
-// orders in /GARSANORCmsBack/ and the admin re-login /CmsBack/Admin_User_Login.aspx.
+// orders in /GARSANORCmsBack/.
 using System;
 using System.Collections.Generic;
 using Xunit;
@@ -75,16 +75,5 @@ public class MemberListTests
         Assert.Contains("CmsOrderDetailsNew.aspx?sub_num=" + kept + "'", b.Html);
         Assert.Contains("CmsOrderDetails.aspx?sub_num=" + kept + "'", b.Html);
         Assert.DoesNotContain(gone, b.Html);
-    }
-
-    [Fact]
-    public void AdminUserWithAWrongPasswordSendsTheAdminToLogInAgain()
-    {
-        string name = Site.CreateAdmin();
-        var b = Site.LoginAdmin(name, Site.AdminPwd);
-        b.Get("/CmsBack/Admin_User.aspx?A=" + name + "&P=wrong");
-        Assert.EndsWith("/CmsBack/Admin_User_Login.aspx", b.Url);
-        b.PostBack(F("UserName", name, "UserPwd", Site.AdminPwd, "BtnLogin", "登录"));
-        Assert.EndsWith("/ZennoNo/MainFrameNew.aspx", b.Url);
     }
 }

@@ -55,11 +55,11 @@ public class SettingsTests
         Assert.Contains("<img src=\"" + logo + "\"", b.Html);
     }
 
-    // The menu opens Admin_User with the admin's name and password hash, as its code asks.
+    // The menu opens Admin_User, which checks the administrator of the session.
     static string AdminUserUrl(Browser b)
     {
         b.Get("/ZennoNo/UserManage_Left.aspx");
-        return "/CmsBack/" + WebUtility.HtmlDecode(Regex.Match(b.Html, "href=\"\\.\\./CmsBack/(Admin_User\\.aspx\\?A=[^\"]+)\"").Groups[1].Value);
+        return "/CmsBack/" + WebUtility.HtmlDecode(Regex.Match(b.Html, "href=\"\\.\\./CmsBack/(Admin_User\\.aspx)\"").Groups[1].Value);
     }
 
     [Fact]

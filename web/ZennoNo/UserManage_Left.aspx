@@ -5,7 +5,7 @@
 <body>
 <ul>
     <li><a href="../CmsBack/QH_Config.aspx" target="mainFrame">网站设置</a></li>
-    <li><a href="../CmsBack/Admin_User.aspx?A=<%: Server.UrlEncode(Convert.ToString(Session["AdminName"])) %>&amp;P=<%: Session["AdminPwd"] %>" target="mainFrame">管理员</a></li>
+    <li><a href="../CmsBack/Admin_User.aspx" target="mainFrame">管理员</a></li>
     <li><a href="../CmsBack/Admin_OnlineCashSet.aspx" target="mainFrame">在线支付设置</a></li>
     <li><a href="../GARSANORCmsBack/UpOrderSet.aspx" target="mainFrame">云订货设置</a></li>
     <li><a href="../CmsBack/MessageManage.aspx?id=11&amp;id1=11&amp;Mdl=6" target="mainFrame">留言管理</a></li>
