@@ -410,7 +410,7 @@ namespace CmsApp.CmsBack
                             }
                         }
                     }
-                    Page.ClientScript.RegisterStartupScript(Page.GetType(), "UpdateOk", "<script>alert('修改成功！');window .parent .frames['Nav-frame'].location ='ContentManageNav.aspx?id1=" + id1 + "&id2=" + id2 + "&id3=" + id3 + "&Mdl=" + Mdl + "&Page=" + pageindex + "&Sel=" + Server.UrlEncode(urlpara) + "';</script>");
+                    Page.ClientScript.RegisterStartupScript(Page.GetType(), "UpdateOk", "<script>alert('修改成功！');window .parent .frames['Nav-frame'].location ='ContentManageNav.aspx?id1=" + Server.UrlEncode(id1) + "&id2=" + Server.UrlEncode(id2) + "&id3=" + Server.UrlEncode(id3) + "&Mdl=" + Server.UrlEncode(Mdl) + "&Page=" + Server.UrlEncode(pageindex) + "&Sel=" + Server.UrlEncode(urlpara) + "';</script>");
                 }
                 else
                 {
@@ -537,7 +537,7 @@ namespace CmsApp.CmsBack
             string Mdl = Request.QueryString["Mdl"] == null ? "" : Request.QueryString["Mdl"];
             string pageindex = Request.QueryString["Page"] == null ? "" : Request.QueryString["Page"];
             string urlpara = Request.QueryString["Sel"] == null ? "" : Request.QueryString["Sel"];
-            Response.Write("<script> window .parent .frames['Nav-frame'].location ='ContentManageNav.aspx?id1=" + id1 + "&id2=" + id2 + "&id3=" + id3 + "&Mdl=" + Mdl + "&Page=" + pageindex + "&Sel=" + Server.UrlEncode(urlpara) + "';</script>");
+            Response.Write("<script> window .parent .frames['Nav-frame'].location ='ContentManageNav.aspx?id1=" + Server.UrlEncode(id1) + "&id2=" + Server.UrlEncode(id2) + "&id3=" + Server.UrlEncode(id3) + "&Mdl=" + Server.UrlEncode(Mdl) + "&Page=" + Server.UrlEncode(pageindex) + "&Sel=" + Server.UrlEncode(urlpara) + "';</script>");
         }
         #endregion
         #region 获取上传的图片
