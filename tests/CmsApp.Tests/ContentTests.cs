@@ -216,7 +216,9 @@ public class ContentTests
     {
         Site.Scalar("insert into QH_Download(ColumnID,Title,Order1) values('9','排序',1)");
         long id = (long)Site.Scalar("select max(id) from QH_Download");
-        var b = new Browser();
+        Assert.Equal("请先登录。", new Browser().Get("/GARSANORCmsBack/ModifyOrderAjax.ashx?Type=4&id=" + id + "&Order1=5"));
+        Assert.Equal(1L, Site.Scalar("select Order1 from QH_Download where id=@p0", id));
+        var b = Site.Admin();
         Assert.Equal("1", b.Get("/GARSANORCmsBack/ModifyOrderAjax.ashx?Type=4&id=" + id + "&Order1=7"));
         Assert.Equal(7L, Site.Scalar("select Order1 from QH_Download where id=@p0", id));
         Assert.Equal("参数错误。", b.Get("/GARSANORCmsBack/ModifyOrderAjax.ashx?Type=9&id=" + id + "&Order1=7"));

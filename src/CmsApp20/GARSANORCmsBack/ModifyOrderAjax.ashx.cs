@@ -11,11 +11,17 @@ namespace CmsApp20.GARSANORCmsBack
 {
     [WebService(Namespace = "http://tempuri.org/")]
     [WebServiceBinding(ConformsTo = WsiProfiles.BasicProfile1_1)]
-    public class ModifyOrderAjax : IHttpHandler
+    public class ModifyOrderAjax : IHttpHandler, System.Web.SessionState.IRequiresSessionState
     {
         public void ProcessRequest(HttpContext context)
         {
             context.Response.ContentType = "text/plain";
+            BLL1.BLL Bll1 = new BLL1.BLL();
+            if (!Commen1.IsLoggedIn(context.Session, Bll1.DAL1))
+            {
+                context.Response.Write("请先登录。");
+                return;
+            }
             string strColumnID = context.Request.QueryString["Type"];
             string strID = context.Request.QueryString["id"];
             string strOrder = context.Request.QueryString["Order1"];
@@ -53,8 +59,6 @@ namespace CmsApp20.GARSANORCmsBack
                 context.Response.Write("参数错误。");
                 return;
             }
-
-            BLL1.BLL Bll1 = new BLL1.BLL();
 
             int iRtn = Bll1.DAL1.ExecuteNonQuery("update " + strDtlTb + " set Order1=" + iOrder + " where id=" + iID);
             if (iRtn != 1)
