@@ -244,6 +244,8 @@ public class StructureTests
         Assert.Contains("alert('修改成功！')", b.Html);
         Assert.Equal("English" + mark + "|" + flag, Site.Scalar("select Lang||'|'||ImgUrl from QH_MultiLLang where id=@p0", id));
 
+        new Browser().Get("/GARSANORCmsBack/MultiLLangDel.aspx?id=" + id);
+        Assert.Equal(1L, Site.Scalar("select count(*) from QH_MultiLLang where id=@p0", id));
         b.Get("/GARSANORCmsBack/MultiLLangDel.aspx?id=" + id);
         Assert.Contains("alert('删除成功！')", b.Html);
         Assert.Equal(0L, Site.Scalar("select count(*) from QH_MultiLLang where id=@p0", id));

@@ -230,7 +230,10 @@ public class WeixinTests
         var b = Site.Admin();
         string menu = Unique("菜单"), renamed = Unique("改名"), sub = Unique("子项");
         const string ajax = "/GARSANORCmsBack/WeixinMenuAjax.aspx?Type=";
-        b.Post(ajax + "SaveNewMenu", new Dictionary<string, string> { { "class", "1" }, { "Order", "4" }, { "Title", menu }, { "Type", "2" }, { "Content", "文本" } });
+        var menuRow = new Dictionary<string, string> { { "class", "1" }, { "Order", "4" }, { "Title", menu }, { "Type", "2" }, { "Content", "文本" } };
+        new Browser().Post(ajax + "SaveNewMenu", menuRow);
+        Assert.Equal(0L, Site.Scalar("select count(*) from QH_WeixinMenu where title=@p0", menu));
+        b.Post(ajax + "SaveNewMenu", menuRow);
         b.Get("/GARSANORCmsBack/WeixinFuwuSet.aspx");
         Assert.Matches(new Regex("function Save1\\(.*function Save2\\(.*function AddMenu2\\(", RegexOptions.Singleline), b.Html);
         string id = Regex.Match(b.Html, "id=\"Title(\\d+)\" type=\"text\" value=\"" + menu + "\" ").Groups[1].Value;

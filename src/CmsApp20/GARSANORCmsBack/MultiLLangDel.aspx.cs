@@ -18,6 +18,8 @@ namespace CmsApp20.GARSANORCmsBack
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (!Commen1.JudgeLogin(Page, Bll1.DAL1))
+                return;
             if (!IsPostBack)
             {
                 try

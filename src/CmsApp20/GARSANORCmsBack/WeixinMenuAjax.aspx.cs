@@ -14,6 +14,8 @@ namespace CmsApp20.GARSANORCmsBack
         BLL1.BLL Bll1 = new BLL1.BLL();
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (!Commen1.JudgeLogin(Page, Bll1.DAL1))
+                return;
             string strType = Request.QueryString["Type"]==null?"":Request.QueryString["Type"];
 
             switch (strType)
