@@ -423,8 +423,9 @@ namespace CmsApp20.MemberManage
 				{
 					string mydata= ((HtmlInputHidden)d.FindControl("SelectedID")).Value;
 					MyConn.Open();
-					OleDbCommand MyCommand1=new OleDbCommand("delete from OrderSheet where id=@id", MyConn);
+					OleDbCommand MyCommand1=new OleDbCommand("delete from OrderSheet where id=@id and sub_name=@UserName", MyConn);
 					MyCommand1.Parameters.AddWithValue("@id", mydata);
+					MyCommand1.Parameters.AddWithValue("@UserName", (string)this.ViewState["UserName"]);
 					MyCommand1.ExecuteNonQuery();
 					MyConn.Close();
 					
