@@ -4,10 +4,12 @@
 extern alias cms;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using ValidateCode = cms::CmsApp20.MemberManage.ValidateCode;
 
@@ -209,6 +211,33 @@ public class MemberAreaTests
     }
 
     [Fact]
+    public void MemberDropsARowAtCheckoutAndTheOrderStandsWhileTheCloudIsDown()
+    {
+        string tag = Guid.NewGuid().ToString("N").Substring(0, 6);
+        string name;
+        var b = Member(out name);
+        b.Get("/MemberManage/Shopping_Cart.aspx?id=" + Product("碗" + tag, "8"));
+        b.Get("/MemberManage/Shopping_Cart.aspx?id=" + Product("碟" + tag, "3"));
+        b.Get("/MemberManage/order.aspx");
+        string row = Regex.Match(b.Html, "碟" + tag + "</td>.*?</tr>", RegexOptions.Singleline).Value;
+        b.PostBack(new Dictionary<string, string> { { "__EVENTTARGET", Regex.Match(row, @"__doPostBack\(&#39;([^&]+)&#39;").Groups[1].Value } });
+        Assert.DoesNotContain("碟" + tag, b.Html);
+        Assert.Contains("碗" + tag, b.Html);
+        object url = Site.Scalar("select DDTransUrl from QH_SiteInfo");
+        Site.Scalar("update QH_SiteInfo set DDTransOn=1,DDTransKey='0123456789abcdef0123456789abcdef',DDTransID='1234',DDTransUrl='http://127.0.0.1:9' where id=1");
+        try
+        {
+            string number = Order(b, null);
+            Assert.Contains("提交定单成功", b.Html);
+            Assert.Equal("8", Site.Scalar("select sub_TotleCash from OrderSheet where sub_number=@p0 and sub_name=@p1", number, name).ToString());
+        }
+        finally
+        {
+            Site.Scalar("update QH_SiteInfo set DDTransOn=0,DDTransUrl=@p0 where id=1", url);
+        }
+    }
+
+    [Fact]
     public void VisitorsFirstProductIsInTheCart()
     {
         string title = "茶叶" + Guid.NewGuid().ToString("N").Substring(0, 6);
@@ -381,12 +410,14 @@ public class MemberAreaTests
             b.PostBack(new Dictionary<string, string> { { "settlement", "结算" } });
             Assert.EndsWith("/MemberManage/orders.aspx", b.Url);
             b.PostBack(new Dictionary<string, string> { { "UserName1", "赵六先生" }, { "Mobile1", "13700137000" }, { "AddOrder", "淮河路4号" },
-                { "Receiver1", "赵六先生" }, { "Phone2", "" }, { "AddReceiver", "淮河路4号" }, { "Regist", "提交订单" } });
+                { "Receiver1", "赵六先生" }, { "Phone2", "" }, { "AddReceiver", "St John's Rd 4" }, { "Regist", "提交订单" } });
             Assert.Contains("提交定单成功", b.Html);
             string number = Site.Scalar("select sub_number from ShopCart_basket where prdt_id=@p0", p2).ToString();
             Assert.Equal("30", Site.Scalar("select sub_TotleCash from OrderSheet where sub_number=@p0", number).ToString());
             Assert.Equal(2, Convert.ToInt32(Site.Scalar("select basket_count from ShopCart_basket where prdt_id=@p0", p2)));
             Assert.Contains("云订货已收到订单" + number, b.Html);
+            string sent = File.ReadLines(Path.Combine(Site.Root, "run/uporder.log")).Last();
+            Assert.Equal("St John's Rd 4", (string)JObject.Parse(sent.Substring(sent.IndexOf(' ') + 1))["Add"]);
         }
         finally
         {

@@ -17,6 +17,7 @@
             <asp:BoundColumn DataField="prdt_price" HeaderText="单价" ReadOnly="true" DataFormatString="¥{0:0.00}" />
             <asp:BoundColumn DataField="basket_count" HeaderText="数量" ReadOnly="true" />
             <asp:BoundColumn DataField="TotalPrice" HeaderText="小计" ReadOnly="true" DataFormatString="¥{0:0.00}" />
+            <asp:ButtonColumn CommandName="Delete" Text="删除" />
         </Columns>
     </asp:DataGrid>
     <p>商品数量：<asp:Literal ID="ProductNum" runat="server" /> 合计：<asp:Literal ID="TotalPrice" runat="server" /></p>

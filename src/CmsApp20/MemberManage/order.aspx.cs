@@ -162,6 +162,7 @@ namespace CmsApp20.MemberManage
         {
             string strSql = "delete from ShopCart_basket where basket_id=" + GgGrid.DataKeys[e.Item.ItemIndex];
             Bll1.DAL1.ExecuteNonQuery(strSql);
+            DataToBind();
         }
 
         protected void GgGrid_ItemDataBound(object sender, DataGridItemEventArgs e)
@@ -258,7 +259,14 @@ namespace CmsApp20.MemberManage
             {
                 updateBasket();
                 HiddenBasketEmpty.Value = "商品已提交定单，购物车为空。";
-                UpOrder2Cloude();
+                try
+                {
+                    UpOrder2Cloude();
+                }
+                catch (System.Net.WebException err) //云订货连不上或报错，定单已保存
+                {
+                    SystemError.CreateErrorLog("上传云订货错误： " + err.ToString());
+                }
                 Page.ClientScript.RegisterStartupScript(Page.GetType(), "Success", "<script>alert('提交定单成功!');window.location.href='Member_OrderDetails.aspx?sub_num=" + HiddenSubNum.Value + "'</script>");
                 string[] sarySiteInfo = Bll1.DAL1.ReadDataReaderStringArray("select top 1 toEmail,fromEmail,fromSMTP,fromPsw,RmndOrder from QH_SiteInfo", 5);
                 if (sarySiteInfo[4].Trim() == "True" && sarySiteInfo[0].Trim() != "" && sarySiteInfo[1].Trim() != "") //要发信
@@ -503,11 +511,11 @@ namespace CmsApp20.MemberManage
                 for (int j = 0; j < 3; j++)
                 {
                     if (j == 1) rowtmp = rowtmp.Replace("{1}", GgGrid.Items[i].Cells[1].Text.Replace("¥", ""));
-                    else rowtmp = rowtmp.Replace("{" + j + "}", GgGrid.Items[i].Cells[j].Text);
+                    else rowtmp = rowtmp.Replace("{" + j + "}", HttpUtility.JavaScriptStringEncode(GgGrid.Items[i].Cells[j].Text));
                 }
                 orders += rowtmp;
             }
-            string postdata = "{Or:'"+ HiddenSubNum.Value + "',N:'"+ Receiver1.Value.Trim() +"',Tel:'"+ Phone2.Value.Trim() +"',Mbl:'"+ Mobile2.Value.Trim()+"',Add:'"+ AddReceiver.Value.Trim()+"',P:[" + orders.TrimEnd(',') + "]}";
+            string postdata = "{Or:'"+ HiddenSubNum.Value + "',N:'"+ HttpUtility.JavaScriptStringEncode(Receiver1.Value.Trim()) +"',Tel:'"+ Phone2.Value.Trim() +"',Mbl:'"+ Mobile2.Value.Trim()+"',Add:'"+ HttpUtility.JavaScriptStringEncode(AddReceiver.Value.Trim())+"',P:[" + orders.TrimEnd(',') + "]}";
 
             System.Net.WebRequest webRequest = System.Net.WebRequest.Create(posturl); //获得request
             Encoding encoding = Encoding.UTF8;

@@ -262,7 +262,14 @@ namespace CmsApp20.MemberManage
             {
                 updateBasket();
                 HiddenBasketEmpty.Value = "商品已提交定单，购物车为空。";
-                UpOrder2Cloude();
+                try
+                {
+                    UpOrder2Cloude();
+                }
+                catch (System.Net.WebException err) //云订货连不上或报错，定单已保存
+                {
+                    SystemError.CreateErrorLog("上传云订货错误： " + err.ToString());
+                }
                 Page.ClientScript.RegisterStartupScript(Page.GetType(), "Success", "<script>alert('提交定单成功!我们会及时与您联系。');location='/index.html';</script>");
                 //发送邮件给管理员
                 string[] rm = Bll1.DAL1.ReadDataReaderStringArray("select top 1 toEmail,fromEmail,fromSMTP,fromPsw,RmndOrder2 from QH_SiteInfo", 5);
@@ -562,16 +569,16 @@ namespace CmsApp20.MemberManage
                     if (j == 1)
                         tmpstr = tmpstr.Replace("{1}", GgGrid.Items[i].Cells[1].Text.Replace("¥", ""));
                     else
-                        tmpstr = tmpstr.Replace("{" + j + "}", GgGrid.Items[i].Cells[j].Text);
+                        tmpstr = tmpstr.Replace("{" + j + "}", HttpUtility.JavaScriptStringEncode(GgGrid.Items[i].Cells[j].Text));
                 }
                 strRp1 += tmpstr;
             }
             string body =
             @"{Or:'" + HiddenSubNum.Value
-          + @"',N:'" + Receiver1.Value.Trim()
+          + @"',N:'" + HttpUtility.JavaScriptStringEncode(Receiver1.Value.Trim())
           + @"',Tel:'" + Phone2.Value.Trim()
           + @"',Mbl:'" + Mobile2.Value.Trim()
-          + @"',Add:'" + AddReceiver.Value.Trim()
+          + @"',Add:'" + HttpUtility.JavaScriptStringEncode(AddReceiver.Value.Trim())
           + @"',P:[" + strRp1.TrimEnd(',') + @"]}";
             System.Net.WebRequest request = System.Net.WebRequest.Create(url);
             System.Text.Encoding encoding = System.Text.Encoding.UTF8;
