@@ -1,7 +1,7 @@
 // Stand-in for System.Data.OleDb over SQLite (Mono.Data.Sqlite): turns the Jet SQL that the site sends into SQLite SQL.
 // Handled here: @name / ? placeholders (renamed @p1.. in order of first use, a repeated @name is one parameter),
-// #date# literals, "delete * from", IsNull(x), a lone reserved word in parentheses (CLNG(order)), TOP n (also in
-// subqueries and UNION branches), ORDER BY inside UNION branches, and "update (select top n * from T) a set a.x=..".
+// #date# literals, "delete * from", IsNull(x), TOP n (also in subqueries and UNION branches), ORDER BY inside UNION
+// branches, and "update (select top n * from T) a set a.x=..".
 // True is -1 and IsNull(x) gives -1 or 0, as Jet's Yes is -1 (the Yes/No columns hold -1 or 0, see OleDbConnection.cs).
 // Format, Switch, CLng, CInt, DateDiff and Now are SQL functions (JetFunctions.cs); IIf and False are native.
 using System.Collections.Generic;
@@ -56,7 +56,6 @@ namespace System.Data.OleDb
                     t[Matching(src, open)] = ") IS NULL)";
                 }
                 else if (Is(s, "true")) t[i] = "-1";
-                else if (Is(s, "order") && Prev(src, i) == "(" && Next(src, i) == ")") t[i] = "\"" + s + "\"";
                 else if (Is(s, "delete") && Next(src, i) == "*") t[NextIndex(src, i)] = "";
                 else if (alias != null && Is(s, alias) && Next(src, i) == ".") t[i] = t[NextIndex(src, i)] = "";
             }

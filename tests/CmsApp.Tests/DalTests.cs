@@ -98,8 +98,6 @@ public class DalTests
           "union all " +
           "select top 50 id,title,5,ModyDate,ImageUrl ,BriefIntro from QH_Img where WeixinShow=true  order by ModyDate desc").Tables[0];
         Assert.NotNull(dt2);
-        // QH_AddAdvertise.aspx.cs: CLNG over the unbracketed column order.
-        Assert.NotNull(dal.ReadDataReaderAL("select [order] from QH_Advertise order by CLNG(order) asc"));
     }
 
     [Fact]

@@ -44,7 +44,7 @@ namespace CmsApp20.CmsBack
         /// </summary>
         private void BindOrder()
         {
-            ArrayList alOrder = Bll1.DAL1.ReadDataReaderAL("select [order] from QH_Advertise order by CLNG(order) asc");
+            ArrayList alOrder = Bll1.DAL1.ReadDataReaderAL("select [order] from QH_Advertise order by CLNG([order]) asc");
             int count = alOrder.Count;
             if (count == 0)
             {
