@@ -34,14 +34,13 @@ public class TemplateTests
             string name = "ins" + Guid.NewGuid().ToString("N").Substring(0, 8), title = "安装站点" + name;
             var b = new Browser();
             b.Get("/install/Install.aspx");
-            Assert.Contains("value=\"ANORCmsBack\"", b.Html); // AdminDir.Substring(4) of the seed's GARSANORCmsBack
+            Assert.Contains("value=\"CmsBack\"", b.Html); // the seed's GARSANORCmsBack after the fixed GARSANOR of the form
             var form = new Dictionary<string, string> { { "TMShowType", "0" }, { "NBtn3", "安装" } }; // with the site info shown, as a browser posts it
             foreach (Match m in Regex.Matches(b.Html, "<input name=\"(\\w+)\" id=\"\\w+\" type=\"text\" value=\"([^\"]*)\""))
                 form[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value);
             form["Adminuser"] = name;
             form["PWord"] = form["PWordRe"] = Site.AdminPwd;
             form["SiteTitle"] = title;
-            form["AdminDir"] = "CmsBack";
             b.PostBack(form);
             Assert.Contains("window.location='../garsanorcmsback/Admin_Login.Aspx'", b.Html);
             Assert.Equal(1L, Site.Scalar("select count(*) from admin where [admin]=@p0", name));

@@ -45,7 +45,7 @@ namespace CmsApp20.install
                 Email.Value = str[9];
                 Contact.Value = str[10];
                 this.ViewState["AdminDir"] = str[11];
-                AdminDir.Value = str[11].Substring(4);
+                AdminDir.Value = str[11].Substring(8);
                 TMShowType.Value = "0";
                 Author.Value = str[13];
                 CompanyName.Value = str[14];
