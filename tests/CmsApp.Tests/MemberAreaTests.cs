@@ -70,7 +70,6 @@ public class MemberAreaTests
     {
         if (productId != null) b.Get("/MemberManage/Shopping_Cart.aspx?id=" + productId);
         b.Get("/MemberManage/order.aspx");
-        System.Threading.Thread.Sleep(1000); // the order number counts seconds
         b.PostBack(new Dictionary<string, string> { { "UserName1", "张三丰" }, { "Phone1", "021-5555666" }, { "AddOrder", "长江路1号" },
             { "Receiver1", "李四光" }, { "Phone2", "021-7777888" }, { "AddReceiver", "黄河路2号" }, { "Regist", "提交订单" } });
         return Regex.Match(b.Html, @"sub_num=(\d+)").Groups[1].Value;
@@ -230,6 +229,9 @@ public class MemberAreaTests
             string number = Order(b, null);
             Assert.Contains("提交定单成功", b.Html);
             Assert.Equal("8", Site.Scalar("select sub_TotleCash from OrderSheet where sub_number=@p0 and sub_name=@p1", number, name).ToString());
+            b.PostBack(new Dictionary<string, string> { { "Regist", "提交订单" } });
+            Assert.Contains("你没有选择任何商品！", b.Html);
+            Assert.Equal(1L, Site.Scalar("select count(*) from OrderSheet where sub_name=@p0", name));
         }
         finally
         {
@@ -418,6 +420,8 @@ public class MemberAreaTests
             Assert.Contains("云订货已收到订单" + number, b.Html);
             string sent = File.ReadLines(Path.Combine(Site.Root, "run/uporder.log")).Last();
             Assert.Equal("St John's Rd 4", (string)JObject.Parse(sent.Substring(sent.IndexOf(' ') + 1))["Add"]);
+            b.PostBack(new Dictionary<string, string> { { "Regist", "提交订单" } });
+            Assert.Contains("你没有选择任何商品！", b.Html);
         }
         finally
         {

@@ -357,7 +357,8 @@ namespace CmsApp20.MemberManage
 
         private bool AddMember()
         {
-            //check 购物车是否是空，如果购物车没有数据，则弹出消息提示。
+            //check 购物车是否是空，如果购物车没有数据，则弹出消息提示。（先按数据库重新统计，重复提交时购物车已空）
+            DataToBind();
             if (HiddenBasket.Value == "0")
             {
                 Page.ClientScript.RegisterStartupScript(Page.GetType(), "NoBasket", "<script language=javascript> window.alert('你没有选择任何商品！');</script>");
@@ -372,7 +373,7 @@ namespace CmsApp20.MemberManage
             {
                 try
                 {
-                    HiddenSubNum.Value = DateTime.Now.ToString("yyMMddHHmmss");
+                    HiddenSubNum.Value = DateTime.Now.ToString("yyMMddHHmmssfff");
                     HiddenTotleCash.Value = GetBasketTotal(strUserName).ToString(); //订单应收款按购物车重新计算
 
                     MyConn = Bll1.DAL1.CreateDB();

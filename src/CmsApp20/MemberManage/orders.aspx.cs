@@ -69,6 +69,7 @@ namespace CmsApp20.MemberManage
             sCart = GetSCartCookie();
             if (sCart == "")
             {
+                HiddenBasket.Value = "0";
                 ProductNum.Text = "0";
                 TotalPrice.Text = "";
                 GgGrid.DataKeyField = "basket_id";
@@ -371,6 +372,7 @@ namespace CmsApp20.MemberManage
         }
         private bool AddMember()
         {
+            DataToBind(); //按购物车cookie重新统计，重复提交时购物车已空
             if (HiddenBasket.Value == "0")
             {
                 Page.ClientScript.RegisterStartupScript(Page.GetType(), "NoBasket", "<script language=javascript> window.alert('你没有选择任何商品！');</script>");
@@ -462,6 +464,7 @@ namespace CmsApp20.MemberManage
             sCart = GetSCartCookie();
             if (sCart == "")
             {
+                HiddenBasket.Value = "0";
                 ProductNum.Text = "0";
                 TotalPrice.Text = "";
                 GgGrid.DataKeyField = "basket_id";
