@@ -18,19 +18,6 @@ public partial class Admin_Admin_User : System.Web.UI.Page
         if (!Commen1.JudgeLogin(Page, Bll1.DAL1))
             return;
 
-        string admin = Convert.ToString(Session["AdminName"]);
-        string pwd = Convert.ToString(Session["AdminPwd"]);
-
-        if (admin == null || admin == "" || pwd == null || pwd == "")
-        {
-            Response.Redirect("Admin_Login.aspx");
-        }
-
-        if (Convert.ToInt32(Bll1.DAL1.ExecuteScalar("select count(*) from admin where admin='" + (admin ?? "").Replace("'", "''") + "' and pwd='" + (pwd ?? "").Replace("'", "''") + "'")) == 0)
-        {
-            Response.Redirect("Admin_User_Login.aspx");
-        }
-
         if (!this.Page.IsPostBack)
         {
             BindToDataGrid();
