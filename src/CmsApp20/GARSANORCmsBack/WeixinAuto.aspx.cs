@@ -33,10 +33,7 @@ namespace CmsApp20.GARSANORCmsBack
             else
             {
                 DataTable dTableNav = Bll1.GetDataTable("select id,ColumnName,ParentID,depth,order1,[Module],folder,fileName,outLink,IsShow,BriefIntro,NavMobile from QH_Column order by CLNG(Order1) asc, CLNG(ParentID) asc,CLNG(depth) asc,id asc");
-                if (!dTableNav.Columns.Contains("Order"))
-                {
-                    AddClmnOderInt(dTableNav);
-                }
+                AddClmnOderInt(dTableNav);
                 DataRow[] drowSub = null;
                 drowSub = dTableNav.Select(" depth='0' and (NavMobile='3' or NavMobile='1')", "order asc,id asc");
                 String[] sInfo = Bll1.DAL1.ReadDataReaderStringArray("select top 1 SitePath,Tel, CompanyName from QH_SiteInfo", 3);

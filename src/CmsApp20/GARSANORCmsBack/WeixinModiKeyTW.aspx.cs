@@ -103,10 +103,7 @@ namespace CmsApp20.GARSANORCmsBack
             int tri_m = 0;
             string strLinkUrl = "";
 
-            if (!dTableClmn.Columns.Contains("Order"))
-            {
-                AddClmnOderInt(dTableClmn);
-            }
+            AddClmnOderInt(dTableClmn);
 
             DataRow[] dRows = dTableClmn.Select(" depth='0' and (NavMobile='3' or NavMobile='1')", "order asc,id asc");
             foreach (DataRow dLR in dRows)

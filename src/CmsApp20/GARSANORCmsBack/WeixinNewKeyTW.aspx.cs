@@ -66,10 +66,7 @@ public class WeixinNewKeyTW : System.Web.UI.Page
           "select top 50 id,title,5,ModyDate,ImageUrl ,BriefIntro from QH_Img where WeixinShow=true  order by ModyDate desc");
 
         int i = 0; string strColumnUrl = "";
-        if (dTableClmn.Columns["Order"] == null)
-        {
-            AddClmnOderInt(dTableClmn);
-        }
+        AddClmnOderInt(dTableClmn);
         string outItemLink;
         DataRow[] drDetails = dTableClmn.Select(" depth='0' and (NavMobile='3' or NavMobile='1')", "order asc,id asc");
         foreach (DataRow dr in drDetails)

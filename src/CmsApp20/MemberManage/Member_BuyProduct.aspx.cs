@@ -31,10 +31,7 @@ namespace CmsApp20.MemberManage
             {
                 return;
             }
-            if (!dt.Columns.Contains("Order"))
-            {
-                AddClmnOderInt(dt);
-            }
+            AddClmnOderInt(dt);
 
             if (!IsPostBack)
             {
