@@ -89,14 +89,12 @@ namespace CmsApp20.GARSANORCmsBack
         protected void ButtondeleteSV_Clicked(object sender, EventArgs e)
         {
             int iCount = 0, iYes = 0;
-            StringBuilder strbuilder = new StringBuilder();
             foreach (RepeaterItem item in this.RepeaterNews.Items)
             {
                 HtmlInputCheckBox checkbox = (HtmlInputCheckBox)item.FindControl("checkbox");
                 if (checkbox.Checked)
                 {
                     string strID = ((HtmlInputHidden)item.FindControl("SelectedID")).Value;
-                    strbuilder.Append(",'" + strID + "'");
                     iYes++;
                     iCount += Bll1.DAL1.ExecuteNonQuery("delete from QH_WxMassSend where id=@id", new System.Data.OleDb.OleDbParameter("@id", strID));
                 }
