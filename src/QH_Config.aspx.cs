@@ -44,18 +44,16 @@ public class QH_Config : System.Web.UI.Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
+        if (!Commen1.JudgeLogin(this.Page, DAL1)) return;
+
         if (!IsPostBack)
         {
-            if (!Commen1.JudgeLogin(this.Page, DAL1)) return;
-
             GetSiteInfoContents();
         }
     }
 
     protected void BtnSave_Click(object sender, EventArgs e)
     {
-        if (!Commen1.JudgeLogin(this.Page, DAL1)) return;
-
         try
         {
             // 取出用户数据
