@@ -362,7 +362,6 @@ namespace CmsApp20.MemberManage
             if (HiddenBasket.Value == "0")
             {
                 Page.ClientScript.RegisterStartupScript(Page.GetType(), "NoBasket", "<script language=javascript> window.alert('你没有选择任何商品！');</script>");
-                DataToBind();
                 return false;
             }
             strUserName = (string)ViewState["UserName"];

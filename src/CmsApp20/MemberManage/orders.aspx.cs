@@ -372,11 +372,11 @@ namespace CmsApp20.MemberManage
         }
         private bool AddMember()
         {
+            HiddenTotleCash.Value = "";
             DataToBind(); //按购物车cookie重新统计，重复提交时购物车已空
             if (HiddenBasket.Value == "0")
             {
                 Page.ClientScript.RegisterStartupScript(Page.GetType(), "NoBasket", "<script language=javascript> window.alert('你没有选择任何商品！');</script>");
-                DataToBind();
                 return false;
             }
 
@@ -386,8 +386,6 @@ namespace CmsApp20.MemberManage
             {
                 try
                 {
-                    HiddenTotleCash.Value = "";
-                    DataToBind();
                     HiddenSubNum.Value = DateTime.Now.ToString("yyMMddHHmmssfff");
                     MyConn = Bll1.DAL1.CreateDB();
                     MyConn.Open();
@@ -464,7 +462,6 @@ namespace CmsApp20.MemberManage
             sCart = GetSCartCookie();
             if (sCart == "")
             {
-                HiddenBasket.Value = "0";
                 ProductNum.Text = "0";
                 TotalPrice.Text = "";
                 GgGrid.DataKeyField = "basket_id";
