@@ -212,9 +212,8 @@ namespace CmsApp.CmsBack
                         values(@ColumnID,@Title,@DownloadUrl,@FileSize,@BriefIntro,@Content,@AddDate,@ModyDate,@Author,@firstPageShow,@TopShow,@ctitle,@KeyW,@Description,@Access,@DLAccess,@hits,@Tags,@ImageUrl,@Order1)";
             if (Bll1.UpdateTable(sql, Cmdnames, Cmdvalues) == 1)
             {
-                DataTable dtDetail = Bll1.GetDataTable("select top 1 id from QH_Download where ColumnID=@ColumnID and Title=@Title order by id desc ",
-                    new OleDbParameter[] { new OleDbParameter("@ColumnID", strColumnID), new OleDbParameter("@Title", vs[0].Trim()) });
-                string DetailId = (dtDetail == null || dtDetail.Rows.Count == 0) ? "" : Convert.ToString(dtDetail.Rows[0][0]);
+                string DetailId = Bll1.ReadDataReader("select top 1 id from QH_Download where ColumnID=@ColumnID and Title=@Title order by id desc ",
+                    new OleDbParameter("@ColumnID", strColumnID), new OleDbParameter("@Title", vs[0].Trim()));
                 if (!SaveSelfField(DetailId))
                 {
                     Page.ClientScript.RegisterStartupScript(Page.GetType(), "InsertFail", "<script>alert('添加失败！');</script>");
