@@ -50,15 +50,14 @@ namespace CmsApp.CmsBack
             {
                 this.ViewState["PageSize"] = PageSize = 20;
                 this.ViewState["ClmnID"] = strClmnID = Request.QueryString["id"] == null ? "" : Request.QueryString["id"];
+                this.ViewState["PageIndex"] = 0;
                 // Without a column id nothing is counted or bound and the list stays empty.
                 if (strClmnID == "")
                 {
-                    this.ViewState["PageIndex"] = 0;
                     this.ViewState["PageCount"] = 1;
                     return;
                 }
 
-                this.ViewState["PageIndex"] = 0;
                 CurrentPage = 0;
                 string strPageIndex = Request.QueryString["Page"] == null ? "" : Request.QueryString["Page"];
                 if (strPageIndex != "")
